@@ -1,0 +1,11 @@
+namespace PRIDALOR.DartusPrinting.DocPrint
+{
+	public class AppendPrintParams
+	{
+		#region DocPartDevisPosXLS
+
+		public DocPartsManager aDocPartsMgr;
+
+		#endregion DocPartDevisPosXLS
+	}
+}
