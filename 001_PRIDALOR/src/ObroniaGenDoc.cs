@@ -4,7 +4,7 @@ namespace PRIDALOR.ObroniaPrinting.DocGen
 {
     public class GenDocLink
     {
-        public CRB.DevisPosition  d_dPos;
+        public LANLAVIK.DevisPosition  d_dPos;
         public Run                d_posNum;
 
         public GenDocLink()

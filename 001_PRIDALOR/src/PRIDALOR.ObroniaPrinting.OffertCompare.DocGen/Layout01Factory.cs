@@ -57,7 +57,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint
         private void InitMinLabelTextW(Aspose.Words.PageSetup secPgSetup)
         {
             System.Boolean narrow = true;
-            if (d_opts.d_FontWidthKind == UserPrintOptions.TextSizeKind.eWide)
+            if (d_opts.d_FontWidthKind == UserPrintOptions.FontWidthKind.eRegular)
             {
                 narrow = false;
             }
@@ -73,7 +73,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint
             d_mainTabCellWs.WNeededPerOffertPNTS = System.Double.NaN;
             if (d_config.d_bodyNumberFontSize <= 6.0)
             {
-                if (d_config.d_BodyFontWidthKind == InternalConfig.FontWidthKind.eFixed)
+                if (d_config.d_BodyFontWidthKind == InternalConfig.FontWidthKind.eRegular)
                 {
                     d_mainTabCellWs.WNeededPerOffertPNTS = 120.0;
                 }
@@ -85,7 +85,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint
             if ((6.0 < d_config.d_bodyNumberFontSize) &&
                 (d_config.d_bodyNumberFontSize <= 12.0))
             {
-                if (d_config.d_BodyFontWidthKind == InternalConfig.FontWidthKind.eFixed)
+                if (d_config.d_BodyFontWidthKind == InternalConfig.FontWidthKind.eRegular)
                 {
                     d_mainTabCellWs.WNeededPerOffertPNTS = 240.0;
                 }

@@ -4,11 +4,11 @@ using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using Aspose.Words.Drawing;
-using PRIDALOR.DartusPrinting.Devis.DocGen;
+using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.LIB.DartusToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
     public class MengengliederungPrintBlockPart
     {
@@ -54,7 +54,7 @@ namespace PRIDALOR.DartusPrinting.DocPrint
         {
             this.d_parPrintBlock = parPb;
 
-            if (d_parPrintBlock.d_srcLevel == CRB.ePosLevel.G || d_parPrintBlock.d_srcLevel == CRB.ePosLevel.W)
+            if (d_parPrintBlock.d_srcLevel == LANLAVIK.ePosLevel.G || d_parPrintBlock.d_srcLevel == LANLAVIK.ePosLevel.W)
             {
                 d_printColGroup03and04 = false;
             }

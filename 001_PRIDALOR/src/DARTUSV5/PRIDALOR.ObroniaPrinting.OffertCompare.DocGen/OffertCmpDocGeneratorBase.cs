@@ -7,7 +7,7 @@ using Aspose.Words.Tables;
 using PRIDALOR.ObroniaPrinting.DocGen;
 using ATools = PRIDALOR.ObroniaPrinting.DocPrint.ATools;
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 
 /*---------------------------------------------------------------------------*/
 
@@ -253,7 +253,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
             return sec;
         }
 
-        protected void FormatAsDistanceHolderEmptyParagraph(ref Paragraph pE, double distMM, bool pageBreak)
+        protected void FormatAsDistanceHolderEmptyParagraph(ref Paragraph pE, double distMM, bool pageBreak = false)
         {
             d_fact.FormatAsDistanceHolderEmptyParagraph(ref pE, distMM, pageBreak);
         }
@@ -357,7 +357,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
         /// </summary>
         /// <param name="pSubTmg"></param>
         /// <param name="generateTestData"></param>
-        protected void FormatAsTmgKeyText(PrintDataSubElement pSubTmg, List<BaseLayoutFactory.TextLineFmt> sTFmtList01, out List<BaseLayoutFactory.TextLineFmt> sTFmtList02, bool generateTestData)
+        protected void FormatAsTmgKeyText(PrintDataSubElement pSubTmg, List<BaseLayoutFactory.TextLineFmt> sTFmtList01, out List<BaseLayoutFactory.TextLineFmt> sTFmtList02, bool generateTestData = false)
         {
             sTFmtList02 = null;
 

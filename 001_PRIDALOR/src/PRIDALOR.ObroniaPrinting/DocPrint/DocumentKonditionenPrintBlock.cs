@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CRBCore.Basedata;
 
 using Aspose.Words;
 using Aspose.Words.Tables;
 
 using PRIDALOR.LIB;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 
 using PRIDALOR.LANLAVIK;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;

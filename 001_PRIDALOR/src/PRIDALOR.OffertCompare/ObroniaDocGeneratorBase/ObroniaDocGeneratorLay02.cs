@@ -8,7 +8,6 @@ using Microsoft.Win32;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using Aspose.Words.Drawing;
-using PRIDALOR.ObroniaPrinting.OffertCompare.DataMngt;
 
 namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
 {

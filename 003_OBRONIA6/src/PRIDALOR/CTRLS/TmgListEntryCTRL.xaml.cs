@@ -1,5 +1,3 @@
-using PRIDALOR.DM;
-using PRIDALOR.FE;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

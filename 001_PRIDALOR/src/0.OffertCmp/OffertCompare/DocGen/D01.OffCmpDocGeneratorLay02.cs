@@ -16,11 +16,8 @@ using Aspose.Words.Tables;
 using Aspose.Words.Fonts;
 using Aspose.Words.Shaping;
 
-using PRIDALOR.Fnd;
-using PRIDALOR.FndLogBook;
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
-using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory;
-using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.Layout02Factory;
+using static PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory;
 using Lay02Factory = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.Layout02Factory;
 
 namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen

@@ -6,9 +6,8 @@ using Aspose.Words;
 using Aspose.Words.Tables;
 
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.Zuordnungen;
 using PRIDALOR.LIB;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 
 

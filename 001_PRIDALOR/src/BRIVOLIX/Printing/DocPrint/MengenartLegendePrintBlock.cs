@@ -4,8 +4,7 @@ using System.Drawing;
 using Aspose.Words;
 using Aspose.Words.Tables;
 
-using PRIDALOR.LIB.TecData;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 
 namespace PRIDALOR.ObroniaPrinting.DocPrint
 {

@@ -3,8 +3,7 @@ using System;
 using Aspose.Words;
 using Aspose.Words.Tables;
 
-using PRIDALOR.LIB.TecData;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 
 using System.Drawing;
 

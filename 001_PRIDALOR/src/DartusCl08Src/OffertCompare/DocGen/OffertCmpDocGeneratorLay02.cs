@@ -1,19 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PRIDALOR.DartusModel;
-using PRIDALOR.DartusSqlDao;
-using PRIDALOR.DartusDataImport.Firma;
-using PRIDALOR.DartusCommon.ConfigValues;
-using PRIDALOR.DartusCommon.ConfigFiles;
-using PRIDALOR.DartusPrinting.OffertCompare.DocPrint;
-using PRIDALOR.DartusPrinting.OffertCompare.DocPrint.BaseLayoutFactory;
-using PRIDALOR.DartusPrinting.OffertCompare.DocPrint.Layout01Factory;
-using PRIDALOR.DartusPrinting.OffertCompare.DocPrint.Layout02Factory;
-using PRIDALOR.Mgmt;
-using PRIDALOR.DartusPrinting.OffertCompare.DocMerge;
+using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
+using static PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory;
 
-namespace PRIDALOR.DartusPrinting.OffertCompare.DocGen
+namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
 {
     public partial class OffertCmpDocGeneratorLay02 : OffertCmpDocGeneratorBase, System.IDisposable
     {

@@ -121,7 +121,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
             var rawPosnumStr1 = ((Position)dPos).Posnum.ToString(eToStringFormat.ePrint);
 
-            this.d_sPosNum = PRIDALOR.LIB.ObroniaToolBox02.PosNumPrintFormatter.FormatUsingTabStop(rawPosnumStr1, ((Position)dPos).Posnum.IsReservefenster(), ((Position)dPos).Postext.IsSpezialposition, markerExist, sMarker, IsVar99);
+            this.d_sPosNum = PRIDALOR.LIB.DartusToolBox02.PosNumPrintFormatter.FormatUsingTabStop(rawPosnumStr1, ((Position)dPos).Posnum.IsReservefenster(), ((Position)dPos).Postext.IsSpezialposition, markerExist, sMarker, IsVar99);
         }
 
         // ==========================================================================================

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Aspose.Words;
 using Aspose.Words.Tables;
-using PRIDALOR.ObroniaDB;
 
 namespace PRIDALOR.ObroniaPrinting.DocPrint {
     /// <summary>

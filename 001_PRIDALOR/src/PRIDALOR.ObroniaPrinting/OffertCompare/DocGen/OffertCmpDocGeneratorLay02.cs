@@ -4,19 +4,12 @@ using System.Drawing;
 
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
 
-using PRIDALOR.CoreLib.FileHandling;
-using PRIDALOR.CoreLib.InfoMessaging.Events;
-using PRIDALOR.OfferteExplorer.UIMessaging.DataContainer;
-using PRIDALOR.OfferteExplorer.UIMessaging.Element;
-using PRIDALOR.OfferteExplorer.UIMessaging.Event;
 
 using Aspose.Words;
 using Aspose.Words.Drawing;
 using Aspose.Words.Lists;
 using Aspose.Words.Tables;
 
-using QuadalioLib.SysEx.Dialog;
-using PRIDALOR.OfferteExplorer.Localisation.Services;
 
 namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
 {

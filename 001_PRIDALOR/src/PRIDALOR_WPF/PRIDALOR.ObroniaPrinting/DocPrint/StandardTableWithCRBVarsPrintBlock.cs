@@ -49,7 +49,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         /// see also: DirectATextOnlyPrintBlock 
         /// </summary>
         /// <param name="dPosLv"></param>
-        public StandardTableWithCRBVarsPrintBlock(CRB.ePosLevel dPosLv)
+        public StandardTableWithCRBVarsPrintBlock(LANLAVIK.ePosLevel dPosLv)
         {
             d_srcLevel = dPosLv;
             d_sPosLines = new System.Collections.Generic.List<PrintTextLine>();
@@ -60,7 +60,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         /// <summary>
         /// Configure the actual position text to be printed and stoe it in a DataMember
         /// </summary>
-        /// <param name="dPos">CRB.KatalogPosition</param>
+        /// <param name="dPos">LANLAVIK.KatalogPosition</param>
         public void SetMainText(KatalogPosition dPos, bool hasMEGL) //20200731
         {
             // OBRONIA Anforderung Ausgabe CRB Variationsnummer - TAB als zweites Zeichen
@@ -188,9 +188,9 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             bool hasEco = !String.IsNullOrEmpty(sEcoDE);
 
             bool isVar99 = IsFirstPosVar99(dPos);
-            String sPosNum = dPos.Posnum.ToString(CRB.eToStringFormat.ePretty);
+            String sPosNum = dPos.Posnum.ToString(LANLAVIK.eToStringFormat.ePretty);
 
-            d_sPosNum = ObroniaToolBox02.PosNumPrintFormatter.FormatUsingTabStop(sPosNum, dPos.Posnum.IsReservefenster(), dPos.Postext.IsSpezialposition, hasEco, sEcoDE, isVar99);
+            d_sPosNum = DartusToolBox02.PosNumPrintFormatter.FormatUsingTabStop(sPosNum, dPos.Posnum.IsReservefenster(), dPos.Postext.IsSpezialposition, hasEco, sEcoDE, isVar99);
         }
 
 
@@ -603,7 +603,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                     if (d_writeCRBVarNums && paraForVarNum != null)
                     {
-                        Run runv = new Run(aDoc, ObroniaToolBox02.IntToObroniaVarNummer(item.d_iVarNum));
+                        Run runv = new Run(aDoc, DartusToolBox02.IntToDartusVarNummer(item.d_iVarNum));
                         ApplyFontNameAndSize(runv, false);
                         paraForVarNum.ChildNodes.Add(runv);
                     }
@@ -674,7 +674,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                     if (d_writeCRBVarNums && paraForVarNum != null)
                     {
-                        Run runv = new Run(aDoc, ObroniaToolBox02.IntToObroniaVarNummer(item.d_iVarNum));
+                        Run runv = new Run(aDoc, DartusToolBox02.IntToDartusVarNummer(item.d_iVarNum));
                         ApplyFontNameAndSize(runv, false);
                         paraForVarNum.ChildNodes.Add(runv);
                     }
@@ -732,7 +732,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                     if (!String.IsNullOrEmpty(item1.AlternateGroup.Code) && item1.IsAlternateVar && !d_prependMarkers)
                     {
-                        string sMarkAlt = ObroniaToolBox02.SPrintingAlternVarSign;
+                        string sMarkAlt = DartusToolBox02.SPrintingAlternVarSign;
                         Paragraph paraForLastText = null;
                         if (subCellForMarker.FirstParagraph == null)
                         {

@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Text;
 using Form = System.Windows.Forms.Form;
 
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
 	public class ATools
 	{	// *Methods*
@@ -187,7 +187,7 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 		/// <summary>
 		/// Formats the paragraph as an empty spacer of the given height.
 		/// </summary>
-		public static void FormatAsDistanceHolderEmptyParagraph(ref Aspose.Words.Paragraph pE, double distMM, bool pageBreak)
+		public static void FormatAsDistanceHolderEmptyParagraph(ref Aspose.Words.Paragraph pE, double distMM, bool pageBreak = false)
 		{
 			pE.ParagraphFormat.LineSpacingRule = LineSpacingRule.Exactly;
 			pE.ParagraphFormat.LineSpacing = ConvertUtil.MillimeterToPoint(distMM);

@@ -1,4 +1,4 @@
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
 	public class AppendPrintParams
 	{

@@ -10,10 +10,9 @@ using MessageBox = System.Windows.MessageBox;
 using PRIDALOR;
 using PRIDALOR.LANLAVIK;
 
-using PRIDALOR.AppTools;
 using Aspose.Words.Fields;
 
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
 	public class PrintToolBox03
 	{

@@ -9,10 +9,7 @@ using System.Drawing;
 
 
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.ObroniaPrinting.Ausmasse;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
-using PRIDALOR.Core.MngHelper;
-using CoreManagedClassesLib.MngObjects;
 
 
 namespace PRIDALOR.ObroniaPrinting.DocPrint

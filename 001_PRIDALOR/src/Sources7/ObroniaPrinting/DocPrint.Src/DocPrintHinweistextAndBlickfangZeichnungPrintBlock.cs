@@ -10,8 +10,6 @@ using System.Drawing;
 
 using PRIDALOR.LANLAVIK;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
-using PRIDALOR.Core.MngHelper;
-using CoreManagedClassesLib.MngObjects;
 
 
 namespace PRIDALOR.ObroniaPrinting.DocPrint
@@ -296,7 +294,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                           Boolean heightSpecFits = true;
                           Boolean widthSpecFits  = true;
 
-                          if( d_showSpec == ImgShowSpec.eStretchToFixHeight || ( d_showSpec == ImgShowSpec.eUndefined && d_showSpecFallback == ImgShowSpec.eStretchToFixHeight ) )
+                          if( d_showSpec == ImgShowSpec.eStretchToFixHeight || ( d_showSpec == ImgShowSpec.eKeepOrigSizeIf && d_showSpecFallback == ImgShowSpec.eStretchToFixHeight ) )
                           {
                             newHeightScaleFactor = maxHeight / iSize.HeightPoints;
                             newWidthScaleFactor  = dRandWs   / iSize.WidthPoints;
@@ -305,7 +303,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                             widthSpecFits  = iSize.WidthPoints  > dRandWs;
                           }
 
-                          if( d_showSpec == ImgShowSpec.eStretchToFixWidth || ( d_showSpec == ImgShowSpec.eUndefined && d_showSpecFallback == ImgShowSpec.eStretchToFixWidth ) )
+                          if( d_showSpec == ImgShowSpec.eStretchToFixWidth || ( d_showSpec == ImgShowSpec.eKeepOrigSizeIf && d_showSpecFallback == ImgShowSpec.eStretchToFixWidth ) )
                           {
                             // --> careful: this is the pic inserted height: the orig pic size is bigger
                             double tmp = iSize.HeightPoints * origHeightScaleFactor;
@@ -323,14 +321,14 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                           Boolean origSizeFits = heightSpecFits == false && widthSpecFits == false;
                           // else sizes have to be scaled below
 
-                          if( d_showSpec == ImgShowSpec.eUndefined && origSizeFits == true )
+                          if( d_showSpec == ImgShowSpec.eKeepOrigSizeIf && origSizeFits == true )
                           {
                             aShp.Height = iSize.HeightPoints;
                             aShp.Width  = iSize.WidthPoints;
                           }
                           else
                           {
-                            ImgShowSpec actImgShowSpec = d_showSpec == ImgShowSpec.eUndefined 
+                            ImgShowSpec actImgShowSpec = d_showSpec == ImgShowSpec.eKeepOrigSizeIf 
                                                        ? d_showSpecFallback 
                                                        : d_showSpec 
                                                        ;

@@ -9,7 +9,6 @@ using System.Drawing;
 
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
 using PRIDALOR.ObroniaPrinting.DocGen;
-using PRIDALOR.ObroniaPrinting.OffertCompare.Analyze;
 using ATools = PRIDALOR.ObroniaPrinting.DocPrint.ATools;
 using TextLineFmt = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory.TextLineFmt;
 
@@ -18,11 +17,8 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
     /// <summary> Klasse, die Dokument f. Offertvergleich erzeugt (Layout 02) </summary>
     public partial class OffertCmpDocGeneratorLay02 : OffertCmpDocGeneratorBase, IDisposable
     {
-        private Layout02Factory d_fact02 = null;
-        private OffertCmpPrintData d_pD = null;
 
         private readonly Lay02OffertDataMgr d_offDataMgr = new Lay02OffertDataMgr();
-        private readonly PosTextStatistics d_posTextDiffStats = new PosTextStatistics();
 
         public OffertCmpDocGeneratorLay02()
         {

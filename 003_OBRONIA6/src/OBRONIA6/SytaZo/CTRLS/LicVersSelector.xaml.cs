@@ -30,7 +30,7 @@ namespace PRIDALOR.CTRLS
                                              NotifyCollectionChangedEventArgs e)
         {
             GridView view = d_listView.View as GridView;
-            view.ResetColumnWidths();
+            CTRLExtensions.ResetColumnWidths(view, null);
         }
         private void SetSortOrder()
         {

@@ -44,7 +44,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                     //  varnum from ??; stepwise increment; only once! test_vcnt
                     bool isNextVar = false;
-                    int iVar = ObroniaToolBox02.ObroniaVarNummerToInt(curZ.VariableNr);
+                    int iVar = DartusToolBox02.DartusVarNummerToInt(curZ.VariableNr);
                     if (test_vcnt.Count == 0 )
                     {
                         isNextVar = true;
@@ -106,14 +106,14 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                     Textzeile curZ = (crbTxZ as Textzeile);
 
                     //  check for new Variable
-                    int iVar = ObroniaToolBox02.ObroniaVarNummerToInt(curZ.VariableNr);
+                    int iVar = DartusToolBox02.DartusVarNummerToInt(curZ.VariableNr);
                     if (iVar != iLastVarNum)
                     {
                         iLastVarNum = iVar;
                         addLineContinueUserMarker = false;
                     }
 
-                    int iL = ObroniaToolBox02.ObroniaLineNummerToInt(curZ.ZeileNr);
+                    int iL = DartusToolBox02.DartusLineNummerToInt(curZ.ZeileNr);
 
                     ToPrintTxPos(isReservePos, prependMarkers, ref addLineContinueUserMarker, iVar,  iFirstTextLineNummer, iL, curZ, ref edTxPos);
                 }
@@ -130,7 +130,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                 string sPosText = curZ.Text;
                 if ( prependMarkers && curZ.IsAlternVar && iL == iFirstLineNum)
                 {
-                    sPosText = sPosText.Insert(0, ObroniaToolBox02.SPrintingAlternVarSign);
+                    sPosText = sPosText.Insert(0, DartusToolBox02.SPrintingAlternVarSign);
                 }
 
                 //  add new fix text position
@@ -162,11 +162,11 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                             if (curZ.IsAlternVar && iL == iFirstLineNum)
                             {
-                                sSign = ObroniaToolBox02.SPrintingAlternVarSign;
+                                sSign = DartusToolBox02.SPrintingAlternVarSign;
                             }
                             else if (addLineContinueUserMarker)
                             {
-                                sSign = ObroniaToolBox02.SPrintingUserMarkerSign;
+                                sSign = DartusToolBox02.SPrintingUserMarkerSign;
                             }
                             if (!string.IsNullOrEmpty(sSign))
                             {
@@ -221,7 +221,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                             int var_beginnnr = -1;
 
                             bool dummy, dummy2;
-                            if (ObroniaToolBox02.IsUserMarkerValidFor(thrd_beginnnr, sVar, out dummy, out dummy2))
+                            if (DartusToolBox02.IsUserMarkerValidFor(thrd_beginnnr, sVar, out dummy, out dummy2))
                             {
                                 var_beginnnr = thrd_beginnnr;
                             }
@@ -236,11 +236,11 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                                 if (curZ.IsAlternVar && iL == iFirstLineNum)
                                 {
-                                    sSign = ObroniaToolBox02.SPrintingAlternVarSign;
+                                    sSign = DartusToolBox02.SPrintingAlternVarSign;
                                 }
                                 else if (var_beginnnr != -1 || addLineContinueUserMarker)
                                 {
-                                    sSign = ObroniaToolBox02.SPrintingUserMarkerSign;
+                                    sSign = DartusToolBox02.SPrintingUserMarkerSign;
                                 }
                                 if (!string.IsNullOrEmpty(sSign))
                                 {

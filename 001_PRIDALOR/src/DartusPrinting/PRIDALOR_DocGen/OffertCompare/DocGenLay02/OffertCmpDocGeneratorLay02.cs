@@ -7,16 +7,15 @@ using System.Security.Cryptography;
 
 using System.Windows;
 
-using PRIDALOR.DartusPrinting.OffertCompare.DocPrint;
+using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
 
-using PRIDALOR.DartusPrinting.Views;
 using System.CodeDom.Compiler;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using Aspose.Words.Drawing;
 
 
-namespace PRIDALOR.DartusPrinting.OffertCompare.DocGen
+namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
 {
     public partial class OffertCmpDocGeneratorLay02: OffertCmpDocGeneratorBase, IDisposable
     {

@@ -7,13 +7,11 @@ using Aspose.Words;
 using Aspose.Words.Tables;
 
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 
-using PRIDALOR.ObroniaPrinting.DocLib;
 
-using PRIDALOR.LIB.WInterop;
 
 
 

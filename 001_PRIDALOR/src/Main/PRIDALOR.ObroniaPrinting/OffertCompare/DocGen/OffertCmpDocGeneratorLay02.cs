@@ -2,20 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Pridalor.ObroniaOne.FileIO;
-using Pridalor.ObroniaOne.Globals;
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
 using PRIDALOR.ObroniaPrinting.DocPrint;
-using PRIDALOR.ObroniaPrinting.Globals;
-using PRIDALOR.V5.Globals;
-using PRIDALOR.V5.Model.CmpOffert.DataAccess;
-using PRIDALOR.V5.Model.CmpPrintData.BusinessLogic;
-using PRIDALOR.V5.Model.CmpPrintData.DataAccess;
-using PRIDALOR.V5.Events;
-using PRIDALOR.V5.Model.Cmp01.Events;
-using PRIDALOR.V5.Model.CmpPrintData.Events;
-using PRIDALOR.V5.Wpf.Offert;
-using PRIDALOR.V5.Wpf.Offert.EditOffert;
 using TextLineFmt = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory.TextLineFmt;
 
 namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen

@@ -335,7 +335,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
 								if (!string.IsNullOrEmpty(pdEle.TheOffData.SMultiLineUserComment))
 								{
 									var richComment = pdEle.TheOffData.SMultiLineUserComment;
-									var lines = PRIDALOR.LIB.ObroniaToolBox02.SplitIntoHardLineBreakParts(richComment);
+									var lines = PRIDALOR.LIB.DartusToolBox02.SplitIntoHardLineBreakParts(richComment);
 									foreach (string s in lines)
 									{
 										this.SUserCommentLines.Add(s);

@@ -36,35 +36,20 @@ using AspLineS = Aspose.Words.LineStyle;
 using AspBorder = Aspose.Words.BorderType;
 using AspBreakType = Aspose.Words.ControlChar;
 
-using OBRONIA.DartInfo;
 
-using PRIDALOR.Excel;
-using PRIDALOR.Database;
 
-using PRIDALOR.Bieter;
-using PRIDALOR.Kostengruppen;
-using PRIDALOR.Kostengruppen.BieterKostengruppe;
 
-using PRIDALOR.CheckOfferAwardLists;
-using PRIDALOR.DocPrint.CheckOfferOrAward;
 using PRIDALOR.ObroniaPrinting;
 using PRIDALOR.ObroniaPrinting.DocPrint;
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
 
-using OBRONIACommonLibs.General;
-
-using PRIDALOR.AVAVTypeAccess;
 
 
-using PRIDALOR.DocPrint;
-using PRIDALOR.DocPrint.DocGen;
-using PRIDALOR.DocPrint.DocInsertVar;
 
-using PRIDALOR.ObroniaPrinting.OffertCompare.OffertAnalysis;
+
 
 using PRIDALOR.ObroniaPrinting.DocGen;
 
-using DartInfoDocPrintsFieldDescriptor = OBRONIA.DartInfo.DartInfoDocPrintsHtmlDocPrintPreviewRundown.DartInfoDocPrintsFieldDescriptor;
 
 namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen {
  public partial class OffertCmpDocGeneratorLay02 : OffertCmpDocGeneratorBase, IDisposable {
@@ -453,7 +438,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen {
     int iNum1 = 0;
     foreach(PosTextDiffElement.PosTextDiffCode pCode in enumListOfPosTextDiffCodes) {
      iNum1 ++;
-     if(pCode != PosTextDiffElement.PosTextDiffCode.ePosTextCodeEmpty) {
+     if(pCode != PosTextDiffElement.PosTextDiffCode.eNone) {
       int iii = d_posTextDiffStats.CodesToGather.Count;
       bool bCodeEntryEmpty = !d_posTextDiffStats.CodesToGather.Contains(pCode);
 

@@ -1,4 +1,4 @@
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
 	using System;
 	using System.Collections.Generic;
@@ -6,8 +6,8 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 	using System.Linq;
 	using Aspose.Words;
 	using Aspose.Words.Tables;
-	using CRB;
-	using DartusPrinting.Devis.DocGen;
+	using PRIDALOR.LANLAVIK;
+	using ObroniaPrinting.Devis.DocGen;
 	using DocGen;
 
 	public class HeaderPrintBlock : HeaderFooterPrintBlock, IPrintableBlock
@@ -518,7 +518,7 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 
 			switch (d_headerFrameKind)
 			{
-				case PRIDALOR.DartusPrinting.DocGen.DocHeaderFrameKindE.eSingleLTRB:
+				case PRIDALOR.ObroniaPrinting.DocGen.DocHeaderFrameKindE.eSingleLTRB:
 					{
 						ATools.DrawTableBorders(table,
 							Aspose.Words.LineStyle.Single, Aspose.Words.LineStyle.Single,
@@ -527,7 +527,7 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 					}
 					break;
 
-				case PRIDALOR.DartusPrinting.DocGen.DocHeaderFrameKindE.eDoubleLinesTB:
+				case PRIDALOR.ObroniaPrinting.DocGen.DocHeaderFrameKindE.eDoubleLinesTB:
 					ATools.DrawTableBorders(table,
 					Aspose.Words.LineStyle.None, Aspose.Words.LineStyle.ThinThickMediumGap,
 					Aspose.Words.LineStyle.None, Aspose.Words.LineStyle.ThickThinMediumGap,

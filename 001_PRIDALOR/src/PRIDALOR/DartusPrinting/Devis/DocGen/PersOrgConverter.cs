@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace PRIDALOR.DartusPrinting.Devis.DocGen
+namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
 {
     public class PersOrgConverter
     {
@@ -49,7 +49,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
                         List<string> sLinesP = null;
                         if (po.Organisation.PostAdresse.Count >= 1)
                         {
-                            CRB.PostAdressen poa = po.Organisation.PostAdresse[0];
+                            LANLAVIK.PostAdressen poa = po.Organisation.PostAdresse[0];
                             PostAdresse2DocLines(eUsg, eLnsFmt, poa, out sLinesP);
                         }
 
@@ -91,7 +91,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
                         string s = "";
                         if (po.Organisation.PostAdresse.Count >= 1)
                         {
-                            CRB.PostAdressen poa = po.Organisation.PostAdresse[0];
+                            LANLAVIK.PostAdressen poa = po.Organisation.PostAdresse[0];
                             s = Land2DocLine(eUsg, poa);
                         }
 
@@ -102,7 +102,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
                         string s = "";
                         if (po.Organisation.TelecomAdresse.Count >= 1)
                         {
-                            CRB.TelecomAdressen poa = po.Organisation.TelecomAdresse[0];
+                            LANLAVIK.TelecomAdressen poa = po.Organisation.TelecomAdresse[0];
                             s = TelefonNum2DocLine(eUsg, poa);
                         }
 
@@ -113,7 +113,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
                         string s = "";
                         if (po.Organisation.TelecomAdresse.Count >= 1)
                         {
-                            CRB.TelecomAdressen poa = po.Organisation.TelecomAdresse[0];
+                            LANLAVIK.TelecomAdressen poa = po.Organisation.TelecomAdresse[0];
                             s = EMail2DocLine(eUsg, poa);
                         }
 
@@ -133,7 +133,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
 
         }
 
-        private void PostAdresse2DocLines(eUsage eUsg, eLinesFmt eLnsFmt, CRB.PostAdressen poa, out List<string> sLines)
+        private void PostAdresse2DocLines(eUsage eUsg, eLinesFmt eLnsFmt, LANLAVIK.PostAdressen poa, out List<string> sLines)
         {
             sLines = null;
 
@@ -206,7 +206,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
                 }
             }
         }
-        private void TelecomAdresse2DocLines(eUsage eUsg, eLinesFmt eLnsFmt, CRB.TelecomAdressen toa, out List<string> sLines)
+        private void TelecomAdresse2DocLines(eUsage eUsg, eLinesFmt eLnsFmt, LANLAVIK.TelecomAdressen toa, out List<string> sLines)
         {
             sLines = null;
 
@@ -269,7 +269,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
             }
         }
 
-        private string Land2DocLine(eUsage eUsg, CRB.PostAdressen poa)
+        private string Land2DocLine(eUsage eUsg, LANLAVIK.PostAdressen poa)
         {
             string s = "";
 

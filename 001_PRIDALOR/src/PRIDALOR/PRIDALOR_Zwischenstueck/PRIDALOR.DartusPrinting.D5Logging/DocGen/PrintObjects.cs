@@ -1,10 +1,10 @@
 #region using ...
 using System;
 using System.Collections.Generic;
-using PRIDALOR.DartusPrinting.DocGen;
+using PRIDALOR.ObroniaPrinting.DocGen;
 #endregion
 
-namespace PRIDALOR.DartusPrinting.D5_Logging.DocGen
+namespace PRIDALOR.ObroniaPrinting.D5_Logging.DocGen
 {
     public class PrintDataLabel
     {

@@ -2,15 +2,14 @@
 using Aspose.Words.Tables;
 using Aspose.Words.Fields;
 
-using PRIDALOR.DartusPrinting.DocPrint;
+using PRIDALOR.ObroniaPrinting.DocPrint;
 
 using Aspose.Words;
 
-using static PRIDALOR.D5Constants;
-using PRIDALOR.DartusPrinting.D5_Logging.DocGen;
+using PRIDALOR.ObroniaPrinting.D5_Logging.DocGen;
 #endregion
 
-namespace PRIDALOR.DartusPrinting.D5_Logging.DocPrint
+namespace PRIDALOR.ObroniaPrinting.D5_Logging.DocPrint
 {
     public class Layout01 : LayoutFactory
     {

@@ -7,13 +7,12 @@ using System.Drawing;
 using Aspose.Words.Tables;
 using Aspose.Words.Fields;
 
-using PRIDALOR.DartusPrinting.DocPrint;
+using PRIDALOR.ObroniaPrinting.DocPrint;
 using Aspose.Words;
-using static PRIDALOR.D5Constants;
-using PRIDALOR.DartusPrinting.D5_Logging.DocGen;
+using PRIDALOR.ObroniaPrinting.D5_Logging.DocGen;
 #endregion
 
-namespace PRIDALOR.DartusPrinting.D5_Logging.DocPrint
+namespace PRIDALOR.ObroniaPrinting.D5_Logging.DocPrint
 {
     public abstract class LayoutFactory
     {

@@ -8,7 +8,6 @@ using Aspose.Words;
 using Aspose.Words.Fields;
 using Aspose.Words.Tables;
 using System.Linq.Expressions;
-using PRIDALOR.OBRONIA;
 
 namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
@@ -214,12 +213,12 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             string rsItem = "";
             if (dPos.Posnum.Level() == ePosLevel.eKapitel)
             {
-                string kuerz = ObroniaToolBox02.ObroniaNumCodeToCRBLang(dPos.Posnum.Posnum.Substring(3, 1));
+                string kuerz = DartusToolBox02.DartusNumCodeToCRBLang(dPos.Posnum.Posnum.Substring(3, 1));
                 string sprach = kuerz.Substring(0, 1).ToUpper();
 
                 DevisPosition lDvsPos = dPos as DevisPosition;
                 string a2VersY = dPos.Posnum.Posnum.Substring(4, 2);
-                ObroniaToolBox02.VersYear2Validator lVersVal = new ObroniaToolBox02.VersYear2Validator(a2VersY);
+                DartusToolBox02.VersYear2Validator lVersVal = new DartusToolBox02.VersYear2Validator(a2VersY);
                 if (lVersVal.IsValidVersYear)
                 {
                     string v4Y = lVersVal.Year4;

@@ -1,6 +1,6 @@
 using Aspose.Words;
 
-namespace PRIDALOR.DartusPrinting.D5_Logging.DocPrint
+namespace PRIDALOR.ObroniaPrinting.D5_Logging.DocPrint
 {
   public class HeaderDocPartTableCellWs
   {
@@ -25,7 +25,7 @@ namespace PRIDALOR.DartusPrinting.D5_Logging.DocPrint
 
     private double ColHdDocPNTS(PageSetup secPgSetup, double prozRest)
     {
-      double fullAreaWPnts = PRIDALOR.DartusPrinting.DocPrint.ATools.CalcPrintAreaWPnts(secPgSetup);
+      double fullAreaWPnts = PRIDALOR.ObroniaPrinting.DocPrint.ATools.CalcPrintAreaWPnts(secPgSetup);
       double fixSizesPnts = ColHdDocRightLabelPNTS(secPgSetup) + ColHdDocRightDataPNTS(secPgSetup);
       double maxColPnts = (fullAreaWPnts - fixSizesPnts) * (prozRest / 100d);
       return maxColPnts;
@@ -60,14 +60,14 @@ namespace PRIDALOR.DartusPrinting.D5_Logging.DocPrint
     #region RestWidth
     public double AllColsFullSize(PageSetup secPgSetup)
     {
-      double fullAreaWPnts = PRIDALOR.DartusPrinting.DocPrint.ATools.CalcPrintAreaWPnts(secPgSetup);
+      double fullAreaWPnts = PRIDALOR.ObroniaPrinting.DocPrint.ATools.CalcPrintAreaWPnts(secPgSetup);
       double curSize = ConvertUtil.MillimeterToPoint(d_colLabelMM) + ColDataTextPNTS(secPgSetup);
       return curSize;
     }
 
     public double RestAreaWForDataTextPNTS(PageSetup secPgSetup)
     {
-      double fullAreaWPnts = PRIDALOR.DartusPrinting.DocPrint.ATools.CalcPrintAreaWPnts(secPgSetup);
+      double fullAreaWPnts = PRIDALOR.ObroniaPrinting.DocPrint.ATools.CalcPrintAreaWPnts(secPgSetup);
       double reduceToPnts = fullAreaWPnts - ConvertUtil.MillimeterToPoint(d_colLabelMM);
       return reduceToPnts;
     }

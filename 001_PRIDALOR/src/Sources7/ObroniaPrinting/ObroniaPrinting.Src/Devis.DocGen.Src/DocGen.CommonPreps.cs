@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CoreManagedClassesLib.MngObjects;
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.ObroniaPrinting.Ausmasse;
 using PRIDALOR.ObroniaPrinting.DocPrint;
 
 namespace PRIDALOR.ObroniaPrinting.Devis.DocGen

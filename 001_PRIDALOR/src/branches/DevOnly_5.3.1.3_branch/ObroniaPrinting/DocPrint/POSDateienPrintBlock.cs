@@ -27,7 +27,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             d_parPrintBlock = parPb;
         }
 
-        public void SetPosDateien(CRB.DevisPosition dPos)
+        public void SetPosDateien(LANLAVIK.DevisPosition dPos)
         {
             ConvertToPrintPOSDATA(dPos);
         }
@@ -37,7 +37,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             d_tabPOSDAT = d_parPrintBlock.BuildPOSDATA_Table(aDoc, d_dataList);
         }
 
-        private void ConvertToPrintPOSDATA(CRB.DevisPosition dPos)
+        private void ConvertToPrintPOSDATA(LANLAVIK.DevisPosition dPos)
         {
             if (d_parPrintBlock.d_thePrintDokTypeInfo.ItsDokType == Devis.DocGen.DokumentType.eNotSet)
             {
@@ -55,7 +55,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                     foreach (string sVar in lsVariablen)
                     {
-                        CRB.PosDateien pds = dPos.Kontextdaten.getPosDateienZuVariable(sVar);
+                        LANLAVIK.PosDateien pds = dPos.Kontextdaten.getPosDateienZuVariable(sVar);
 
                         if (pds != null)
                         {
@@ -84,7 +84,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                                     int iLn0 = 0;
                                     int iLn = -1;
 
-                                    foreach (CRB.PictureData pdImg in pds.PosPictures)
+                                    foreach (LANLAVIK.PictureData pdImg in pds.PosPictures)
                                     {
                                         iLn0++;
                                         iLn++;
@@ -100,12 +100,12 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                                 if (bOpt23Range ?? false)  //Wenn Bilder vorhanden und in eine Zelle gepackt
                                 {
-                                    List < CRB.PictureData > imgLine = new List<CRB.PictureData>();
-                                    List<List<CRB.PictureData>> iLines = new List<List<CRB.PictureData>>();
+                                    List < LANLAVIK.PictureData > imgLine = new List<LANLAVIK.PictureData>();
+                                    List<List<LANLAVIK.PictureData>> iLines = new List<List<LANLAVIK.PictureData>>();
 
                                     #region Lineare Liste sq in 2-dim Array 
 
-                                    foreach (CRB.PictureData pdSqImg in pds.PosPictures)
+                                    foreach (LANLAVIK.PictureData pdSqImg in pds.PosPictures)
                                     {
                                         if (imgLine.Count < iImgsPerLine)
                                         {
@@ -114,7 +114,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                                         else
                                         {
                                             iLines.Add(imgLine);
-                                            imgLine = new List<CRB.PictureData>();
+                                            imgLine = new List<LANLAVIK.PictureData>();
                                             imgLine.Add(pdSqImg);
                                         }
                                     }
@@ -130,14 +130,14 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                                     int iImgs = 0;
                                     int iLn = -1;
 
-                                    foreach (List<CRB.PictureData> il in iLines)
+                                    foreach (List<LANLAVIK.PictureData> il in iLines)
                                     {
                                         iLn++;
 
                                         DataPOSDAT pd = new DataPOSDAT(DataPOSDAT.Usage.eMultiImageLine);
                                         pd.sVARNR = sVar;
 
-                                        foreach (CRB.PictureData pdImg in il)
+                                        foreach (LANLAVIK.PictureData pdImg in il)
                                         {
                                             iImgs++;
 
@@ -154,7 +154,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                             {
                                 for (int i = 0; i < pds.PosDocuments.Count; i++)
                                 {
-                                    CRB.Mediainfo dokInfo = pds.PosDocuments[i];
+                                    LANLAVIK.Mediainfo dokInfo = pds.PosDocuments[i];
 
                                     DataPOSDAT pd = new DataPOSDAT(DataPOSDAT.Usage.eFileNameLine);
                                     pd.sVARNR = sVar;
@@ -171,7 +171,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
 
 
-        private static void FillPOSDATFromPictureData(DataPOSDAT pdImg, CRB.PictureData picData, int iLn)
+        private static void FillPOSDATFromPictureData(DataPOSDAT pdImg, LANLAVIK.PictureData picData, int iLn)
         {
             pdImg.iMULTIIMAGELINE = iLn;
 

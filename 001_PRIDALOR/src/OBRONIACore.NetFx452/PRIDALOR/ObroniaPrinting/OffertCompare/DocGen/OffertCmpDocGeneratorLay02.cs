@@ -4,19 +4,15 @@ using System.Linq;
 using System.Drawing;
 using PRIDALOR;
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
-using PRIDALOR.ObroniaPrinting.OffertCompare.DocFrags;
-using PRIDALOR.ObroniaPrinting.OffertCompare.Invt;
 using Aspose.Words;
 using Aspose.Words.Drawing;
 using Aspose.Words.Tables;
 using Layout02 = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.Layout02Factory;
 using eLay02ElemContext = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.Layout02Factory.eLay02ElemContext;
-using Layout02FmtInfo = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.Layout02Factory.Layout02FmtInfo;
 using BaseLayoutFactory = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory;
 using TextLineFmt = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory.TextLineFmt;
 using eBaseLayoutElemContext = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory.eElemContext;
 using eBaseLayoutFormatContext = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory.eFormatContext;
-using eBaseLayoutTableType = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.BaseLayoutFactory.eTableType;
 
 namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
 {

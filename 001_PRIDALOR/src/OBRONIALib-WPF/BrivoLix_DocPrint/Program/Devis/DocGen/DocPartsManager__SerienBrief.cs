@@ -4,7 +4,6 @@ using System.Data;
 using PRIDALOR.LIB;
 using Aspose.Words;
 using Aspose.Words.Reporting;
-using PRIDALOR.ObroniaPrinting.Devis.ContentList;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 
 namespace PRIDALOR.ObroniaPrinting
@@ -106,7 +105,7 @@ namespace PRIDALOR.ObroniaPrinting
                         // Adress block: name, street lines, city
                         List<string> sNmsAndAdrList = new List<string>();
                         sNmsAndAdrList.Add(adEntry.SName);
-                        string[] ssLns = ObroniaToolBox02.SplitIntoHardLineBreakParts(adEntry.SStreetAndNumber);
+                        string[] ssLns = DartusToolBox02.SplitIntoHardLineBreakParts(adEntry.SStreetAndNumber);
                         if ((ssLns.Length == 0) || (ssLns.Length == 1))
                         {
                             sNmsAndAdrList.Add(adEntry.SStreetAndNumber);

@@ -6,7 +6,6 @@ using System.IO;
 
 using Aspose.Words;
 using Aspose.Words.Tables;
-using MyUtils;
 
 using PRIDALOR.ObroniaPrinting.DocGen;
 using PRIDALOR.ObroniaPrinting.DocPrint;
@@ -1983,7 +1982,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                         else
                         {
                             achtungsText = "---";
-                            col = PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint.InternalConfig.ColorTextDataMissing;
+                            col = PRIDALOR.ObroniaPrinting.OffertCompare.DocGen.InternalConfig.ColorTextDataMissing;
                         }
 
                         BaseLayoutFactory.TextLineFmt sTFmt = new BaseLayoutFactory.TextLineFmt(achtungsText);

@@ -8,7 +8,6 @@ using Aspose.Words;
 using Aspose.Words.Reporting;
 using Aspose.Words.Tables;
 using Aspose.Words.Saving;
-using PRIDALOR.ObroniaPrinting.Devis.ContentList;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 using System.Collections;
 using Aspose.Words.Drawing;
@@ -160,7 +159,7 @@ namespace PRIDALOR.ObroniaPrinting
 
         // Adds all available D5-specific source objects
         // Handles adding twins
-        public void ExtractMailMergeSourceObjsFrom(CRB.NPKDevis d5Devis)
+        public void ExtractMailMergeSourceObjsFrom(LANLAVIK.NPKDevis d5Devis)
         {
             //
             // Project
@@ -206,7 +205,7 @@ namespace PRIDALOR.ObroniaPrinting
         } // ExtractMailMergeSourceObjsFrom
 
         // Adds several fields as one string-type source
-        private void AddStringListMailMergeSourceObjFor(PersOrgConverter.eLinesFmt eLnsFmt, string sDocTplName, CRB.PersonOrganisation po, PersOrgConverter persOrgConv, PersOrgConverter.eUsage poRole, PersOrgConverter.eExtractFmt eExFmt)
+        private void AddStringListMailMergeSourceObjFor(PersOrgConverter.eLinesFmt eLnsFmt, string sDocTplName, LANLAVIK.PersonOrganisation po, PersOrgConverter persOrgConv, PersOrgConverter.eUsage poRole, PersOrgConverter.eExtractFmt eExFmt)
         {
             List<string> sLns = ExtractPersonAddress(po, poRole, eExFmt, eLnsFmt, persOrgConv);
             AddEmptyStringMarkerIfEmpty(sLns);
@@ -225,7 +224,7 @@ namespace PRIDALOR.ObroniaPrinting
         {
         } // AddEmptyStringMarkerIfEmpty
 
-        private List<string> ExtractPersonAddress(CRB.PersonOrganisation po, PersOrgConverter.eUsage eUsg, PersOrgConverter.eExtractFmt eExFmt, PersOrgConverter.eLinesFmt eLnFmt, PersOrgConverter persOrgConv)
+        private List<string> ExtractPersonAddress(LANLAVIK.PersonOrganisation po, PersOrgConverter.eUsage eUsg, PersOrgConverter.eExtractFmt eExFmt, PersOrgConverter.eLinesFmt eLnFmt, PersOrgConverter persOrgConv)
         {
             List<string> tmpLines;
             persOrgConv.PersOrg2DocLines(eUsg, eExFmt, eLnFmt, po, out tmpLines);

@@ -6,7 +6,6 @@ using System.Data;
 using PRIDALOR.LIB;
 using Aspose.Words;
 using Aspose.Words.Tables;
-using PRIDALOR.ObroniaPrinting.Devis.ContentList;
 using System.Collections;
 
 namespace PRIDALOR.ObroniaPrinting

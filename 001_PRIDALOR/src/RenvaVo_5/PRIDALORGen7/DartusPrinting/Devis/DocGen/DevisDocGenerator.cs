@@ -10,13 +10,12 @@ using Aspose.Words.Tables;
 using Aspose.Words.Reporting;
 using Aspose.Words.Drawing;
 
-using PRIDALOR.LIB.DartusToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.DartusPrinting.DocPrint;
-using PRIDALOR.DartusPrinting.DocGen;
-using PRIDALOR.Extensions;
+using PRIDALOR.ObroniaPrinting.DocPrint;
+using PRIDALOR.ObroniaPrinting.DocGen;
 
-namespace PRIDALOR.DartusPrinting.Devis.DocGen
+namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
 {
     //-------------------------------
     //
@@ -40,7 +39,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
 
         DocPartsManager d_docPartsMgr;
         public DocTemplateResult d_docTplResult;
-        public DartusGenDoc d_deckBlattGenDoc = null;
+        public ObroniaGenDoc d_deckBlattGenDoc = null;
 
         //=========================================
         //
@@ -129,7 +128,7 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
         //      Build()
         //
         //=========================================
-        public DartusGenDoc Build(NPKDevis npkDevis,
+        public ObroniaGenDoc Build(NPKDevis npkDevis,
                                   GenDocUserPrintOptions printOpts)
         {
             d_devisPosList = null;
@@ -174,8 +173,8 @@ namespace PRIDALOR.DartusPrinting.Devis.DocGen
                 GenerateDevis();
 
                 string sDocNameToShow = Path.GetFileName(((IDokument)d_npkDevis).sLoadedFileName);
-                DartusGenDoc theD5Doc
-                               = GetD5Doc(sDocNameToShow, DartusGenDoc.eDocT.eDevis);
+                ObroniaGenDoc theD5Doc
+                               = GetD5Doc(sDocNameToShow, ObroniaGenDoc.eDocT.eDevis);
 
                 return theD5Doc;
             }

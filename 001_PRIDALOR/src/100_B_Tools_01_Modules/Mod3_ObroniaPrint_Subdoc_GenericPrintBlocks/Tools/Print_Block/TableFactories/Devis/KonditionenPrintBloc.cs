@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Controls;
 
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 
 namespace PRIDALOR.ObroniaPrinting.DocPrint

@@ -3,9 +3,9 @@ using Aspose.Words;
 using Aspose.Words.Tables;
 using Aspose.Words.Drawing;
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.DartusPrinting.Devis.DocGen;
+using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
     public class PosPrintBlockFactoryLayout02 : PosPrintBlockFactory
     {
@@ -128,4 +128,4 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 
     }//class PosPrintBlockFactoryLayout02 : PosPrintBlockFactory
 
-}//namespace PRIDALOR.DartusPrinting.DocPrint
+}//namespace PRIDALOR.ObroniaPrinting.DocPrint

@@ -5,9 +5,9 @@ using Aspose.Words.Tables;
 using Aspose.Words.Drawing;
 using System.Drawing;
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.DartusPrinting.Devis.DocGen;
+using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
     public class PosPrintBlockFactoryLayout01 : PosPrintBlockFactory
     {
@@ -536,4 +536,4 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 
     }//class PosPrintBlockFactoryLayout01 : PosPrintBlockFactory
 
-}//namespace PRIDALOR.DartusPrinting.DocPrint
+}//namespace PRIDALOR.ObroniaPrinting.DocPrint

@@ -2,8 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using PRIDALOR.LANLAVIK;
-using PRIDALOR.Utilities.Misc;
-using PRIDALOR.ObroniaPrinting.DocPrint.DataETAP;
+using static PRIDALOR.ObroniaPrinting.DocPrint.DataETAP;
 
 namespace PRIDALOR.ObroniaPrinting.Devis.DocGen {
 

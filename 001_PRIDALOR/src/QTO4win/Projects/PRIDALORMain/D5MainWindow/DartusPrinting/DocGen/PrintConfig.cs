@@ -1,6 +1,6 @@
 using PRIDALOR.D5Constants;
 
-namespace PRIDALOR.DartusPrinting.DocGen
+namespace PRIDALOR.ObroniaPrinting.DocGen
 {
     /// <summary>
     /// This class stores global properties for document printing, witch shall be avaible

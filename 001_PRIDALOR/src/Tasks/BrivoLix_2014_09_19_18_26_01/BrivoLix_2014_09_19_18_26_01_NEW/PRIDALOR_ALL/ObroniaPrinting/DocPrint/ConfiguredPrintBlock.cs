@@ -5,7 +5,7 @@ using Aspose.Words;
 using Aspose.Words.Tables;
 
 using PRIDALOR.D5Constants;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 using PRIDALOR.LANLAVIK;
 using PRIDALOR.ObroniaPrinting.DocGen;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
@@ -1432,7 +1432,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
 
 
-    protected virtual void  ApplyFontNameAndSize( Inline aInl, bool? isOmitSym )
+    protected virtual void  ApplyFontNameAndSize( Inline aInl, bool? isOmitSym = null )
     {
       aInl.Font.Name = this.d_sFontName;
 

@@ -1,10 +1,10 @@
 using Aspose.Words;
 using PRIDALOR.D5Constants;
-using PRIDALOR.DartusPrinting.DocGen;
+using PRIDALOR.ObroniaPrinting.DocGen;
 using System.Drawing;
 
 
-namespace PRIDALOR.DartusPrinting.AsmDevis.DocGen
+namespace PRIDALOR.ObroniaPrinting.AsmDevis.DocGen
 {
     /// <summary>
     /// This class stores properties, which may only be available for this kind of document

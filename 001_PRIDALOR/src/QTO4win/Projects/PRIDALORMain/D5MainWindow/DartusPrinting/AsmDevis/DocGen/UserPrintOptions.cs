@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Media;
-using PRIDALOR.DartusPrinting.DocGen;
+using PRIDALOR.ObroniaPrinting.DocGen;
 
-namespace PRIDALOR.DartusPrinting.AsmDevis.DocGen
+namespace PRIDALOR.ObroniaPrinting.AsmDevis.DocGen
 {
     /// <summary>
     /// Don't implement functionality in this class, especially no file read

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace PRIDALOR.DartusPrinting.DocPrint
+namespace PRIDALOR.ObroniaPrinting.DocPrint
 {
     // Class PrintTxPosFixTextPart - holds one textpart of a textline, the text part is an textstringpiece that does not represent an variable user adding 
     public class PrintTxPosFixTextPart : IPrintTxPosTextPart
@@ -382,4 +382,4 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 
     }//	public class PrintTxPosItemAllFixText : PrintTxPosItem
 
-}//namespace PRIDALOR.DartusPrinting.DocPrint
+}//namespace PRIDALOR.ObroniaPrinting.DocPrint

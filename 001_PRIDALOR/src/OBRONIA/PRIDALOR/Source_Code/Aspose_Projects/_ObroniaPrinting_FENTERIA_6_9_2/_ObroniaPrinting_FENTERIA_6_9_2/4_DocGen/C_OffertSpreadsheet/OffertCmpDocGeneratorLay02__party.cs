@@ -4,16 +4,8 @@ using System.Drawing;
 using System.Linq;
 using PRIDALOR.ObroniaPrinting.OffertCompare;
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
-using OBRONIA4;
-using PRIDALOR.Messages;
-using PRIDALOR.SqlClasses;
-using PRIDALOR.MyOlVersion;
-using PRIDALOR.Libs4;
-using PRIDALOR.Libs4.Excel;
-using PRIDALOR.SqlClasses.Types_4Table;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Win32;
-using PRIDALOR.Libs5;
 using Aspose.Words;
 using Aspose.Words.Drawing;
 using Aspose.Words.Tables;
@@ -24,8 +16,6 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
         #region generate document parts : body parts
 
 
-        private ObroniaPrinting.OffertCompare.DocPrint.Layout02Factory d_fact02 = null;
-        private OffertCmpPrintData d_pD = null;
 
 
         private void GenerateAddressData(Section sec, OffertCmpPrintData pD, List<PrintDataLine.Role> eIgnoreList = null, List<int> skipOffIDList = null, bool ignoreEmptyLabelTextlines = false)
