@@ -1438,7 +1438,7 @@ namespace PRIDALOR.DartusPrinting.DocPrint
 
             paragraph.ParagraphFormat.Alignment = paraAli;
 
-            if (psNumText != null && psNumText.d_eMainT != PrintNumberSpec.PrintTypeMainPart.eIsNull ||
+            if (psNumText != null && psNumText.d_eMainT != PrintNumberSpec.PrintTypeMainPart.eNotSet ||
                 psGenText != null && string.IsNullOrEmpty(psGenText.d_sT) == false)
             {
                 /// siehe MENGENBLOCK

@@ -408,7 +408,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                             case 5:
                                 strColValue = BuildOmittableGenTextPrintString(paraDataEntry, cell, PrintContext.eKonditionRegular,  sKontosdata.d_psFrist);
-                                if (sKontosdata.d_psFrist != null) { isHandlOmitSy = (sKontosdata.d_psFrist.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.eOmissionTrigger); }
+                                if (sKontosdata.d_psFrist != null) { isHandlOmitSy = (sKontosdata.d_psFrist.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.ePrintOmitSymbols); }
                                 break;
 
                             case 6:

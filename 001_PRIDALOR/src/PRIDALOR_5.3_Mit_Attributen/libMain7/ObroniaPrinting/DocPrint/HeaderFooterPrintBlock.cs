@@ -148,7 +148,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                 (
                 (((d_hdFtKind == HeaderFooterPrintBlock.HdFtKind.eDevisTOC) || (d_hdFtKind == HeaderFooterPrintBlock.HdFtKind.eKatalogTOC))
                 &&
-                (d_tocPos == TocPosition.TOCinPrintBlock))
+                (d_tocPos == TocPosition.atDocStart))
                 ||
                 (
                 ((d_hdFtKind == HeaderFooterPrintBlock.HdFtKind.eDevisKapitel) || (d_hdFtKind == HeaderFooterPrintBlock.HdFtKind.eKatalogAbschnitt)) && (d_iKap == 1) && (!PrintsTocAtDocStart == true))

@@ -84,6 +84,7 @@ namespace PRIDALOR.LIB
       ePrintString = 1,
       eKeepEmpty = 2,
       ePrintOmitSymbols = 3,
+      eOMITSTRING = ePrintOmitSymbols,
     } // PrintType
 
 
@@ -117,6 +118,9 @@ namespace PRIDALOR.LIB
       eIsMenge = 1,
       eIsPrice = 2,
       eIsBetrag = 3,
+      Menge = eIsMenge,
+      Preis = eIsPrice,
+      Betrag = eIsBetrag,
     } // Item Usage
 
     public enum PrintTypeMainPart
@@ -125,6 +129,12 @@ namespace PRIDALOR.LIB
       ePrintString = 1,
       eKeepEmpty = 2,
       ePrintOmitSymbols = 3,
+      eNumber = ePrintString,
+      eOmittedPlaceholder = ePrintOmitSymbols,
+      ePrint04XXX = ePrintOmitSymbols,
+      everySymOmitted = ePrintOmitSymbols,
+      eUnknown = ePrintOmitSymbols,
+      ePriceMainPart = ePrintOmitSymbols,
     } // PrintTypeMainPart
 
     public enum PrintTypePrePostParts
@@ -135,6 +145,8 @@ namespace PRIDALOR.LIB
       ePrintPrefixAndPostifx = 3,
       ePrintPostfixOnly = 4,
       ePrintMainOmitSymbols = 5,
+      ePrefAndPostfixParts = ePrintPrefixAndPostifx,
+      BothPrePostParts = ePrintPrefixAndPostifx,
     } // PrintTypePrePostParts
 
 
@@ -455,6 +467,9 @@ namespace PRIDALOR.LIB
       eCouldNotConvert = 1,
       eInputHadFractPart = 2,
       eInputHadNoFractPart = 3,
+      MengeAlsText = 4,
+      MengenWieBeimRecherchORD = 5,
+      MengenartOhneMengenangabe = 6,
     } // enum ConvInfo
   } // CRBAngabeConverter
 
@@ -559,6 +574,7 @@ namespace PRIDALOR.LIB
       eConvertedStringIsPurePriceNumber = 2,
       eConvertedStringIsConstantText = 3,
       eConvertedStringContainsPriceNumber = 4,
+      DezimalpreisOhneMenge = 5,
 
     } // enum ConvInfo
 

@@ -2158,11 +2158,11 @@ namespace PRIDALOR.ObroniaPrinting.DocGen
 					OnPropertyChanged("SelTocPos");
 					switch (d_selTocPos.IEnumIdx)
 					{
-						case (int) GenDocUserPrintOptions.TocOptions.TocPosIdxE.eAtStart:
+						case (int) TocPosition.atDocStart:
 						{
 							break;
 						} // !case
-						case (int) GenDocUserPrintOptions.TocOptions.TocPosIdxE.eAtEnd:
+						case (int) TocPosition.atDocEnd:
 						{
 							break;
 						} // !case

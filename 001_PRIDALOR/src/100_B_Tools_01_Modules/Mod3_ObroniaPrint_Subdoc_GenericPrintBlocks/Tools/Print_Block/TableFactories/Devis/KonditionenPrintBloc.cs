@@ -164,7 +164,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             d_totalOpts = pOpts.d_totals;
 
             d_numOmitSpec.d_sMainOmitSymbol = ".";
-            d_numOmitSpec.d_eMainT = PrintNumberSpec.PrintTypeMainPart.eOMITSTRING;
+            d_numOmitSpec.d_eMainT = PrintNumberSpec.PrintTypeMainPart.ePrintOmitSymbols;
 
             d_genTextOmitSpec.d_ePrintT = PrintOmittableGenericTextSpec.PrintType.eOMITSTRING;
         }
@@ -222,12 +222,12 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                 kd.d_sName = itsKond.Name;
 
                 //--- ## 7 --------------------------------------------------------
-                PrintOmittableGenericTextSpec psFrist = new PrintOmittableGenericTextSpec(PrintOmittableGenericTextSpec.ItemUsage.eForOmittableText);
+                PrintOmittableGenericTextSpec psFrist = new PrintOmittableGenericTextSpec(PrintOmittableGenericTextSpec.ItemUsage.eIsFrist);
                 psFrist.d_sOmitSymbol = ".";
 
                 if (itsKond.ValidDate == null && itsKond.ValidPeriod == null)
                 {
-                    psFrist.d_ePrintT = PrintOmittableGenericTextSpec.PrintType.eEMPTY;
+                    psFrist.d_ePrintT = PrintOmittableGenericTextSpec.PrintType.eKeepEmpty;
                 }
                 else
                 {
@@ -237,7 +237,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                     }
                     else
                     {
-                        psFrist.d_ePrintT = PrintOmittableGenericTextSpec.PrintType.eTEXT;
+                        psFrist.d_ePrintT = PrintOmittableGenericTextSpec.PrintType.ePrintString;
                         if (itsKond.ValidDate != null)
                         {
                             psFrist.d_sT = itsKond.ValidDate.Value.ToShortDateString();
@@ -306,7 +306,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                             bool b = MengenArtInfo.CRBApplyParentheses_OnBetrag_ForMengenart("Q");
                             if (b == true)
                             {
-                                kd.d_psNumKondCalcKondBetrag.d_ePrefPostT = PrintNumberSpec.PrintTypePrePostParts.ePREFIX_NUM_POSTFIX;
+                                kd.d_psNumKondCalcKondBetrag.d_ePrefPostT = PrintNumberSpec.PrintTypePrePostParts.ePrintPrefixAndPostifx;
 
                                 kd.d_psNumKondCalcKondBetrag.d_sPrefix = "(";
                                 kd.d_psNumKondCalcKondBetrag.d_sPostfix = ")";

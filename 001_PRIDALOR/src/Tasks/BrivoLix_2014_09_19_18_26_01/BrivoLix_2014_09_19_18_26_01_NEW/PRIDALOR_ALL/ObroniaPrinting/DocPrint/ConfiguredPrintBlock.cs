@@ -1023,7 +1023,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
       if (drinStehtBetrag == true)
       {
         psBetrag = new PrintNumberSpec( PrintNumberSpec.ItemUsage.Betrag );
-        psBetrag.d_eMainT = PrintNumberSpec.PrintTypeMainPart.eTextSymbol;
+        psBetrag.d_eMainT = PrintNumberSpec.PrintTypeMainPart.ePrintString;
       }
       else
       {
@@ -1157,13 +1157,13 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
       string  sText = "";
 
 
-      if (psOmittableGenText.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.eUserText)
+      if (psOmittableGenText.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.ePrintString)
       {
         sText = psOmittableGenText.d_sT;
       }
 
 
-      if (psOmittableGenText.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.eOmittedPlaceholder)
+      if (psOmittableGenText.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.ePrintOmitSymbols)
       {
         int iNumFreeLines = 0;
 
@@ -1299,7 +1299,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         
         // add both or none (=left alignment!) prefix|postfix parts
         string sPrefix="";
-        if((psNumText.d_ePrefPostT == PrintNumberSpec.PrintTypePrePostParts.ePrefixPart)
+        if((psNumText.d_ePrefPostT == PrintNumberSpec.PrintTypePrePostParts.ePrintPrefixOnly)
            || (psNumText.d_ePrefPostT == PrintNumberSpec.PrintTypePrePostParts.ePrefAndPostfixParts))
         {            
           sPrefix = psNumText.d_sPrefix;
@@ -1307,7 +1307,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
         // postfix parts
         string sPostfix="";
-        if((psNumText.d_ePrefPostT == PrintNumberSpec.PrintTypePrePostParts.ePostfixPart)
+        if((psNumText.d_ePrefPostT == PrintNumberSpec.PrintTypePrePostParts.ePrintPostfixOnly)
            || (psNumText.d_ePrefPostT == PrintNumberSpec.PrintTypePrePostParts.ePrefAndPostfixParts))
         {
           sPostfix = psNumText.d_sPostfix;

@@ -1,0 +1,7 @@
+namespace PRIDALOR.SIA451
+{
+    public class X451Label
+    {
+        public string Label;
+    }
+}
