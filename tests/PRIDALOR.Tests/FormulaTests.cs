@@ -1,0 +1,43 @@
+using PRIDALORLib11;
+using Xunit;
+using FA = PRIDALORLib11.FormelAnalysor.FormelAnalysis;
+using FE = PRIDALORLib11.FormelAnalysor.FormelElement;
+
+namespace PRIDALOR.Tests
+{
+  public class FormulaTests
+  {
+    // the analysis AnalyseIt produces for a formula such as "2 * L" (AnalyseIt itself names MessageBox: not run under Mono)
+    private static FA Analysis(string input, params (FE.eKind kind, string s)[] elems)
+    {
+      var fa = new FA { d_sTInput = input };
+      fa.d_outElems.Add(new FE(FE.eKind.eStart, 0));
+      int idx = 0;
+      foreach (var e in elems) { fa.d_outElems.Add(new FE(e.kind, idx) { d_sElemStr = e.s }); idx += e.s.Length; }
+      fa.d_outElems.Add(new FE(FE.eKind.eEnd, idx));
+      fa.ConvertToCategory();
+      return fa;
+    }
+
+    [Fact]
+    public void AnalysisRulesCompareCategoriesAndCheckTheInput()
+    {
+      FA a = Analysis("2 * L", (FE.eKind.eDigit, "2"), (FE.eKind.eSpace, " "), (FE.eKind.eOperator, "*"), (FE.eKind.eSpace, " "), (FE.eKind.eName, "L"));
+      FA b = Analysis("7.5 * L", (FE.eKind.eNumber, "7.5"), (FE.eKind.eSpace, " "), (FE.eKind.eOperator, "*"), (FE.eKind.eSpace, " "), (FE.eKind.eName, "L"));
+      FA c = Analysis("2 + L", (FE.eKind.eDigit, "2"), (FE.eKind.eSpace, " "), (FE.eKind.eOperator, "+"), (FE.eKind.eSpace, " "), (FE.eKind.eName, "L"));
+      FA n = Analysis("12.5", (FE.eKind.eNumber, "12.5"));
+
+      Assert.True(a.CheckInputVSOutput(out string sOut));
+      Assert.Equal("2 * L", sOut);
+      a.d_sTInput = "2*L";
+      Assert.False(a.CheckInputVSOutput(out _));
+
+      Assert.False(a.IsSameCategory(b));   // a digit is not a number
+      Assert.False(a.IsSameCategory(c));   // another operator
+      Assert.True(c.IsSameCategory(Analysis("9 + L", (FE.eKind.eDigit, "9"), (FE.eKind.eSpace, " "), (FE.eKind.eOperator, "+"), (FE.eKind.eSpace, " "), (FE.eKind.eName, "L"))));
+
+      Assert.True(n.IsSingleNumber());
+      Assert.False(a.IsSingleNumber());
+    }
+  }
+}
