@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CRBCore.Basedata;
 
 using Aspose.Words;
 using Aspose.Words.Tables;
 
 using PRIDALOR.LIB;
-using PRIDALOR.LIB.ObroniaToolBox02;
+using static PRIDALOR.LIB.DartusToolBox02;
 
 using PRIDALOR.LANLAVIK;
 using PRIDALOR.ObroniaPrinting.Devis.DocGen;
@@ -408,7 +407,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
                             case 5:
                                 strColValue = BuildOmittableGenTextPrintString(paraDataEntry, cell, PrintContext.eKonditionRegular,  sKontosdata.d_psFrist);
-                                if (sKontosdata.d_psFrist != null) { isHandlOmitSy = (sKontosdata.d_psFrist.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.eOmissionTrigger); }
+                                if (sKontosdata.d_psFrist != null) { isHandlOmitSy = (sKontosdata.d_psFrist.d_ePrintT == PrintOmittableGenericTextSpec.PrintType.ePrintOmitSymbols); }
                                 break;
 
                             case 6:
