@@ -44,6 +44,7 @@ namespace PRIDALOR.LANLAVIK
 
         public KatalogPosition(IPositionsnummer posnum) : base(posnum)
         {
+            Hinweistext = new Positionstext();
             Mengeneinheit = "";
         }
     }
