@@ -1,6 +1,4 @@
 using amt.lb.Parser.Calc;
-using CalcToolLib;
-using PRIDALORLib4;
 using System;
 using System.Windows;
 using System.Windows.Controls;
