@@ -1,3 +1,5 @@
+using System.Linq;
+using PRIDALOR.LANLAVIK;
 using PRIDALORLib11;
 using Xunit;
 using FA = PRIDALORLib11.FormelAnalysor.FormelAnalysis;
@@ -38,6 +40,30 @@ namespace PRIDALOR.Tests
 
       Assert.True(n.IsSingleNumber());
       Assert.False(a.IsSingleNumber());
+    }
+      [Fact]
+    public void D5CalcVMOffersFunctionsPiAndTheFormulasOfTheAusmasszeilen()
+    {
+      var dev = new NPKDevis();
+      var pos = new DevisPosition(new Positionsnummer("211119111111"));
+      var tm = new Teilmenge { KeyMGL = "1", Menge = 0m, PreisKV = 10m };
+      pos.Teilmengen.Add(tm);
+      dev.AddPosition(pos);
+      var mgr = new AusmasszeilenManager(dev);
+      var etappe = new Etappe("01");
+      mgr.AddEtappe(etappe);
+      foreach (string f in new[] { "2 * 3", " 2 * 3 ", "4.5 * 2" })
+        mgr.AddAusmasszeile(new Ausmasszeile(mgr.GetNextZeileNr()) { Teilmenge = tm, Etappe = etappe, Formel = f, Menge = 1m });
+
+      CalcVM vm = mgr.D5CalcVM(false);
+      Assert.Equal(new[] { "sin", "cos", "tan", "cotan", "fac", "ceil", "floor", "sqrt", "abs" }, vm.FunctionColl.Select(f => f.SName));
+      Assert.Equal("pi", vm.DoubleConstColl.Single().SName);
+      Assert.Equal(new[] { "2 * 3", "4.5 * 2" }, vm.FormelPoolColl.Select(f => f.SFormel));   // trimmed, no duplicates
+
+      mgr.AddAusmasszeile(new Ausmasszeile(mgr.GetNextZeileNr()) { Teilmenge = tm, Etappe = etappe, Formel = "L * B", Menge = 1m });
+      Assert.Same(vm, mgr.D5CalcVM(false));
+      Assert.Equal(2, vm.FormelPoolColl.Count);
+      Assert.Equal(3, mgr.D5CalcVM(true).FormelPoolColl.Count);
     }
   }
 }
