@@ -1,5 +1,6 @@
 // Stand-in for Aspose.Words written for PRIDALOR: a plain stand-in for Aspose's PDF/XPS renderer.
-// PDF: the estimated text lines (see Layout.cs) in Helvetica on pages of the section's size, document properties in /Info.
+// PDF: the estimated text lines (see Layout.cs) in Helvetica on pages of the section's size, document properties in /Info,
+// PdfEncryptionDetails applied with the standard RC4 security handler.
 // XPS: the required package parts (sequence, document, one FixedPage per estimated page); no glyphs, as no font is embedded.
 using System;
 using System.Collections.Generic;
@@ -15,18 +16,47 @@ namespace Aspose.Words
     static class PdfWriter
     {
         static readonly Encoding Ansi = Encoding.GetEncoding(1252, new EncoderReplacementFallback("?"), DecoderFallback.ReplacementFallback);
+        static readonly byte[] Pad = { 0x28, 0xBF, 0x4E, 0x5E, 0x4E, 0x75, 0x8A, 0x41, 0x64, 0x00, 0x4E, 0x56, 0xFF, 0xFA, 0x01, 0x08, 0x2E, 0x2E, 0x00, 0xB6, 0xD0, 0x68, 0x3E, 0x80, 0x2F, 0x0C, 0xA9, 0xFE, 0x64, 0x53, 0x69, 0x7A };
         static string N(double v) => v.ToString("0.##", CultureInfo.InvariantCulture);
+        static string Hex(byte[] b) => "<" + string.Concat(b.Select(x => x.ToString("X2"))) + ">";
 
-        static string Str(string s)
+        static byte[] Rc4(byte[] key, byte[] data)
         {
-            var sb = new StringBuilder("(");
-            foreach (byte b in Ansi.GetBytes(s))
+            var S = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
+            for (int i = 0, j = 0; i < 256; i++) { j = (j + S[i] + key[i % key.Length]) & 255; var t = S[i]; S[i] = S[j]; S[j] = t; }
+            var o = new byte[data.Length];
+            for (int k = 0, i = 0, j = 0; k < data.Length; k++) { i = (i + 1) & 255; j = (j + S[i]) & 255; var t = S[i]; S[i] = S[j]; S[j] = t; o[k] = (byte)(data[k] ^ S[(S[i] + S[j]) & 255]); }
+            return o;
+        }
+
+        static byte[] Md5(params byte[][] parts) { using (var m = System.Security.Cryptography.MD5.Create()) return m.ComputeHash(parts.SelectMany(p => p).ToArray()); }
+        static byte[] Padded(string pw) => Ansi.GetBytes(pw ?? "").Concat(Pad).Take(32).ToArray();
+
+        // Standard security handler (RC4; revision 3 for 128 bit, 2 for 40 bit)
+        class Crypt
+        {
+            public byte[] Key, O, U; public int P, Rev, Len;
+            public Crypt(PdfEncryptionDetails d, byte[] id)
             {
-                if (b == '(' || b == ')' || b == '\\') sb.Append('\\').Append((char)b);
-                else if (b < 32 || b > 126) sb.Append('\\').Append(Convert.ToString(b, 8).PadLeft(3, '0'));
-                else sb.Append((char)b);
+                Len = d.EncryptionAlgorithm == PdfEncryptionAlgorithm.RC4_128 ? 16 : 5; Rev = Len == 16 ? 3 : 2;
+                P = unchecked((int)0xFFFFF0C0) | (int)d.Permissions;
+                var h = Md5(Padded(string.IsNullOrEmpty(d.OwnerPassword) ? d.UserPassword : d.OwnerPassword));
+                if (Rev == 3) for (int i = 0; i < 50; i++) h = Md5(h);
+                var ok = h.Take(Len).ToArray();
+                O = Rc4(ok, Padded(d.UserPassword));
+                if (Rev == 3) for (int i = 1; i <= 19; i++) O = Rc4(ok.Select(b => (byte)(b ^ i)).ToArray(), O);
+                h = Md5(Padded(d.UserPassword), O, BitConverter.GetBytes(P), id);
+                if (Rev == 3) for (int i = 0; i < 50; i++) h = Md5(h.Take(Len).ToArray());
+                Key = h.Take(Len).ToArray();
+                if (Rev == 2) U = Rc4(Key, Pad);
+                else
+                {
+                    var u = Rc4(Key, Md5(Pad, id));
+                    for (int i = 1; i <= 19; i++) u = Rc4(Key.Select(b => (byte)(b ^ i)).ToArray(), u);
+                    U = u.Concat(new byte[16]).ToArray();
+                }
             }
-            return sb.Append(')').ToString();
+            public byte[] For(int obj, byte[] data) => Rc4(Md5(Key, new[] { (byte)obj, (byte)(obj >> 8), (byte)(obj >> 16), (byte)0, (byte)0 }).Take(Math.Min(Len + 5, 16)).ToArray(), data);
         }
 
         public static void Write(Document doc, Stream stream, PdfSaveOptions opts)
@@ -35,36 +65,46 @@ namespace Aspose.Words
             int first = Math.Max(0, opts?.PageIndex ?? 0) + 1;
             int last = Math.Min(lay.Pages, opts == null || opts.PageCount == int.MaxValue ? lay.Pages : first + opts.PageCount - 1);
             if (last < first) last = first = Math.Min(first, lay.Pages);
-            var pages = Enumerable.Range(first, last - first + 1).ToList();
+            var id = Md5(Encoding.UTF8.GetBytes(Guid.NewGuid().ToString()));
+            var crypt = opts?.EncryptionDetails != null ? new Crypt(opts.EncryptionDetails, id) : null;
+            string Str(int obj, string s) { var b = Ansi.GetBytes(s ?? ""); return Hex(crypt == null ? b : crypt.For(obj, b)); }
 
-            var objs = new List<string> { null, "<< /Type /Catalog /Pages 2 0 R >>", null,
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica-Bold /Encoding /WinAnsiEncoding >>" };
+            var objs = new List<byte[]> { null, Ansi.GetBytes("<< /Type /Catalog /Pages 2 0 R >>"), null,
+                Ansi.GetBytes("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>"),
+                Ansi.GetBytes("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica-Bold /Encoding /WinAnsiEncoding >>") };
             var bp = doc.BuiltInDocumentProperties;
-            var c = bp.CreatedTime;
-            objs.Add($"<< /Title {Str(bp.Title ?? "")} /Subject {Str(bp.Subject ?? "")} /Author {Str(bp.Author ?? "")} /Keywords {Str(bp.Keywords ?? "")} /Creator {Str(bp.NameOfApplication ?? "")} /Producer (Aspose.Words stand-in for PRIDALOR) /CreationDate (D:{c:yyyyMMddHHmmss}) >>");
+            objs.Add(Ansi.GetBytes($"<< /Title {Str(5, bp.Title)} /Subject {Str(5, bp.Subject)} /Author {Str(5, bp.Author)} /Keywords {Str(5, bp.Keywords)} /Creator {Str(5, bp.NameOfApplication)} /Producer {Str(5, "Aspose.Words stand-in for PRIDALOR")} /CreationDate {Str(5, $"D:{bp.CreatedTime:yyyyMMddHHmmss}")} >>"));
             var kids = new List<int>();
-            foreach (int pg in pages)
+            for (int pg = first; pg <= last; pg++)
             {
                 var (w, h) = lay.Sizes[pg];
                 var cs = new StringBuilder();
                 foreach (var ln in lay.Lines.Where(l => l.Page == pg))
-                    cs.Append($"BT /{(ln.Bold ? "F2" : "F1")} {N(ln.Size)} Tf {N(ln.X)} {N(h - ln.Y)} Td {Str(ln.Text)} Tj ET\n");
-                objs.Add($"<< /Length {Ansi.GetByteCount(cs.ToString())} >>\nstream\n{cs}endstream");
-                objs.Add($"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {N(w)} {N(h)}] /Resources << /Font << /F1 3 0 R /F2 4 0 R >> >> /Contents {objs.Count - 1} 0 R >>");
+                    cs.Append($"BT /{(ln.Bold ? "F2" : "F1")} {N(ln.Size)} Tf {N(ln.X)} {N(h - ln.Y)} Td {Hex(Ansi.GetBytes(ln.Text))} Tj ET\n");
+                var data = Ansi.GetBytes(cs.ToString());
+                if (crypt != null) data = crypt.For(objs.Count, data);
+                objs.Add(Ansi.GetBytes($"<< /Length {data.Length} >>\nstream\n").Concat(data).Concat(Ansi.GetBytes("\nendstream")).ToArray());
+                objs.Add(Ansi.GetBytes($"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {N(w)} {N(h)}] /Resources << /Font << /F1 3 0 R /F2 4 0 R >> >> /Contents {objs.Count - 1} 0 R >>"));
                 kids.Add(objs.Count - 1);
             }
-            objs[2] = $"<< /Type /Pages /Kids [{string.Join(" ", kids.Select(k => k + " 0 R"))}] /Count {kids.Count} >>";
+            objs[2] = Ansi.GetBytes($"<< /Type /Pages /Kids [{string.Join(" ", kids.Select(k => k + " 0 R"))}] /Count {kids.Count} >>");
+            string enc = "";
+            if (crypt != null)
+            {
+                objs.Add(Ansi.GetBytes($"<< /Filter /Standard /V {(crypt.Rev == 3 ? 2 : 1)} /R {crypt.Rev} /Length {crypt.Len * 8} /O {Hex(crypt.O)} /U {Hex(crypt.U)} /P {crypt.P} >>"));
+                enc = $" /Encrypt {objs.Count - 1} 0 R";
+            }
 
             var outp = new MemoryStream();
-            void Put(string s) { var b = Ansi.GetBytes(s); outp.Write(b, 0, b.Length); }
-            Put("%PDF-1.4\n");
+            void Put(byte[] b) => outp.Write(b, 0, b.Length);
+            Put(Ansi.GetBytes("%PDF-1.4\n"));
             var offs = new List<long>();
-            for (int i = 1; i < objs.Count; i++) { offs.Add(outp.Position); Put($"{i} 0 obj\n{objs[i]}\nendobj\n"); }
+            for (int i = 1; i < objs.Count; i++) { offs.Add(outp.Position); Put(Ansi.GetBytes($"{i} 0 obj\n")); Put(objs[i]); Put(Ansi.GetBytes("\nendobj\n")); }
             long xref = outp.Position;
-            Put($"xref\n0 {objs.Count}\n0000000000 65535 f \n");
-            foreach (var o in offs) Put($"{o:D10} 00000 n \n");
-            Put($"trailer\n<< /Size {objs.Count} /Root 1 0 R /Info 5 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            var sb = new StringBuilder($"xref\n0 {objs.Count}\n0000000000 65535 f \n");
+            foreach (var o in offs) sb.Append($"{o:D10} 00000 n \n");
+            sb.Append($"trailer\n<< /Size {objs.Count} /Root 1 0 R /Info 5 0 R{enc} /ID [{Hex(id)} {Hex(id)}] >>\nstartxref\n{xref}\n%%EOF\n");
+            Put(Ansi.GetBytes(sb.ToString()));
             outp.Position = 0;
             outp.CopyTo(stream);
         }

@@ -300,6 +300,7 @@ namespace Aspose.Words
         public override NodeType NodeType => NodeType.Run;
         public string Text { get; set; }
         public override string GetText() => Text;
+        internal override string PlainText() => Text.Replace("\v", "\r\n").Replace("\f", "");
     }
 
     public class SpecialChar : Inline
