@@ -30,8 +30,17 @@ namespace PRIDALOR
 
         public static void CheckOutlookExistence ()
         {
-
-
+            if ( d_oapp == null )
+            {
+                string sErr;
+                d_oapp = GetOutlookApplicationObject ( out sErr );
+                if ( d_oapp == null )
+                    throw new Exception ( sErr );
+            }
+            if ( d_appSess == null )
+                d_appSess = d_oapp.GetNamespace ( "MAPI" );
+            if ( d_oSelDlg == null )
+                d_oSelDlg = d_appSess.GetSelectNamesDialog ( );
         }
         // ===================================================================================
 
@@ -49,7 +58,7 @@ namespace PRIDALOR
         } // MyQuitMethod
         // ===================================================================================
 
-        private static List<SerialAdEntry> DoSelectionDialog ( string sInitAdBookName, 
+        public static List<SerialAdEntry> DoSelectionDialog ( string sInitAdBookName, 
                                             bool allowInitListOnly, bool allowMultiSelect, eContactExtractFormat eFmt)
         {
             List<SerialAdEntry> serList = new List<SerialAdEntry> ( );

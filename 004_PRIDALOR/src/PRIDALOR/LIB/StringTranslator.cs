@@ -34,7 +34,7 @@ namespace PRIDALOR.LIB
     // internal static constructor (is always called first before using;
     static StringTranslator()
     {
-      Assembly assembly = Assembly.GetEntryAssembly();
+      Assembly assembly = Assembly.GetEntryAssembly() ?? typeof(StringTranslator).Assembly;   // hosted library: no entry assembly
       sPath = Path.GetDirectoryName(assembly.Location);
       sPath = Path.Combine(sPath, "Resourcen");
 
