@@ -522,8 +522,8 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint
             System.Boolean forceBold,
             Color forceFontCol,
             Color forceBkgCol,
-            Double forceFontSize,
-            System.Boolean forceUnderline)
+            Double forceFontSize = -1,
+            System.Boolean forceUnderline = false)
         {
             Run newRw = base.AddRun(sRawText, trgPara, eFmtCtx);
             FormatRun(newRw, eCtx, eColCtx, eFmtCtx, forceBold, forceFontCol, forceBkgCol, forceFontSize, forceUnderline);

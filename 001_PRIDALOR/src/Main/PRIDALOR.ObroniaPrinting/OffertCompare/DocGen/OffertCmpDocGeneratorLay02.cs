@@ -214,7 +214,6 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                                 {
                                     var offSubElemsVar = dictOffVar2Elems[sMissVar];
                                     PosTextDiffElement.PosTextDiffCode eDC = PosTextDiffElement.PosTextDiffCode.eNone;
-                                    string sRefVar;
                                     bool bHasOffVarGr = HasOffVarGroupeRefVar(sMissVar, offSubElemsVar, dictRefVar2Diffs, out sRefVar);
                                     if (bHasOffVarGr)
                                     {

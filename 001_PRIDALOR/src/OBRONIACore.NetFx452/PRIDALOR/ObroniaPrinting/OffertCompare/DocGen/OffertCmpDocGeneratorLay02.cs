@@ -268,7 +268,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
         private void AddCellParaRunText(eLay02ElemContext eElmenCtx,
             TextLineFmt sTFmt, bool ignoreEmptyString, Row row, PageSetup secPgSetup,
             Layout02.eLay02ColumnContext eSubCtx, eBaseLayoutFormatContext eFmtCtx,
-            out Cell theCell, out Paragraph thePara, out Run theRun, bool applyDefaultBorder)
+            out Cell theCell, out Paragraph thePara, out Run theRun, bool applyDefaultBorder = false)
         {
             theCell = d_fact02.AddCell(eElmenCtx, row, eSubCtx, secPgSetup, applyDefaultBorder);
             AddParaRunText(eElmenCtx, theCell, sTFmt, ignoreEmptyString, eSubCtx, eFmtCtx,

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using PRIDALOR.ObroniaPrinting.OffertCompare;
 using PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint;
-using Microsoft.Office.Interop.Excel;
 using Microsoft.Win32;
 using Aspose.Words;
 using Aspose.Words.Drawing;
@@ -61,7 +60,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
             {
                 Dictionary<int, List<Row>> offID_RowDict;
                 Dictionary<int, List<PrintDataElement>> offID_PdeDuct;
-                bool resBOST = this.BuildOffertSortedTableRowDicts(pD, BaseLayoutFactory.eElemContext.eBodyMainTableAddress, null, skipOffIDList, sec, curAddressTable, 1,
+                this.BuildOffertSortedTableRowDicts(pD, BaseLayoutFactory.eElemContext.eBodyMainTableAddress, null, skipOffIDList, sec, curAddressTable, 1,
                                                            out offID_RowDict, out offID_PdeDuct);
 
                 foreach (PrintDataOffert pdo in pD.SortedOffertList)
