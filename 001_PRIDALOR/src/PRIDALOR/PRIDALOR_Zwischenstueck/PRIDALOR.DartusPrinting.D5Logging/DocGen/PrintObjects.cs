@@ -88,7 +88,7 @@ namespace PRIDALOR.ObroniaPrinting.D5_Logging.DocGen
         #endregion
     }
 
-    public class D5LogPrintData
+    public partial class D5LogPrintData
     {
         #region Data attributes
 
