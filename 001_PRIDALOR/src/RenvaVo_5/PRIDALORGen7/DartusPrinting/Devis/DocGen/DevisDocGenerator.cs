@@ -347,7 +347,7 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
                                                       (pos as Position).Postext.IsSpezialposition,
                                                       bValidMarker,
                                                       sPosMarker,
-                                                      bIsVar99: bIsFirstPosVar99);
+                                                      isVar99: bIsFirstPosVar99);
 
                         string sErr = String.Format("Übergeordnete " +
                                                     "Level (Abschnitt) fehlt für Position {0}.",
