@@ -54,6 +54,15 @@ namespace PRIDALOR.Tests
     }
 
     [Fact]
+    public void PosTextLinesAreJoinedToOneLineForHeaders()
+    {
+      KatalogPosition kap = Pos("241162", Zeile("00", "01", "Mauer-"), Zeile("00", "02", "werk aus"),
+        Zeile("00", "03", "Backstein"), Zeile("00", "04", PosPrintBlock.d_crbUnderline30Text));
+
+      Assert.Equal("Mauerwerk aus Backstein", ConfiguredPrintBlock.GetAsOneCRBLine(kap.Postext));
+    }
+
+    [Fact]
     public void PageCountFieldIsReplacedByFixedNumber()
     {
       Document doc = new Document();

@@ -34,6 +34,11 @@ namespace PRIDALOR.LANLAVIK
             BeginnEintrag = "";
             BeginnEintrag3rdParty = "";
         }
+
+        public override string ToString()
+        {
+            return Text;
+        }
     }
 
     public interface IPositionstext
