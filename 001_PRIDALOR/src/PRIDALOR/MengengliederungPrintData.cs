@@ -11,7 +11,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         public enum Usage { eNotSet, eDataLine, eTotalLine, eKondLinkDetail }
 
         /// Rahmen links/rechts der Gruppen 2/3 werden nicht als Zell-Rahmen gedruckt, sondern simuliert
-        public static bool d_simulateBordersRL = false;
+        public static readonly bool d_simulateBordersRL = false;
 
         public readonly Usage e_usage;
         public readonly int d_iOrigIdx;     // Index der Teilmenge (-1: Total)
@@ -81,8 +81,8 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             eEtpGroupTotalGeplantLine, eEtpGroupTotalBisherLine, eEtpGroupTotalNeuLine
         }
 
-        public static string SLabelSoll = "Soll";
-        public static string STotalDesc = "Total";
+        public static readonly string SLabelSoll = "Soll";
+        public static readonly string STotalDesc = "Total";
 
         public readonly Usage e_usage;
         public readonly string d_sKeyMGL;
@@ -114,9 +114,9 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
         public enum EtpStatusGroup { eNotSet, eGeplant, eBisher, eNeu }
 
-        public static string SLabelGeplant = "Geplant";
-        public static string SLabelBisher = "Bisher";
-        public static string SLabelNeu = "Neu";
+        public static readonly string SLabelGeplant = "Geplant";
+        public static readonly string SLabelBisher = "Bisher";
+        public static readonly string SLabelNeu = "Neu";
 
         public readonly Usage e_usage;
         public EtpStatusGroup EtpStatusGrp = EtpStatusGroup.eNotSet;
