@@ -27,7 +27,7 @@ namespace PRIDALOR.ObroniaPrinting
 		{
 			if (p0 != null) {
 				Font fntCurr = aDocBld.Font;
-				float fntSize = fntCurr.Size;
+				double fntSize = fntCurr.Size;
 				string sFntName = fntCurr.Name;
 				bool fItalic = fntCurr.Italic;
 
