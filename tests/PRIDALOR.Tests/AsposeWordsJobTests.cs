@@ -3,7 +3,7 @@ using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using DocumentFormat.OpenXml.Packaging;
-using PRIDALOR.DartusPrinting.DocPrint;
+using PRIDALOR.ObroniaPrinting.DocPrint;
 using PRIDALOR.ObroniaPrinting;
 using Xunit;
 using W = DocumentFormat.OpenXml.Wordprocessing;

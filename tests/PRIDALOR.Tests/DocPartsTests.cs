@@ -85,6 +85,8 @@ namespace PRIDALOR.Tests
       finally { Directory.Delete(dir, true); }
     }
 
+    static string PdfHex(string s) => "<" + string.Concat(Encoding.GetEncoding(1252).GetBytes(s).Select(x => x.ToString("X2"))) + ">";
+
     [Fact]
     public void SaveAsPdfWritesFileWithDocTitleAndRestoresProperties()
     {
@@ -98,13 +100,13 @@ namespace PRIDALOR.Tests
         genDoc.DocPrintName = "Serienbrief_2024.docx";
         string pdf = Path.Combine(dir, "Serienbrief.pdf");
 
-        new GenDocPDFSaver().SaveAsPDF(genDoc, GenDocPDFSaver.CallMode.eDocViewer, true, pdf, false);
+        new GenDocPDFSaver().SaveAsPDF(genDoc, GenDocPDFSaver.CallMode.eDocViewer, false, pdf, false);
 
         string text = Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(pdf));
         Assert.StartsWith("%PDF", text);
-        Assert.Contains("/Title (Serienbrief_2024)", text);
-        Assert.Contains("/Subject (Generated PDF)", text);
-        Assert.Contains("Bau GmbH", text);
+        Assert.Contains("/Title " + PdfHex("Serienbrief_2024"), text);
+        Assert.Contains("/Subject " + PdfHex("Generated PDF"), text);
+        Assert.Contains(PdfHex("An: Bau GmbH"), text);
         Assert.Equal("Vorlage", doc.BuiltInDocumentProperties.Title);
         Assert.Equal("Brief", doc.BuiltInDocumentProperties.Subject);
       }
