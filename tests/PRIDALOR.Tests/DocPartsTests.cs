@@ -11,6 +11,7 @@ using Aspose.Words.Tables;
 using PRIDALOR.CTRLS;
 using PRIDALOR.ObroniaPrinting;
 using PRIDALOR.ObroniaPrinting.DocGen;
+using PRIDALOR.ObroniaPrinting.Devis.DocGen;
 using Xunit;
 
 namespace PRIDALOR.Tests
@@ -20,47 +21,45 @@ namespace PRIDALOR.Tests
     static readonly List<SerialAdEntry> Addresses = new List<SerialAdEntry>
     {
       new SerialAdEntry(SerialAdEntry.DataSourceE.eManualAdded, "Muster AG", "Bahnhofstrasse 1", "8001", "Zürich", "Schweiz", "044 111 11 11", "info@muster.ch"),
-      new SerialAdEntry(SerialAdEntry.DataSourceE.eCsvFile, "Bau GmbH", "z.H. Frau Meier\nRingweg 7", "", "Bern", "CH", "", ""),
+      new SerialAdEntry(SerialAdEntry.DataSourceE.eCsvFile, "Bau GmbH", "z.H. Frau Meier\r\nRingweg 7", "", "Bern", "CH", "", ""),
     };
 
-    // A user template with MERGEFIELDs, written to .docx and read back, merged one letter per address
-    // the way DocPartsManager.ProcessTemplateToSerialLetterIf does (source rows of D5MM objects, D5MMFieldMergeHandler).
-    static Document MergeSerialLetters(string dir)
+    static object CallPrivate(DocPartsManager mgr, string name, object[] args) =>
+      typeof(DocPartsManager).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mgr, args);
+
+    static Document SaveAndLoadTemplate(string dir, params string[] lines)
     {
       var tpl = new Document();
       var b = new DocumentBuilder(tpl);
-      b.Write("An: ");
-      b.InsertField("MERGEFIELD SerienAdresse");
-      b.Writeln();
-      b.Write("Land: ");
-      b.InsertField("MERGEFIELD SerienAdresse_Land");
-      b.Writeln();
-      b.Write("Sehr geehrte Damen und Herren");
-      string tplPath = Path.Combine(dir, "Vorlage.docx");
-      tpl.Save(tplPath, SaveFormat.Docx);
-
-      Document doc = new Document(tplPath);
-      Assert.Equal(new[] { "SerienAdresse", "SerienAdresse_Land" }, doc.MailMerge.GetFieldNames());
-      var src = new DataTable("Tab1");
-      src.Columns.Add("MyPK", typeof(int));
-      src.Columns.Add("SerienAdresse", typeof(D5MMObjStringList));
-      src.Columns.Add("SerienAdresse_Land", typeof(D5MMObjString));
-      int i = 0;
-      foreach (SerialAdEntry ad in Addresses)
+      foreach (string ln in lines)
       {
-        var dict = new SerialLetterD5MMObjDict("Record_" + (++i));
-        var lines = new List<string> { ad.SName };
-        lines.AddRange(ad.SStreetAndNumber.Split('\n'));
-        lines.Add(ad.SPlzAndCity);
-        dict.Add("SerienAdresse", new D5MMObjStringList("SerienAdresse", lines));
-        dict.Add("SerienAdresse_Land", new D5MMObjString("SerienAdresse_Land", ad.SCountry));
-        src.Rows.Add(0, dict["SerienAdresse"], dict["SerienAdresse_Land"]);
+        int i = ln.IndexOf('{');
+        b.Write(i < 0 ? ln : ln.Substring(0, i));
+        if (i >= 0) b.InsertField("MERGEFIELD " + ln.Substring(i + 1, ln.IndexOf('}') - i - 1));
+        b.Writeln();
       }
+      string path = Path.Combine(dir, "Vorlage.docx");
+      tpl.Save(path, SaveFormat.Docx);
+      return new Document(path);
+    }
+
+    // DocPartsManager.ProcessTemplateToSerialLetterIf past OpenDoc (whose MessageBox keeps it from Mono):
+    // a user template (.docx with MERGEFIELDs) merged one letter per address.
+    static Document MergeSerialLetters(string dir, out DocTemplateResult res)
+    {
+      Document doc = SaveAndLoadTemplate(dir, "Datum: {Datum}", "An: {SerienAdresse}", "Land: {SerienAdresse_Land}", "Kunde: {Kundennummer}", "Sehr geehrte Damen und Herren");
+      var mgr = new DocPartsManager();
+      mgr.AddTagesDatumSourceObj(true);
+      var args = new object[] { Addresses, doc.MailMerge.GetFieldNames(), doc.MailMerge.MappedDataFields, null };
+      var src = (DataTable)CallPrivate(mgr, "GenerateSrcDataTableForSerialLetter", args);
+      res = (DocTemplateResult)args[3];
       doc.MailMerge.CleanupOptions = MailMergeCleanupOptions.None;
       doc.MailMerge.FieldMergingCallback = new D5MMFieldMergeHandler();
       doc.MailMerge.Execute(src);
       return doc;
     }
+
+    static Document MergeSerialLetters(string dir) => MergeSerialLetters(dir, out _);
 
     static string TempDir()
     {
@@ -75,14 +74,83 @@ namespace PRIDALOR.Tests
       string dir = TempDir();
       try
       {
-        Document doc = MergeSerialLetters(dir);
+        Document doc = MergeSerialLetters(dir, out DocTemplateResult res);
         Assert.Equal(2, doc.Sections.Count);
         string[] letters = doc.Sections.ToArray().Select(s => s.GetText()).ToArray();
-        Assert.StartsWith("An: Muster AG\vBahnhofstrasse 1\v8001 Zürich\rLand: Schweiz\rSehr geehrte", letters[0]);
-        Assert.StartsWith("An: Bau GmbH\vz.H. Frau Meier\vRingweg 7\vBern\rLand: CH\r", letters[1]);
-        Assert.Empty(doc.MailMerge.GetFieldNames());
+        string datum = "Datum: " + DateTime.Today.ToShortDateString() + "\r";
+        Assert.StartsWith(datum + "An: Muster AG\vBahnhofstrasse 1\v8001 Zürich\rLand: Schweiz\rKunde: ", letters[0]);
+        Assert.StartsWith(datum + "An: Bau GmbH\vz.H. Frau Meier\vRingweg 7\vBern\rLand: CH\r", letters[1]);
+        Assert.Equal(new[] { "Kundennummer" }, res.d_setTplNmsNotInSrc);
+        Assert.True(res.d_hasUnknownFlds);
+        Assert.True(res.d_setNmsResolvedSerialPrint.SetEquals(new[] { "SerienAdresse", "SerienAdresse_Land" }));
+        Assert.Equal(new[] { "Kundennummer", "Kundennummer" }, doc.MailMerge.GetFieldNames());
       }
       finally { Directory.Delete(dir, true); }
+    }
+
+    [Fact]
+    public void DeckblattMergesDevisProjectAndAddresses()
+    {
+      string dir = TempDir();
+      try
+      {
+        var p = new LANLAVIK.Projekte();
+        var org = new LANLAVIK.Organisationen(p) { Name = "Gemeinde Au" };
+        var post = new LANLAVIK.PostAdressen(p) { Plz = "8804", Ort = "Au", Land = "CH" };
+        post.Zeile.Add("Dorfstrasse 1");
+        org.PostAdresse.Add(post);
+        var devis = new LANLAVIK.NPKDevis();
+        devis.Projekt.Name = "P-17";
+        devis.Projekt.Bezeichnung = "Schulhaus Au";
+        devis.Ausschreibung.DokumentId = "D-4711";
+        devis.Ausschreibung.Name = "Baumeisterarbeiten";
+        devis.Ausschreibung.Bauherr = new LANLAVIK.PersonOrganisation(p) { Organisation = org };
+
+        Document doc = SaveAndLoadTemplate(dir, "{Projekt_Titel}", "Devis {Devis_Nummer}", "Bauherr: {Bauherr}", "{Bauherr_EineZeile}",
+          "Land: {Bauherr_Land}", "Planung: {Planung}", "Seiten: {Anzahl_Seiten}");
+        // ProcessTemplateIf's source steps (past OpenDoc), with a manual page count
+        var mgr = new DocPartsManager();
+        mgr.ExtractMailMergeSourceObjsFrom(devis);
+        mgr.AddMailMergeNumPagesSourceObj(true);
+        mgr.AddTagesDatumSourceObj(true);
+        var args = new object[] { doc.MailMerge.GetFieldNames(), doc.MailMerge.MappedDataFields, null };
+        var src = (DataTable)CallPrivate(mgr, "GenerateSrcDataTable", args);
+        Assert.Null(((DocTemplateResult)args[2]).d_setTplNmsNotInSrc);
+        doc.MailMerge.CleanupOptions = MailMergeCleanupOptions.None;
+        doc.MailMerge.FieldMergingCallback = new D5MMFieldMergeHandler { d_manualNumPages = 12 };
+        doc.MailMerge.Execute(src);
+
+        Assert.Equal("Schulhaus Au\rDevis D-4711\rBauherr: Gemeinde Au\vDorfstrasse 1\v8804 Au\rGemeinde Au, Dorfstrasse 1, 8804 Au\r"
+          + "Land: CH\rPlanung: \rSeiten: 12\r", doc.FirstSection.Body.GetText().TrimEnd('\r') + "\r");
+
+        var devisDoc = new Document();
+        new DocumentBuilder(devisDoc).Writeln("Positionen");
+        mgr.PrependProcessedTemplate(doc, devisDoc);
+        Assert.Equal(2, devisDoc.Sections.Count);
+        Assert.StartsWith("Schulhaus Au\r", devisDoc.FirstSection.GetText());
+        Assert.StartsWith("Positionen", devisDoc.Sections[1].GetText());
+        Assert.False(devisDoc.Sections[1].PageSetup.RestartPageNumbering);
+      }
+      finally { Directory.Delete(dir, true); }
+    }
+
+    [Fact]
+    public void FieldNameListsFollowTheMailMergeContext()
+    {
+      Assert.Equal(new[] { "SerienAdresse", "SerienAdresse_Land", "SerienAdresse_Tel", "SerienAdresse_EMail" }, DocPartsManager.GetSerialPrintFieldNamesList());
+      Assert.True(DocPartsManager.GetSerialPrintFieldNamesSet().SetEquals(DocPartsManager.GetSerialPrintFieldNamesList()));
+      HashSet<string> deck = DocPartsManager.GetAllAvailableMailMergeSourceNames(DocPartsManager.MailMergeContext.eDevisDeckblatt).d_setSrcNmsNotInTpl;
+      HashSet<string> serial = DocPartsManager.GetAllAvailableMailMergeSourceNames(DocPartsManager.MailMergeContext.eSerialLetter).d_setSrcNmsNotInTpl;
+      DocTemplateResult all = DocPartsManager.GetAllAvailableMailMergeSourceNames(DocPartsManager.MailMergeContext.eALL);
+      Assert.Contains("Bauherr", deck);
+      Assert.Contains("Bauherr", serial);
+      Assert.Contains("Anzahl_Seiten", deck);
+      Assert.Contains("Konditionen_Text", deck);
+      Assert.DoesNotContain("Konditionen_Text", serial);
+      Assert.Contains("SerienAdresse_EMail", serial);
+      Assert.DoesNotContain("SerienAdresse", deck);
+      Assert.True(all.d_setSrcNmsNotInTpl.SetEquals(deck.Union(serial)));
+      Assert.True(all.d_hasNoFldsAtAll);
     }
 
     static string PdfHex(string s) => "<" + string.Concat(Encoding.GetEncoding(1252).GetBytes(s).Select(x => x.ToString("X2"))) + ">";
