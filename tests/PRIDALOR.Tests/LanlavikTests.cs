@@ -105,5 +105,35 @@ namespace PRIDALOR.Tests
       Assert.Equal(100m, Tm(aus, 2).DifferenzBetrag);                 // die Ausschreibung gegen die Basis
       Assert.Equal(new[] { 0, 1, 2 }, Enumerable.Range(0, 3).Select(i => ov.GetOffertvergleichSpalte(i).SortOrder));
     }
+      [Fact]
+    public void PositionsAreWalkedByLevelAndFilteredByTeilmengeAndKapitel()
+    {
+      Assert.Equal(ePosLevel.eKapitel, new Positionsnummer("211119").Level());
+      Assert.Equal(ePosLevel.eAbschnitt, new Positionsnummer("211119110000").Level());
+      Assert.Equal(ePosLevel.eHauptposition, new Positionsnummer("211119111100").Level());
+      Assert.Equal(ePosLevel.ePosLevel_position, new Positionsnummer("211119111112").Level());
+      Assert.True(new Positionsnummer("211119111981").IsReservefenster());
+      Assert.False(new Positionsnummer("211119111112").IsReservefenster());
+
+      NPKDevis dev = Devis(20m, 40m);
+      Tm(dev, 2).ElementArt = "A";
+      Tm(dev, 3).ElementArt = "B";
+      DevisPosition abschnitt = dev.Positionen.GetPosition(1);
+      Assert.Same(dev.Positionen.GetPosition(3), dev.Positionen.GetNextPosition(abschnitt, ePosLevel.Position, 2, false));
+
+      dev.Filter.TeilmengenFilter = new TeilmengenFilterDescription { ElementArt = "B" };
+      Assert.Same(dev.Positionen.GetPosition(3), dev.Positionen.GetNextPosition(abschnitt, ePosLevel.Position, 1, true));
+      Assert.True(abschnitt.IsFiltered);                                // one of its positions passes
+      dev.Filter.TeilmengenFilter.ElementArt = "C";
+      Assert.False(abschnitt.IsFiltered);
+      Assert.Null(dev.Positionen.GetNextPosition(abschnitt, ePosLevel.Position, 1, true));
+
+      dev.Filter.TeilmengenFilter = null;
+      dev.Filter.TmgAndChapFilter = new TeilmengenUNDKapitelFilter { IsActive = true };
+      dev.Filter.TmgAndChapFilter.Kapitel.Add("241");
+      Assert.False(dev.Positionen.GetPosition(2).IsFiltered);
+      dev.Filter.TmgAndChapFilter.Kapitel.Add("211");
+      Assert.True(dev.Positionen.GetPosition(2).IsFiltered);
+    }
   }
 }
