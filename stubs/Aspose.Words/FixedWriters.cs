@@ -1,7 +1,8 @@
 // Stand-in for Aspose.Words written for PRIDALOR: a plain stand-in for Aspose's PDF/XPS renderer.
 // PDF: the estimated text lines (see Layout.cs) in Helvetica on pages of the section's size, document properties in /Info,
 // PdfEncryptionDetails applied with the standard RC4 security handler.
-// XPS: the required package parts (sequence, document, one FixedPage per estimated page); no glyphs, as no font is embedded.
+// XPS: the required package parts (sequence, document, one FixedPage per estimated page); as in the Aspose.Cells stand-in,
+// each text line is a framed row (Path) whose AutomationProperties.Name holds the text (glyphs would need an embedded font).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +10,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Xml.Linq;
 using Aspose.Words.Saving;
 
 namespace Aspose.Words
@@ -113,6 +115,8 @@ namespace Aspose.Words
     static class XpsWriter
     {
         const string Ns = "http://schemas.microsoft.com/xps/2005/06";
+        static readonly XNamespace X = Ns;
+        static string D(double pt) => (pt * 96 / 72).ToString("0.##", CultureInfo.InvariantCulture);
 
         public static void Write(Document doc, Stream stream)
         {
@@ -134,7 +138,10 @@ namespace Aspose.Words
                 {
                     var (w, h) = lay.Sizes[p];
                     fdoc.Append($"<PageContent Source=\"Pages/{p}.fpage\"/>");
-                    Put($"Documents/1/Pages/{p}.fpage", string.Format(CultureInfo.InvariantCulture, "<FixedPage xmlns=\"{0}\" Width=\"{1:0.##}\" Height=\"{2:0.##}\" xml:lang=\"und\"></FixedPage>", Ns, w * 96 / 72, h * 96 / 72));
+                    Put($"Documents/1/Pages/{p}.fpage", new XElement(X + "FixedPage", new XAttribute("Width", D(w)), new XAttribute("Height", D(h)), new XAttribute(XNamespace.Xml + "lang", "und"),
+                        lay.Lines.Where(l => l.Page == p && l.Text.Trim().Length > 0).Select(l => new XElement(X + "Path",
+                            new XAttribute("Data", $"M {D(l.X)},{D(l.Y - l.Size)} L {D(l.X + l.Text.Length * l.Size / 2)},{D(l.Y - l.Size)} L {D(l.X + l.Text.Length * l.Size / 2)},{D(l.Y)} L {D(l.X)},{D(l.Y)} Z"),
+                            new XAttribute("Stroke", "#FF000000"), new XAttribute("AutomationProperties.Name", l.Text)))).ToString());
                 }
                 Put("Documents/1/FixedDocument.fdoc", fdoc.Append("</FixedDocument>").ToString());
             }
