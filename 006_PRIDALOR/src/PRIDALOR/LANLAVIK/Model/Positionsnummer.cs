@@ -27,8 +27,8 @@ namespace PRIDALOR.LANLAVIK
         G,
         W,
 
-        Kapitel = eKapitel, eKap = eKapitel,
-        eLttAbschnitt = eHauptabschnitt, TeilleistungsSammelKapitel = eHauptabschnitt, eLevel2 = eHauptabschnitt,
+        Kapitel = eKapitel, eKap = eKapitel, eLevel2 = eKapitel,
+        eLttAbschnitt = eHauptabschnitt, TeilleistungsSammelKapitel = eHauptabschnitt,
         Abschnitt = eAbschnitt, eAbsch = eAbschnitt, TeilleistungsBlock = eAbschnitt, eLevel3 = eAbschnitt,
         eUntAbschnitt = eUnterabschnitt, eUnterkapitel = eUnterabschnitt, TeilleistungsKapitel = eUnterabschnitt, eLevel4 = eUnterabschnitt,
         Hauptgruppe = eHauptposition,
