@@ -184,7 +184,6 @@ namespace PRIDALOR.ObroniaPrinting.AsmDevis.DocGen
     {
       switch (eRole)
       {
-        case PrintDataElement.Role.eDataTextNo: return eColumnContext.eLabelAsmNo;
         case PrintDataElement.Role.eDataTextEtappeNo: return eColumnContext.eDataEtappeNo;
         case PrintDataElement.Role.eDataTextEtappeStatusVer: return eColumnContext.eDataEtappeStatusVer;
         case PrintDataElement.Role.eDataTextEtappeStatusUnv: return eColumnContext.eDataEtappeStatusUnv;
