@@ -273,7 +273,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                 #region BEZ
                 string sHdc01Row2Col03 = "?"; //implizit "BEZ" + Projektbezeichnung
                 string sHdc01Row5Col03 = "?"; //implizit "BEZ" + Bauvorhabensbezeichnung
-                if (d_pD.DocHeader.ItsLabel.TextLines.Count >= 3)
+                if (d_pD.DocHeader.ItsLabel.TextLines.Count >= 4)
                 {
                     sHdc01Row2Col03 = d_pD.DocHeader.ItsLabel.TextLines[1];
                     sHdc01Row5Col03 = d_pD.DocHeader.ItsLabel.TextLines[3];

@@ -1315,7 +1315,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                     {
                         string staffA2 = "?";
                         string staffB2 = "?";
-                        if (d_pD.DocHeader.ItsLabel.TextLines.Count >= 3)
+                        if (d_pD.DocHeader.ItsLabel.TextLines.Count >= 4)
                         {
                             staffA2 = d_pD.DocHeader.ItsLabel.TextLines[1];
                             staffB2 = d_pD.DocHeader.ItsLabel.TextLines[3];
