@@ -110,6 +110,9 @@ namespace PRIDALOR.Tests
     {
       Assert.Equal(ePosLevel.eKapitel, new Positionsnummer("211119").Level());
       Assert.Equal(ePosLevel.eAbschnitt, new Positionsnummer("211119110000").Level());
+      Assert.Equal(ePosLevel.eAbschnitt, new Positionsnummer("211119100000").Level());   // Hauptabschnitt zählt als Abschnitt
+      Assert.Equal(ePosLevel.Reservefenster, new Positionsnummer("211119110000").Level()); // Layout01: Abschnittstotal
+      Assert.NotEqual(ePosLevel.Abschnitt, new Positionsnummer("211119110000").Level());   // Layout01: Abschnitt wird gedruckt
       Assert.Equal(ePosLevel.eHauptposition, new Positionsnummer("211119111100").Level());
       Assert.Equal(ePosLevel.ePosLevel_position, new Positionsnummer("211119111112").Level());
       Assert.True(new Positionsnummer("211119111981").IsReservefenster());

@@ -11,15 +11,14 @@ namespace PRIDALOR.LANLAVIK
         eNotSet = 0,
         eLV,                                    // ganzes Leistungsverzeichnis (leere Nummer)
         eKapitel,                               // KKKSJJ: Kapitel, Sprache, Versionsjahr
-        eHauptabschnitt,                        // X00.000
-        eAbschnitt,                             // XY0.000
+        eAbschnitt,                             // XY0.000; auch der Hauptabschnitt X00.000
         eUnterabschnitt,                        // XYZ.000
         eHauptposition,                         // XYZ.A00
         ePosLevel_vorbereitend,                 // XYZ.AB0  (Unterposition)
         ePosLevel_position,                     // XYZ.ABC
         ePosLevel_teilPosition,                 // XYZ.ABC.TT
         eAbschVarRef,
-        Reservefenster,
+        Abschnitt,                              // Stufe anderer Druckkontexte (wie Reihe, Etappe), nicht die NPK-Abschnitte
         NebenleistungsBlock,
         Reihe,
         Ausmass,
@@ -28,8 +27,9 @@ namespace PRIDALOR.LANLAVIK
         W,
 
         Kapitel = eKapitel, eKap = eKapitel, eLevel2 = eKapitel,
-        eLttAbschnitt = eHauptabschnitt, TeilleistungsSammelKapitel = eHauptabschnitt,
-        Abschnitt = eAbschnitt, eAbsch = eAbschnitt, TeilleistungsBlock = eAbschnitt, eLevel3 = eAbschnitt,
+        eHauptabschnitt = eAbschnitt, eLttAbschnitt = eHauptabschnitt, TeilleistungsSammelKapitel = eHauptabschnitt,
+        eAbsch = eAbschnitt, TeilleistungsBlock = eAbschnitt, eLevel3 = eAbschnitt,
+        Reservefenster = eAbschnitt,            // Stufe der Abschnittstotale im Druck (Layout01)
         eUntAbschnitt = eUnterabschnitt, eUnterkapitel = eUnterabschnitt, TeilleistungsKapitel = eUnterabschnitt, eLevel4 = eUnterabschnitt,
         Hauptgruppe = eHauptposition,
         Gruppe = ePosLevel_vorbereitend,
