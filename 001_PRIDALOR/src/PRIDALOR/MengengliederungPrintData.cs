@@ -14,7 +14,6 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         public static readonly bool d_simulateBordersRL = false;
 
         public readonly Usage e_usage;
-        public readonly int d_iOrigIdx;     // Index der Teilmenge (-1: Total)
 
         public string sKA;
         public string sOGLPSL;
@@ -41,10 +40,10 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
         public readonly List<DataASMZ> d_asmzDataList = new List<DataASMZ>();
 
+        /// iOrigIdx: Index der Teilmenge (-1: Total)
         public DataMEGL(Usage eUsage, int iOrigIdx)
         {
             e_usage = eUsage;
-            d_iOrigIdx = iOrigIdx;
         }
 
         /// Gruppe 2a: Einrichtungstyp, Variante, Preis-VB
@@ -85,7 +84,6 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         public static readonly string STotalDesc = "Total";
 
         public readonly Usage e_usage;
-        public readonly string d_sKeyMGL;
 
         public string sZeilenNum;
         public string sDesc;
@@ -101,7 +99,6 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         public DataASMZ(Usage eUsage, string sKeyMGL)
         {
             e_usage = eUsage;
-            d_sKeyMGL = sKeyMGL;
         }
     }
 
@@ -118,7 +115,6 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         public static readonly string SLabelBisher = "Bisher";
         public static readonly string SLabelNeu = "Neu";
 
-        public readonly Usage e_usage;
         public EtpStatusGroup EtpStatusGrp = EtpStatusGroup.eNotSet;
 
         public string sEtapNum;
@@ -128,7 +124,6 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
         public DataETAP(Usage eUsage)
         {
-            e_usage = eUsage;
         }
 
         /// Bezeichnung der Etappen-Gruppe

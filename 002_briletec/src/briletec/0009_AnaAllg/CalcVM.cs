@@ -12,13 +12,9 @@ namespace PRIDALORLib11
     #region nested VMs
     public class FormelVM : ViewModelBase
     {
-      private string d_sFormel = "";
-      private string d_sRes = "";
-      private bool d_isValidFormel = false;
-
-      public string SFormel { get { return d_sFormel; } set { d_sFormel = value; OnPropertyChanged("SFormel"); } }
-      public string SRes { get { return d_sRes; } set { d_sRes = value; OnPropertyChanged("SRes"); } }
-      public bool IsValidFormel { get { return d_isValidFormel; } set { d_isValidFormel = value; OnPropertyChanged("IsValidFormel"); } }
+      public string SFormel { get; set; } = "";
+      public string SRes { get; set; } = "";
+      public bool IsValidFormel { get; set; }
     }
     public class ConstantDefVM : ViewModelBase
     {
@@ -34,8 +30,7 @@ namespace PRIDALORLib11
     /// <summary> der Rechner, der dieses VM anzeigt (CalculatorCTRL); als object, damit das VM ohne WPF auskommt </summary>
     public object d_itsCTRL = null;
 
-    private int d_rndDigits = 2;
-    public int RndDigits { get { return d_rndDigits; } set { d_rndDigits = value; OnPropertyChanged("RndDigits"); } }
+    public int RndDigits { get; set; } = 2;
 
     public FormelVM CurFormelVM { get; } = new FormelVM();
     public ObservableCollection<FormelVM> FormelPoolColl { get; } = new ObservableCollection<FormelVM>();

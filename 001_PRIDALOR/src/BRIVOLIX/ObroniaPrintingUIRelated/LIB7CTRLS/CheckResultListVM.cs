@@ -10,20 +10,11 @@ namespace PRIDALOR.LIB7CTRLS
     {
         public CheckResultListVM(string sTitle)
         {
-            d_sTitle = sTitle;
+            STitle = sTitle;
         }
 
         #region Properties
-        private string d_sTitle = "";
-        public string STitle
-        {
-            get { return d_sTitle; }
-            set
-            {
-                d_sTitle = value;
-                OnPropertyChanged("STitle");
-            }
-        }
+        public string STitle { get; }
 
         private readonly ObservableCollection<EntryVM> d_entries = new ObservableCollection<EntryVM>();
         public ObservableCollection<EntryVM> Entries { get { return d_entries; } }

@@ -138,7 +138,6 @@ namespace PRIDALOR.LANLAVIK
     public class Jahr
     {
         public int Wert;
-        public Jahr(int wert) { Wert = wert; }
         public string Jahr4 { get { return Wert.ToString("0000", CultureInfo.InvariantCulture); } }
     }
 

@@ -23,7 +23,6 @@ namespace PRIDALOR.LANLAVIK
         public string BeginnEintrag { get; set; }
         public string BeginnEintrag3rdParty { get; set; }
 
-        public Textzeile() : this("00", "") { }
         public Textzeile(string variableNr, string text)
         {
             VariableNr = variableNr;

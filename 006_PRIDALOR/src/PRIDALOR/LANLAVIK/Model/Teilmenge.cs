@@ -10,7 +10,6 @@ namespace PRIDALOR.LANLAVIK
     public class PreisRelVBAngabe
     {
         public decimal Nummer;
-        public PreisRelVBAngabe(decimal nummer) { Nummer = nummer; }
 
         public string ToString(eToStringFormat fmt)
         {

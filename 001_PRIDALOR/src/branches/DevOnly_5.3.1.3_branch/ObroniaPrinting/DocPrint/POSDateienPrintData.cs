@@ -31,15 +31,12 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
     {
         public enum Usage { ePosDataImage }
 
-        public readonly Usage e_usage;
-
         public byte[] DataBytes;
         public int PicNr;
         public string SPicNr;
 
         public DataPOSDATImage(Usage eUsage)
         {
-            e_usage = eUsage;
         }
     }
 }

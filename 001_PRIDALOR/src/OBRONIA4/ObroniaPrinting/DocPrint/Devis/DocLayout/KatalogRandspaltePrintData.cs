@@ -9,15 +9,12 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
     {
         public enum Usage { eKatalogPosBlickfangzeichnung }
 
-        public readonly Usage e_usage;
-
         public string SNum;
         public string SMimeTyp;
         public byte[] DataBytes;
 
         public DataIMAGE(Usage eUsage)
         {
-            e_usage = eUsage;
         }
     }
 

@@ -6,7 +6,6 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
     public interface IPrintTxPosTextPart
     {
         bool IsFixTextPart();
-        bool SetText(string sText);
         string GetText();
         int GetUserInsertMarkerPos();
         bool HasUserInsertMarker();
