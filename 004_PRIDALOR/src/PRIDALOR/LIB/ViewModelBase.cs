@@ -11,10 +11,6 @@ namespace PRIDALOR.LIB
 
     public bool DocIsDirty { get; set; }
 
-    protected ViewModelBase()
-    {
-    }
-
     protected void OnPropertyChanged(string propertyName)
     {
       PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

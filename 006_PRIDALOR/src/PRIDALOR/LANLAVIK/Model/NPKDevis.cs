@@ -151,7 +151,6 @@ namespace PRIDALOR.LANLAVIK
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         private readonly List<DevisPosition> d_liste = new List<DevisPosition>();
-        private readonly Dictionary<string, DevisPosition> d_nachNummer = new Dictionary<string, DevisPosition>();
         private int d_suspendCount;
         private bool d_updatePending;
 
@@ -165,8 +164,7 @@ namespace PRIDALOR.LANLAVIK
 
         public DevisPosition GetPosition(IPositionsnummer posnum)
         {
-            DevisPosition p;
-            return (posnum != null && d_nachNummer.TryGetValue(posnum.Posnum, out p)) ? p : null;
+            return posnum == null ? null : d_liste.LastOrDefault(p => p.Posnum.Posnum == posnum.Posnum);
         }
 
         /// <summary>Die anz-te folgende Position der Stufe level (nurGefiltert: nur gefilterte), sonst null.</summary>
@@ -187,7 +185,6 @@ namespace PRIDALOR.LANLAVIK
         internal void Add(DevisPosition pos)
         {
             d_liste.Add(pos);
-            d_nachNummer[pos.Posnum.Posnum] = pos;
             Melde(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, pos, d_liste.Count - 1));
         }
 

@@ -7,7 +7,6 @@ namespace PRIDALOR.LANLAVIK
     public interface IPosition
     {
         IPositionsnummer Posnum { get; }
-        string ToString();
     }
 
     /// <summary>Gemeinsame Basis der Katalog- und Devispositionen.</summary>

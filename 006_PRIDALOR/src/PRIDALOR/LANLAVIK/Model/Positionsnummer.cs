@@ -126,11 +126,6 @@ namespace PRIDALOR.LANLAVIK
                     return pos.Length > 0 ? Kapitel + " " + pos : Kapitel;
             }
         }
-
-        public override string ToString()
-        {
-            return ToString(eToStringFormat.ePretty);
-        }
     }
 
     /// <summary>Jahresangabe (Ausgabejahr, Versionsjahr).</summary>
@@ -153,12 +148,6 @@ namespace PRIDALOR.LANLAVIK
         {
             Posnum = posnum;
             KeyMGL = keyMGL;
-        }
-
-        public override string ToString()
-        {
-            string s = Posnum == null ? "" : Posnum.ToString(eToStringFormat.ePretty);
-            return string.IsNullOrEmpty(KeyMGL) ? s : s + " / " + KeyMGL;
         }
     }
 }

@@ -95,10 +95,5 @@ namespace PRIDALOR.LANLAVIK
                 return string.Join(" ", d_zeilen.Select(z => (z.Text ?? "").Replace('\t', ' ').Trim()));
             return string.Join("\n", d_zeilen.Select(z => z.Text ?? ""));
         }
-
-        public override string ToString()
-        {
-            return ToString(eToStringFormat.ePretty);
-        }
     }
 }

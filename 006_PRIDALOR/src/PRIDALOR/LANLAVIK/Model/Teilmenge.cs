@@ -15,7 +15,6 @@ namespace PRIDALOR.LANLAVIK
         {
             return fmt == eToStringFormat.InvariantDecimal ? Nummer.ToString(CultureInfo.InvariantCulture) : Nummer.ToString(CultureInfo.CurrentCulture);
         }
-        public override string ToString() { return ToString(eToStringFormat.eNone); }
     }
 
     public interface ITeilmenge
@@ -48,7 +47,6 @@ namespace PRIDALOR.LANLAVIK
         PreisRelVBAngabe PreisRelVB { get; }
         bool IsFiltered { get; }
         Ausmass Ausmass { get; }
-        string ToString();
     }
 
     /// <summary>
@@ -73,8 +71,7 @@ namespace PRIDALOR.LANLAVIK
         }
 
         [NonSerialized]
-        private DevisPosition d_position;
-        internal DevisPosition Position { get { return d_position; } set { d_position = value; } }
+        internal DevisPosition d_position;
 
         public string KeyMGL { get; set; }
         public char MengenArt { get; set; }
@@ -225,7 +222,7 @@ namespace PRIDALOR.LANLAVIK
 
         public void Add(Teilmenge tm)
         {
-            tm.Position = d_position;
+            tm.d_position = d_position;
             d_liste.Add(tm);
         }
     }
