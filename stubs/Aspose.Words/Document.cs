@@ -9,7 +9,7 @@ using Aspose.Words.Saving;
 
 namespace Aspose.Words
 {
-    public enum SaveFormat { Unknown = 0, Doc = 10, Docx = 20, Text = 70, Pdf = 40, Xps = 41 }
+    public enum SaveFormat { Docx = 20, Text = 70, Pdf = 40, Xps = 41 }
 
     public class Document : DocumentBase
     {
@@ -23,7 +23,6 @@ namespace Aspose.Words
         }
 
         public Document(string fileName) { using (var fs = File.OpenRead(fileName)) DocxReader.Load(this, fs); }
-        public Document(Stream stream) { DocxReader.Load(this, stream); }
 
         public override NodeType NodeType => NodeType.Document;
         public SectionCollection Sections => new SectionCollection(this);
@@ -57,7 +56,6 @@ namespace Aspose.Words
             d_mm = null;
         }
 
-        public void Save(string fileName) => Save(fileName, FormatOf(fileName));
         public void Save(string fileName, SaveFormat saveFormat) => Save(fileName, SaveOptions.CreateSaveOptions(saveFormat));
         public void Save(string fileName, SaveOptions saveOptions)
         {
@@ -67,26 +65,9 @@ namespace Aspose.Words
 
         public void Save(Stream stream, SaveOptions saveOptions)
         {
-            switch (saveOptions.SaveFormat)
-            {
-                case SaveFormat.Pdf: PdfWriter.Write(this, stream, saveOptions as PdfSaveOptions); break;
-                case SaveFormat.Xps: XpsWriter.Write(this, stream); break;
-                case SaveFormat.Text:
-                    var b = System.Text.Encoding.UTF8.GetBytes(PlainText());
-                    stream.Write(b, 0, b.Length); break;
-                default: DocxWriter.Write(this, stream); break;
-            }
-        }
-
-        static SaveFormat FormatOf(string fileName)
-        {
-            switch (Path.GetExtension(fileName).ToLowerInvariant())
-            {
-                case ".pdf": return SaveFormat.Pdf;
-                case ".xps": return SaveFormat.Xps;
-                case ".txt": return SaveFormat.Text;
-                default: return SaveFormat.Docx;
-            }
+            if (saveOptions is PdfSaveOptions pdf) PdfWriter.Write(this, stream, pdf);
+            else if (saveOptions is XpsSaveOptions) XpsWriter.Write(this, stream);
+            else DocxWriter.Write(this, stream);
         }
     }
 
@@ -94,7 +75,6 @@ namespace Aspose.Words
     public class License
     {
         public void SetLicense(string licenseName) { }
-        public void SetLicense(Stream stream) { }
     }
 }
 
@@ -116,63 +96,39 @@ namespace Aspose.Words.Properties
 
 namespace Aspose.Words.Saving
 {
-    public enum PdfEncryptionAlgorithm { RC4_40, RC4_128 }
+    public enum PdfEncryptionAlgorithm { RC4_128 }
 
     [Flags]
     public enum PdfPermissions
     {
-        DisallowAll = 0, Printing = 4, ModifyContents = 8, ContentCopy = 16, ModifyAnnotations = 32, FillIn = 256,
-        ContentCopyForAccessibility = 512, DocumentAssembly = 1024, HighResolutionPrinting = 2048, AllowAll = 0xFFFF
+        DisallowAll = 0, Printing = 4, DocumentAssembly = 1024, HighResolutionPrinting = 2048
     }
 
     public class PdfEncryptionDetails
     {
         public PdfEncryptionDetails(string userPassword, string ownerPassword, PdfEncryptionAlgorithm encryptionAlgorithm)
-        { UserPassword = userPassword; OwnerPassword = ownerPassword; EncryptionAlgorithm = encryptionAlgorithm; }
-        public string UserPassword { get; set; }
-        public string OwnerPassword { get; set; }
-        public PdfEncryptionAlgorithm EncryptionAlgorithm { get; set; }
+        { UserPassword = userPassword; OwnerPassword = ownerPassword; }
+        internal string UserPassword { get; }
+        internal string OwnerPassword { get; }
         public PdfPermissions Permissions { get; set; } = PdfPermissions.DisallowAll;
     }
 
-    public abstract class SaveOptions
+    // Save(.., SaveFormat) picks the writer by the options' type (.docx for any other format)
+    public class SaveOptions
     {
-        public abstract SaveFormat SaveFormat { get; }
-
-        public static SaveOptions CreateSaveOptions(SaveFormat saveFormat)
-        {
-            switch (saveFormat)
-            {
-                case SaveFormat.Pdf: return new PdfSaveOptions();
-                case SaveFormat.Xps: return new XpsSaveOptions();
-                default: return new PlainSaveOptions(saveFormat == SaveFormat.Text ? SaveFormat.Text : SaveFormat.Docx);
-            }
-        }
+        internal SaveOptions() { }
+        public static SaveOptions CreateSaveOptions(SaveFormat saveFormat) =>
+            saveFormat == SaveFormat.Pdf ? new PdfSaveOptions() : saveFormat == SaveFormat.Xps ? new XpsSaveOptions() : new SaveOptions();
     }
 
-    class PlainSaveOptions : SaveOptions
-    {
-        readonly SaveFormat d_f;
-        internal PlainSaveOptions(SaveFormat f) { d_f = f; }
-        public override SaveFormat SaveFormat => d_f;
-    }
-
-    public abstract class FixedPageSaveOptions : SaveOptions
+    public class PdfSaveOptions : SaveOptions
     {
         public int PageIndex { get; set; }
         public int PageCount { get; set; } = int.MaxValue;
-    }
-
-    public class PdfSaveOptions : FixedPageSaveOptions
-    {
-        public override SaveFormat SaveFormat => SaveFormat.Pdf;
         public PdfEncryptionDetails EncryptionDetails { get; set; }
     }
 
-    public class XpsSaveOptions : FixedPageSaveOptions
-    {
-        public override SaveFormat SaveFormat => SaveFormat.Xps;
-    }
+    public class XpsSaveOptions : SaveOptions { }
 }
 
 // Namespaces the project only imports

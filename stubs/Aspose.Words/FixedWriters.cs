@@ -34,31 +34,24 @@ namespace Aspose.Words
         static byte[] Md5(params byte[][] parts) { using (var m = System.Security.Cryptography.MD5.Create()) return m.ComputeHash(parts.SelectMany(p => p).ToArray()); }
         static byte[] Padded(string pw) => Ansi.GetBytes(pw ?? "").Concat(Pad).Take(32).ToArray();
 
-        // Standard security handler (RC4; revision 3 for 128 bit, 2 for 40 bit)
+        // Standard security handler, RC4 128 bit (revision 3)
         class Crypt
         {
-            public byte[] Key, O, U; public int P, Rev, Len;
+            public byte[] Key, O, U; public int P;
             public Crypt(PdfEncryptionDetails d, byte[] id)
             {
-                Len = d.EncryptionAlgorithm == PdfEncryptionAlgorithm.RC4_128 ? 16 : 5; Rev = Len == 16 ? 3 : 2;
                 P = unchecked((int)0xFFFFF0C0) | (int)d.Permissions;
                 var h = Md5(Padded(string.IsNullOrEmpty(d.OwnerPassword) ? d.UserPassword : d.OwnerPassword));
-                if (Rev == 3) for (int i = 0; i < 50; i++) h = Md5(h);
-                var ok = h.Take(Len).ToArray();
-                O = Rc4(ok, Padded(d.UserPassword));
-                if (Rev == 3) for (int i = 1; i <= 19; i++) O = Rc4(ok.Select(b => (byte)(b ^ i)).ToArray(), O);
-                h = Md5(Padded(d.UserPassword), O, BitConverter.GetBytes(P), id);
-                if (Rev == 3) for (int i = 0; i < 50; i++) h = Md5(h.Take(Len).ToArray());
-                Key = h.Take(Len).ToArray();
-                if (Rev == 2) U = Rc4(Key, Pad);
-                else
-                {
-                    var u = Rc4(Key, Md5(Pad, id));
-                    for (int i = 1; i <= 19; i++) u = Rc4(Key.Select(b => (byte)(b ^ i)).ToArray(), u);
-                    U = u.Concat(new byte[16]).ToArray();
-                }
+                for (int i = 0; i < 50; i++) h = Md5(h);
+                O = Rc4(h, Padded(d.UserPassword));
+                for (int i = 1; i <= 19; i++) O = Rc4(h.Select(b => (byte)(b ^ i)).ToArray(), O);
+                Key = Md5(Padded(d.UserPassword), O, BitConverter.GetBytes(P), id);
+                for (int i = 0; i < 50; i++) Key = Md5(Key);
+                var u = Rc4(Key, Md5(Pad, id));
+                for (int i = 1; i <= 19; i++) u = Rc4(Key.Select(b => (byte)(b ^ i)).ToArray(), u);
+                U = u.Concat(new byte[16]).ToArray();
             }
-            public byte[] For(int obj, byte[] data) => Rc4(Md5(Key, new[] { (byte)obj, (byte)(obj >> 8), (byte)(obj >> 16), (byte)0, (byte)0 }).Take(Math.Min(Len + 5, 16)).ToArray(), data);
+            public byte[] For(int obj, byte[] data) => Rc4(Md5(Key, new[] { (byte)obj, (byte)(obj >> 8), (byte)(obj >> 16), (byte)0, (byte)0 }), data);
         }
 
         public static void Write(Document doc, Stream stream, PdfSaveOptions opts)
@@ -93,7 +86,7 @@ namespace Aspose.Words
             string enc = "";
             if (crypt != null)
             {
-                objs.Add(Ansi.GetBytes($"<< /Filter /Standard /V {(crypt.Rev == 3 ? 2 : 1)} /R {crypt.Rev} /Length {crypt.Len * 8} /O {Hex(crypt.O)} /U {Hex(crypt.U)} /P {crypt.P} >>"));
+                objs.Add(Ansi.GetBytes($"<< /Filter /Standard /V 2 /R 3 /Length 128 /O {Hex(crypt.O)} /U {Hex(crypt.U)} /P {crypt.P} >>"));
                 enc = $" /Encrypt {objs.Count - 1} 0 R";
             }
 
