@@ -19,7 +19,6 @@ namespace Aspose.Words
         public Document Document { get; set; }
         public Font Font { get; private set; } = new Font();
         public Paragraph CurrentParagraph => d_para;
-        public Node CurrentNode => d_before;
         public Section CurrentSection => d_para?.Ancestors().OfType<Section>().FirstOrDefault();
 
         void Place(Paragraph p, Node before)
@@ -179,7 +178,7 @@ namespace Aspose.Words
         }
 
         public BookmarkStart StartBookmark(string bookmarkName) { var b = new BookmarkStart(Document, bookmarkName); Put(b); return b; }
-        public BookmarkEnd EndBookmark(string bookmarkName) { var b = new BookmarkEnd(Document, bookmarkName); Put(b); return b; }
+        public BookmarkEnd EndBookmark(string bookmarkName) { var b = new BookmarkEnd(Document); Put(b); return b; }
 
         public void PushFont() => d_fonts.Push(Font.Copy());
         public void PopFont() { if (d_fonts.Count > 0) Font = d_fonts.Pop(); }

@@ -9,11 +9,10 @@ namespace Aspose.Words.Fields
 {
     public enum FieldType { FieldNone, FieldMergeField, FieldPage, FieldNumPages, FieldDate, FieldTOC, FieldTOCEntry, FieldUnknown }
 
-    public abstract class FieldChar : SpecialChar
+    public abstract class FieldChar : Inline
     {
         internal FieldChar(DocumentBase doc, FieldType type) : base(doc) { FieldType = type; }
         public FieldType FieldType { get; internal set; }
-        public Field GetField() => this is FieldStart s ? new Field(s) : null;
     }
 
     public class FieldStart : FieldChar
@@ -63,18 +62,16 @@ namespace Aspose.Words.Fields
             for (var n = from?.NextPreOrder(root); n != null && n != to; n = n.NextPreOrder(root)) yield return n;
         }
 
-        static string TopLevelText(IEnumerable<Node> nodes)
+        // the nodes outside field codes (field characters left out)
+        internal static IEnumerable<Node> Shown(IEnumerable<Node> nodes)
         {
-            var sb = new StringBuilder(); int depth = 0; bool code = false;
+            bool code = false;
             foreach (var n in nodes)
-            {
-                if (n is FieldStart) { depth++; code = true; }
-                else if (n is FieldSeparator) { if (depth > 0) code = false; }
-                else if (n is FieldEnd) { depth--; code = false; }
-                else if (n is Run r && !(depth > 0 && code)) sb.Append(r.Text);
-            }
-            return sb.ToString();
+                if (n is FieldChar) code = n is FieldStart;
+                else if (!code) yield return n;
         }
+
+        static string TopLevelText(IEnumerable<Node> nodes) => string.Concat(Shown(nodes).OfType<Run>().Select(r => r.Text));
 
         public string GetFieldCode() => TopLevelText(Between(Start, (Node)Separator ?? End));
 
@@ -138,18 +135,10 @@ namespace Aspose.Words.Fields
         readonly List<Field> d_list;
         internal FieldCollection(List<Field> list) { d_list = list; }
         public int Count => d_list.Count;
-        public Field this[int index] => d_list[index];
         public void Clear() { foreach (var f in d_list) if (f.Start.ParentNode != null) f.Remove(); d_list.Clear(); }
         public IEnumerator<Field> GetEnumerator() => d_list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class FormField { }
-
-    public class FormFieldCollection : IEnumerable<FormField>
-    {
-        public int Count => 0;
-        public IEnumerator<FormField> GetEnumerator() => Enumerable.Empty<FormField>().GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
+    public class FormFieldCollection { internal FormFieldCollection() { } }
 }

@@ -136,7 +136,6 @@ namespace Aspose.Words
         public void RemoveAt(int index) => this[index]?.Remove();
         public int IndexOf(Node node) => Items().IndexOf(node);
         public Node[] ToArray() => Items().ToArray();
-        public void Clear() { foreach (var n in Items()) n.Remove(); }
 
         public IEnumerator<Node> GetEnumerator() => Items().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -149,12 +148,6 @@ namespace Aspose.Words
         public new Section[] ToArray() => Items().Cast<Section>().ToArray();
     }
 
-    public class ParagraphCollection : NodeCollection
-    {
-        internal ParagraphCollection(CompositeNode o) : base(o, NodeType.Paragraph, false) { }
-        public new Paragraph this[int index] => (Paragraph)base[index];
-    }
-
     public class RunCollection : NodeCollection
     {
         internal RunCollection(CompositeNode o) : base(o, NodeType.Run, false) { }
@@ -164,11 +157,8 @@ namespace Aspose.Words
     public class HeaderFooterCollection : NodeCollection
     {
         internal HeaderFooterCollection(CompositeNode o) : base(o, NodeType.HeaderFooter, false) { }
-        public new HeaderFooter this[int index] => (HeaderFooter)base[index];
         public HeaderFooter this[HeaderFooterType headerFooterType] => Items().Cast<HeaderFooter>().FirstOrDefault(h => h.HeaderFooterType == headerFooterType);
     }
-
-    public class DocumentProperties { }
 
     public abstract class DocumentBase : CompositeNode
     {
@@ -191,7 +181,7 @@ namespace Aspose.Words
         internal override void CopyParts(Node src, bool deep) { base.CopyParts(src, deep); Styles = ((DocumentBase)src).Styles.CopyFor(this); }
     }
 
-    public enum StoryType { None, MainText, PrimaryHeader, EvenPagesHeader, FirstPageHeader, PrimaryFooter, EvenPagesFooter, FirstPageFooter }
+    public enum StoryType { MainText, PrimaryHeader, EvenPagesHeader, FirstPageHeader, PrimaryFooter, EvenPagesFooter, FirstPageFooter }
     public enum HeaderFooterType { HeaderEven, HeaderPrimary, FooterEven, FooterPrimary, HeaderFirst, FooterFirst }
 
     public sealed class Section : CompositeNode
@@ -215,8 +205,8 @@ namespace Aspose.Words
     {
         protected Story(DocumentBase doc) : base(doc) { }
         public abstract StoryType StoryType { get; }
-        public ParagraphCollection Paragraphs => new ParagraphCollection(this);
-        public TableCollection Tables => new TableCollection(this);
+        public NodeCollection Paragraphs => new NodeCollection(this, NodeType.Paragraph, false);
+        public NodeCollection Tables => new NodeCollection(this, NodeType.Table, false);
         public Paragraph FirstParagraph => d_children.OfType<Paragraph>().FirstOrDefault();
         public Paragraph LastParagraph => d_children.OfType<Paragraph>().LastOrDefault();
     }
@@ -261,19 +251,7 @@ namespace Aspose.Words
         public RunCollection Runs => new RunCollection(this);
         public override string GetText() => base.GetText() + ControlChar.ParagraphBreak;
 
-        internal override string PlainText()
-        {
-            var sb = new StringBuilder();
-            int depth = 0; bool inCode = false;
-            foreach (var n in d_children)
-            {
-                if (n is FieldStart) { depth++; inCode = true; }
-                else if (n is FieldSeparator) inCode = false;
-                else if (n is FieldEnd) { depth--; inCode = false; }
-                else if (!inCode) sb.Append(n.PlainText());
-            }
-            return sb.ToString() + "\r\n";
-        }
+        internal override string PlainText() => string.Concat(Field.Shown(d_children).Select(n => n.PlainText())) + "\r\n";
 
         internal override void CopyParts(Node src, bool deep)
         {
@@ -295,18 +273,11 @@ namespace Aspose.Words
 
     public class Run : Inline
     {
-        public Run(DocumentBase doc) : this(doc, "") { }
         public Run(DocumentBase doc, string text) : base(doc) { Text = text ?? ""; }
         public override NodeType NodeType => NodeType.Run;
         public string Text { get; set; }
         public override string GetText() => Text;
         internal override string PlainText() => Text.Replace("\v", "\r\n").Replace("\f", "");
-    }
-
-    public class SpecialChar : Inline
-    {
-        internal SpecialChar(DocumentBase doc) : base(doc) { }
-        public override NodeType NodeType => NodeType.Any;
     }
 
     public class BookmarkStart : Node
@@ -318,26 +289,17 @@ namespace Aspose.Words
 
     public class BookmarkEnd : Node
     {
-        internal BookmarkEnd(DocumentBase doc, string name) : base(doc) { Name = name; }
-        public string Name { get; }
+        internal BookmarkEnd(DocumentBase doc) : base(doc) { }
         public override NodeType NodeType => NodeType.BookmarkEnd;
     }
 
-    public class Bookmark
-    {
-        internal Bookmark(BookmarkStart s) { BookmarkStart = s; }
-        public BookmarkStart BookmarkStart { get; }
-        public string Name => BookmarkStart.Name;
-    }
+    public class Bookmark { internal Bookmark() { } }
 
-    public class BookmarkCollection : IEnumerable<Bookmark>
+    public class BookmarkCollection
     {
-        readonly List<Bookmark> d_list;
-        internal BookmarkCollection(IEnumerable<Node> nodes) { d_list = nodes.OfType<BookmarkStart>().Select(b => new Bookmark(b)).ToList(); }
-        public int Count => d_list.Count;
-        public Bookmark this[string bookmarkName] => d_list.FirstOrDefault(b => string.Equals(b.Name, bookmarkName, StringComparison.OrdinalIgnoreCase));
-        public IEnumerator<Bookmark> GetEnumerator() => d_list.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        readonly IEnumerable<Node> d_nodes;
+        internal BookmarkCollection(IEnumerable<Node> nodes) { d_nodes = nodes; }
+        public Bookmark this[string bookmarkName] => d_nodes.OfType<BookmarkStart>().Any(b => string.Equals(b.Name, bookmarkName, StringComparison.OrdinalIgnoreCase)) ? new Bookmark() : null;
     }
 
     public class Range
@@ -345,7 +307,6 @@ namespace Aspose.Words
         readonly Node d_node;
         internal Range(Node node) { d_node = node; }
         IEnumerable<Node> All => d_node is CompositeNode c ? c.Descendants() : Enumerable.Empty<Node>();
-        public string Text => d_node.GetText();
         public FieldCollection Fields => new FieldCollection(All.OfType<FieldStart>().Select(s => new Field(s)).ToList());
         public FormFieldCollection FormFields => new FormFieldCollection();
         public BookmarkCollection Bookmarks => new BookmarkCollection(All);

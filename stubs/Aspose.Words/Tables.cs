@@ -7,12 +7,6 @@ namespace Aspose.Words.Tables
     public enum CellMerge { None, First, Previous }
     public enum CellVerticalAlignment { Top, Center, Bottom }
 
-    public class TableCollection : NodeCollection
-    {
-        internal TableCollection(CompositeNode o) : base(o, NodeType.Table, false) { }
-        public new Table this[int index] => (Table)base[index];
-    }
-
     public class RowCollection : NodeCollection
     {
         internal RowCollection(CompositeNode o) : base(o, NodeType.Row, false) { }
@@ -31,7 +25,6 @@ namespace Aspose.Words.Tables
         public override NodeType NodeType => NodeType.Table;
         public RowCollection Rows => new RowCollection(this);
         public Row FirstRow => (Row)d_children.FirstOrDefault(n => n is Row);
-        public Row LastRow => (Row)d_children.LastOrDefault(n => n is Row);
         public bool AllowAutoFit { get; set; } = true;
         public double LeftIndent { get; set; }
         public double LeftPadding { get; set; } = 5.4;
@@ -102,8 +95,8 @@ namespace Aspose.Words.Tables
         public Row ParentRow => d_parent as Row;
         public Paragraph FirstParagraph => (Paragraph)d_children.FirstOrDefault(n => n is Paragraph);
         public Paragraph LastParagraph => (Paragraph)d_children.LastOrDefault(n => n is Paragraph);
-        public ParagraphCollection Paragraphs => new ParagraphCollection(this);
-        public TableCollection Tables => new TableCollection(this);
+        public NodeCollection Paragraphs => new NodeCollection(this, NodeType.Paragraph, false);
+        public NodeCollection Tables => new NodeCollection(this, NodeType.Table, false);
         public void EnsureMinimum() { if (FirstParagraph == null) AppendChild(new Paragraph(d_doc)); }
         public override string GetText() => base.GetText() + ControlChar.Cell;
         internal override void CopyParts(Node src, bool deep) { base.CopyParts(src, deep); CellFormat = ((Cell)src).CellFormat.Copy(); }
