@@ -130,14 +130,12 @@ namespace Aspose.Words.Fields
         }
     }
 
-    public class FieldCollection : IEnumerable<Field>
+    public class FieldCollection
     {
         readonly List<Field> d_list;
         internal FieldCollection(List<Field> list) { d_list = list; }
         public int Count => d_list.Count;
         public void Clear() { foreach (var f in d_list) if (f.Start.ParentNode != null) f.Remove(); d_list.Clear(); }
-        public IEnumerator<Field> GetEnumerator() => d_list.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class FormFieldCollection { internal FormFieldCollection() { } }

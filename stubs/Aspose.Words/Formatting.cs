@@ -90,7 +90,7 @@ namespace Aspose.Words
         internal Border Copy() => (Border)MemberwiseClone();
     }
 
-    public sealed class BorderCollection : IEnumerable<Border>
+    public sealed class BorderCollection
     {
         internal Dictionary<BorderType, Border> d_b = new Dictionary<BorderType, Border>();
         internal static readonly BorderType[] Sides = { BorderType.Left, BorderType.Top, BorderType.Right, BorderType.Bottom };
@@ -106,8 +106,6 @@ namespace Aspose.Words
         public void ClearFormatting() { foreach (var b in d_b.Values) b.ClearFormatting(); }
 
         internal BorderCollection Copy() => new BorderCollection { d_b = d_b.ToDictionary(k => k.Key, k => k.Value.Copy()) };
-        public IEnumerator<Border> GetEnumerator() => Sides.Select(s => this[s]).GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class TabStop

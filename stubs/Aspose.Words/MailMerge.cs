@@ -9,7 +9,7 @@ using Aspose.Words.Fields;
 namespace Aspose.Words.Reporting
 {
     [Flags]
-    public enum MailMergeCleanupOptions { None = 0, RemoveEmptyParagraphs = 1, RemoveUnusedRegions = 2, RemoveUnusedFields = 4 }
+    public enum MailMergeCleanupOptions { None = 0, RemoveUnusedRegions = 2 }
 
     public interface IFieldMergingCallback
     {
@@ -19,35 +19,30 @@ namespace Aspose.Words.Reporting
 
     public abstract class FieldMergingArgsBase
     {
-        internal FieldMergingArgsBase(Document doc, string docName, string name, object value, int idx, Field f)
-        { Document = doc; DocumentFieldName = docName; FieldName = name; FieldValue = value; RecordIndex = idx; Field = f; }
+        internal FieldMergingArgsBase(Document doc, string docName, string name, object value, int idx)
+        { Document = doc; DocumentFieldName = docName; FieldName = name; FieldValue = value; RecordIndex = idx; }
         public Document Document { get; }
         public string DocumentFieldName { get; }
         public string FieldName { get; }
         public object FieldValue { get; set; }
         public int RecordIndex { get; }
-        public Field Field { get; }
     }
 
     public class FieldMergingArgs : FieldMergingArgsBase
     {
-        internal FieldMergingArgs(Document doc, string docName, string name, object value, int idx, Field f) : base(doc, docName, name, value, idx, f) { }
+        internal FieldMergingArgs(Document doc, string docName, string name, object value, int idx) : base(doc, docName, name, value, idx) { }
         public string Text { get; set; }
     }
 
     public class ImageFieldMergingArgs : FieldMergingArgsBase
     {
-        internal ImageFieldMergingArgs(Document doc, string docName, string name, object value, int idx, Field f) : base(doc, docName, name, value, idx, f) { }
+        internal ImageFieldMergingArgs(Document doc, string docName, string name, object value, int idx) : base(doc, docName, name, value, idx) { }
     }
 
-    public class MappedDataFieldCollection : IEnumerable<KeyValuePair<string, string>>
+    public class MappedDataFieldCollection
     {
-        readonly Dictionary<string, string> d_map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        public int Count => d_map.Count;
-        public string this[string documentFieldName] { get => d_map.TryGetValue(documentFieldName, out var v) ? v : null; set => d_map[documentFieldName] = value; }
+        internal readonly Dictionary<string, string> d_map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public void Add(string documentFieldName, string dataSourceFieldName) => d_map[documentFieldName] = dataSourceFieldName;
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => d_map.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class MailMerge
@@ -90,16 +85,16 @@ namespace Aspose.Words.Reporting
                 if (name.StartsWith("TableStart:", StringComparison.OrdinalIgnoreCase) || name.StartsWith("TableEnd:", StringComparison.OrdinalIgnoreCase)) continue;
                 bool image = name.StartsWith("Image:", StringComparison.OrdinalIgnoreCase);
                 string key = image ? name.Substring(6) : name;
-                string col = row.Table.Columns.Contains(key) ? key : MappedDataFields[key];
+                string col = row.Table.Columns.Contains(key) ? key : MappedDataFields.d_map.TryGetValue(key, out var m) ? m : null;
                 if (col == null || !row.Table.Columns.Contains(col)) continue;
                 object value = row[col] is DBNull ? null : row[col];
                 if (image)
                 {
-                    FieldMergingCallback?.ImageFieldMerging(new ImageFieldMergingArgs(d_doc, name, col, value, idx, f));
+                    FieldMergingCallback?.ImageFieldMerging(new ImageFieldMergingArgs(d_doc, name, col, value, idx));
                     if (f.Start.ParentNode != null) f.Remove();
                     continue;
                 }
-                var args = new FieldMergingArgs(d_doc, name, col, value, idx, f);
+                var args = new FieldMergingArgs(d_doc, name, col, value, idx);
                 FieldMergingCallback?.FieldMerging(args);
                 if (f.Start.ParentNode == null) continue;
                 var r = new Run(d_doc, args.Text ?? Convert.ToString(args.FieldValue) ?? "");

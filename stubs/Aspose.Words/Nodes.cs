@@ -63,7 +63,7 @@ namespace Aspose.Words
         internal IEnumerable<CompositeNode> Ancestors() { for (var p = d_parent; p != null; p = p.d_parent) yield return p; }
     }
 
-    public abstract class CompositeNode : Node, IEnumerable<Node>
+    public abstract class CompositeNode : Node
     {
         internal List<Node> d_children = new List<Node>();
         protected CompositeNode(DocumentBase doc) : base(doc) { }
@@ -110,9 +110,6 @@ namespace Aspose.Words
                 if (c is CompositeNode cc) foreach (var d in cc.Descendants()) yield return d;
             }
         }
-
-        public IEnumerator<Node> GetEnumerator() => d_children.ToList().GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class NodeCollection : IEnumerable<Node>
