@@ -131,10 +131,10 @@ namespace Aspose.Words.Saving
     public class XpsSaveOptions : SaveOptions { }
 }
 
-// Namespaces the project only imports
+// Namespaces the project only imports (FootnoteNumberingRule is only aliased)
 namespace Aspose.Words.Lists { class NamespaceHolder { } }
 namespace Aspose.Words.Layout { class NamespaceHolder { } }
 namespace Aspose.Words.Fonts { class NamespaceHolder { } }
 namespace Aspose.Words.Shaping { class NamespaceHolder { } }
 namespace Aspose.Words.Rendering { class NamespaceHolder { } }
-namespace Aspose.Words.Notes { public enum FootnoteNumberingRule { Continuous, RestartSection, RestartPage } }
+namespace Aspose.Words.Notes { public enum FootnoteNumberingRule { } }

@@ -95,7 +95,7 @@ namespace Aspose.Words
             if (f.d_strike != null) rpr.Append(new W.Strike { Val = f.d_strike.Value });
             if (f.d_color != null && !f.d_color.Value.IsEmpty) rpr.Append(new W.Color { Val = Hex(f.d_color.Value) });
             if (f.d_size != null) rpr.Append(new W.FontSize { Val = ((int)Math.Round(f.d_size.Value * 2)).ToString() });
-            if (f.d_underline != null) rpr.Append(new W.Underline { Val = f.d_underline == Underline.None ? W.UnderlineValues.None : f.d_underline == Underline.Double ? W.UnderlineValues.Double : f.d_underline == Underline.Thick ? W.UnderlineValues.Thick : f.d_underline == Underline.Dotted ? W.UnderlineValues.Dotted : f.d_underline == Underline.Words ? W.UnderlineValues.Words : W.UnderlineValues.Single });
+            if (f.d_underline != null) rpr.Append(new W.Underline { Val = f.d_underline == Underline.None ? W.UnderlineValues.None : f.d_underline == Underline.Thick ? W.UnderlineValues.Thick : W.UnderlineValues.Single });
             if (!f.Shading.BackgroundPatternColor.IsEmpty) rpr.Append(new W.Shading { Val = W.ShadingPatternValues.Clear, Fill = Hex(f.Shading.BackgroundPatternColor) });
             if (f.d_super == true) rpr.Append(new W.VerticalTextAlignment { Val = W.VerticalPositionValues.Superscript });
         }
@@ -106,12 +106,8 @@ namespace Aspose.Words
             {
                 case LineStyle.None: return W.BorderValues.Nil;
                 case LineStyle.Dot: return W.BorderValues.Dotted;
-                case LineStyle.Double: return W.BorderValues.Double;
-                case LineStyle.Thick: return W.BorderValues.Thick;
                 case LineStyle.ThinThickMediumGap: return W.BorderValues.ThinThickMediumGap;
                 case LineStyle.ThickThinMediumGap: return W.BorderValues.ThickThinMediumGap;
-                case LineStyle.DotDash: return W.BorderValues.DotDash;
-                case LineStyle.Triple: return W.BorderValues.Triple;
                 default: return W.BorderValues.Single;
             }
         }
@@ -149,7 +145,7 @@ namespace Aspose.Words
                 {
                     Position = (int)Math.Round(t.Position * 20),
                     Val = t.Alignment == TabAlignment.Right ? W.TabStopValues.Right : t.Alignment == TabAlignment.Center ? W.TabStopValues.Center : t.Alignment == TabAlignment.Decimal ? W.TabStopValues.Decimal : W.TabStopValues.Left,
-                    Leader = t.Leader == TabLeader.Dots ? W.TabStopLeaderCharValues.Dot : t.Leader == TabLeader.Dashes ? W.TabStopLeaderCharValues.Hyphen : t.Leader == TabLeader.Line ? W.TabStopLeaderCharValues.Underscore : W.TabStopLeaderCharValues.None
+                    Leader = t.Leader == TabLeader.Dots ? W.TabStopLeaderCharValues.Dot : W.TabStopLeaderCharValues.None
                 })));
             var sp = new W.SpacingBetweenLines { Before = Tw(pf.SpaceBefore), After = Tw(pf.SpaceAfter) };
             if (pf.LineSpacingRule == LineSpacingRule.Multiple) { sp.Line = ((int)Math.Round(pf.LineSpacing * 20)).ToString(); sp.LineRule = W.LineSpacingRuleValues.Auto; }
@@ -325,7 +321,6 @@ namespace Aspose.Words
                         cp.Append(new W.TableCellMargin(new W.TopMargin { Width = Tw(cf.TopPadding), Type = W.TableWidthUnitValues.Dxa }, new W.LeftMargin { Width = Tw(cf.LeftPadding), Type = W.TableWidthUnitValues.Dxa },
                             new W.BottomMargin { Width = Tw(cf.BottomPadding), Type = W.TableWidthUnitValues.Dxa }, new W.RightMargin { Width = Tw(cf.RightPadding), Type = W.TableWidthUnitValues.Dxa }));
                         if (cf.Orientation == TextOrientation.Downward) cp.Append(new W.TextDirection { Val = W.TextDirectionValues.TopToBottomRightToLeft });
-                        if (cf.Orientation == TextOrientation.Upward) cp.Append(new W.TextDirection { Val = W.TextDirectionValues.BottomToTopLeftToRight });
                         cp.Append(new W.TableCellVerticalAlignment { Val = cf.VerticalAlignment == CellVerticalAlignment.Center ? W.TableVerticalAlignmentValues.Center : cf.VerticalAlignment == CellVerticalAlignment.Bottom ? W.TableVerticalAlignmentValues.Bottom : W.TableVerticalAlignmentValues.Top });
                         tc.Append(cp);
                         var part = d_part;

@@ -9,20 +9,20 @@ namespace Aspose.Words
 {
     public enum BorderType { None, Bottom, Left, Right, Top, Horizontal, Vertical, DiagonalDown, DiagonalUp }
     public enum BreakType { ParagraphBreak, PageBreak, LineBreak }
-    public enum LineStyle { None, Single, Thick, Double, Hairline, Dot, DashLargeGap, DotDash, DotDotDash, Triple, ThinThickSmallGap, ThickThinSmallGap, ThinThickThinSmallGap, ThinThickMediumGap, ThickThinMediumGap }
+    public enum LineStyle { None, Single, Dot, ThinThickMediumGap, ThickThinMediumGap }
     public enum LineSpacingRule { AtLeast, Exactly, Multiple }
     public enum ParagraphAlignment { Left, Center, Right, Justify }
     public enum OutlineLevel { Level1, Level2, Level3, Level4, Level5, Level6, Level7, Level8, Level9, BodyText }
-    public enum Underline { None, Single, Words, Double, Dotted, Thick }
-    public enum TabAlignment { Left, Center, Right, Decimal, Bar, Clear }
-    public enum TabLeader { None, Dots, Dashes, Line, Heavy, MiddleDot }
+    public enum Underline { None, Single, Thick }
+    public enum TabAlignment { Left, Center, Right, Decimal }
+    public enum TabLeader { None, Dots }
     public enum Orientation { Portrait = 1, Landscape = 2 }
-    public enum PaperSize { A3, A4, A5, B4, B5, Executive, Folio, Ledger, Legal, Letter, EnvelopeDL, Quarto, Statement, Tabloid, Paper10x14, Paper11x17, Number10Envelope, Custom }
+    public enum PaperSize { A3, A4, A5, Legal, Letter, Custom }
     public enum HeightRule { AtLeast, Exactly, Auto }
-    public enum TextOrientation { Horizontal, Downward, Upward }
-    public enum ImportFormatMode { UseDestinationStyles, KeepSourceFormatting, KeepDifferentStyles }
-    public enum StyleType { Paragraph = 1, Character = 2, Table = 3, List = 4 }
-    public enum SectionStart { Continuous, NewColumn, NewPage, EvenPage, OddPage }
+    public enum TextOrientation { Horizontal, Downward }
+    public enum ImportFormatMode { UseDestinationStyles, KeepSourceFormatting }
+    public enum StyleType { Paragraph = 1 }
+    public enum SectionStart { }   // only aliased by the project
     public enum StyleIdentifier
     {
         Normal = 0, Heading1 = 1, Heading2, Heading3, Heading4, Heading5, Heading6, Heading7, Heading8, Heading9,
@@ -32,9 +32,6 @@ namespace Aspose.Words
     public static class ConvertUtil
     {
         public static double MillimeterToPoint(double millimeters) => millimeters * 72.0 / 25.4;
-        public static double PointToMillimeter(double points) => points * 25.4 / 72.0;
-        public static double InchToPoint(double inches) => inches * 72.0;
-        public static double PointToInch(double points) => points / 72.0;
     }
 
     public static class ControlChar
@@ -181,15 +178,14 @@ namespace Aspose.Words
     public class Style
     {
         readonly StyleCollection d_owner;
-        internal Style(StyleCollection owner, string name, StyleIdentifier sti, StyleType type)
+        internal Style(StyleCollection owner, string name, StyleIdentifier sti)
         {
-            d_owner = owner; Name = name; StyleIdentifier = sti; Type = type;
+            d_owner = owner; Name = name; StyleIdentifier = sti;
             Font = new Font { d_base = () => BaseStyleName != null && BaseStyleName != Name ? d_owner.Find(BaseStyleName)?.Font : (Name == "Normal" ? null : d_owner.Find("Normal")?.Font) };
             ParagraphFormat = new ParagraphFormat(null);
         }
         public string Name { get; set; }
         public StyleIdentifier StyleIdentifier { get; }
-        public StyleType Type { get; }
         public string BaseStyleName { get; set; }
         public Font Font { get; private set; }
         public ParagraphFormat ParagraphFormat { get; private set; }
@@ -197,7 +193,7 @@ namespace Aspose.Words
 
         internal Style CopyFor(StyleCollection owner)
         {
-            var s = new Style(owner, Name, StyleIdentifier, Type) { BaseStyleName = BaseStyleName };
+            var s = new Style(owner, Name, StyleIdentifier) { BaseStyleName = BaseStyleName };
             var b = s.Font.d_base; s.Font = Font.Copy(); s.Font.d_base = b;
             s.ParagraphFormat = ParagraphFormat.Copy(null);
             return s;
@@ -226,7 +222,7 @@ namespace Aspose.Words
                 var s = d_list.FirstOrDefault(x => x.StyleIdentifier == sti && sti != StyleIdentifier.User);
                 if (s == null)
                 {
-                    d_list.Add(s = new Style(this, BuiltInName(sti), sti, StyleType.Paragraph));
+                    d_list.Add(s = new Style(this, BuiltInName(sti), sti));
                     if (sti >= StyleIdentifier.Heading1 && sti <= StyleIdentifier.Heading9)
                     {
                         s.Font.Bold = true; s.Font.Size = 16 - 2 * Math.Min(3, sti - StyleIdentifier.Heading1);
@@ -240,12 +236,10 @@ namespace Aspose.Words
         }
 
         public Style this[string name] => Find(name) ?? (name == "Normal" ? this[StyleIdentifier.Normal] : null);
-        public int Count => d_list.Count;
-
         public Style Add(StyleType type, string name)
         {
             if (Find(name) != null) throw new ArgumentException("A style with this name already exists: " + name);
-            var s = new Style(this, name, StyleIdentifier.User, type);
+            var s = new Style(this, name, StyleIdentifier.User);
             d_list.Add(s);
             return s;
         }
@@ -318,7 +312,6 @@ namespace Aspose.Words
         public bool DifferentFirstPageHeaderFooter { get; set; }
         public bool RestartPageNumbering { get; set; }
         public int PageStartingNumber { get; set; } = 1;
-        public SectionStart SectionStart { get; set; } = SectionStart.NewPage;
 
         public void ClearFormatting()
         {
