@@ -171,7 +171,7 @@ namespace Aspose.Words
             if (width < 0 && height < 0) { width = w0; height = h0; }
             else if (width < 0) width = h0 > 0 ? height * w0 / h0 : height;
             else if (height < 0) height = w0 > 0 ? width * h0 / w0 : width;
-            sh.Width = width; sh.Height = height; sh.Left = left; sh.Top = top;
+            sh.Width = width; sh.Height = height;
             sh.RelativeHorizontalPosition = horzPos; sh.RelativeVerticalPosition = vertPos; sh.WrapType = wrapType;
             Put(sh);
             return sh;

@@ -200,7 +200,7 @@ namespace Aspose.Words
                         case Run r: x.Append(RunX(r)); break;
                         case BookmarkStart bs: x.Append(new W.BookmarkStart { Id = (++d_bm).ToString(), Name = bs.Name }); break;
                         case BookmarkEnd be: x.Append(new W.BookmarkEnd { Id = d_bm.ToString() }); break;
-                        case Shape sh when sh.ImageData.HasImage: x.Append(Image(sh)); break;
+                        case Shape sh when sh.ImageData.ImageBytes != null: x.Append(Image(sh)); break;
                         case Shape sh when sh.ShapeType == ShapeType.TextPlainText: x.Append(TextShape(sh)); break;
                     }
                 }
@@ -254,22 +254,22 @@ namespace Aspose.Words
                 return new W.Run(new W.Drawing(inline));
             }
 
-            static readonly string[] HRel = { "margin", "page", "text", "char", "left-margin-area", "right-margin-area" };
-            static readonly string[] VRel = { "margin", "page", "text", "line", "top-margin-area", "bottom-margin-area" };
+            static readonly string[] HRel = { "page", "text", "char" };
+            static readonly string[] VRel = { "page", "text" };
 
             // WordArt text (e.g. a watermark) as a VML textpath shape, stretched to the shape's size (fitshape)
             W.Run TextShape(Shape sh)
             {
-                string st = FormattableString.Invariant($"margin-left:{sh.Left}pt;margin-top:{sh.Top}pt;width:{sh.Width}pt;height:{sh.Height}pt;rotation:{(sh.Rotation % 360 + 360) % 360}");
+                string st = FormattableString.Invariant($"width:{sh.Width}pt;height:{sh.Height}pt;rotation:{(sh.Rotation % 360 + 360) % 360}");
                 if (!sh.IsInline)
-                    st = "position:absolute;" + st + (sh.WrapType == WrapType.None ? ";z-index:-251657216" : "")
+                    st = "position:absolute;" + st + ";z-index:-251657216"
                         + (sh.HorizontalAlignment == HorizontalAlignment.None ? "" : ";mso-position-horizontal:" + sh.HorizontalAlignment.ToString().ToLower()) + ";mso-position-horizontal-relative:" + HRel[(int)sh.RelativeHorizontalPosition]
-                        + (sh.VerticalAlignment == VerticalAlignment.None || sh.VerticalAlignment == VerticalAlignment.Inline ? "" : ";mso-position-vertical:" + sh.VerticalAlignment.ToString().ToLower()) + ";mso-position-vertical-relative:" + VRel[(int)sh.RelativeVerticalPosition];
+                        + (sh.VerticalAlignment == VerticalAlignment.None ? "" : ";mso-position-vertical:" + sh.VerticalAlignment.ToString().ToLower()) + ";mso-position-vertical-relative:" + VRel[(int)sh.RelativeVerticalPosition];
                 var type = new V.Shapetype(new V.Path { AllowTextPath = true }, new V.TextPath { On = true, FitShape = true })
                 { Id = "_x0000_t136", CoordinateSize = "21600,21600", OptionalNumber = 136, Adjustment = "10800", EdgePath = "m0,0l21600,0m0,21600l21600,21600e" };
                 var shp = new V.Shape(new V.TextPath { Style = $"font-family:\"{sh.TextPath.FontFamily}\";font-size:1pt", String = sh.TextPath.Text })
                 { Id = "TextShape" + ++d_img, Type = "#_x0000_t136", Style = st, FillColor = "#" + Hex(sh.Fill.Color), StrokeColor = "#" + Hex(sh.StrokeColor) };
-                if (!sh.IsInline) shp.Append(new WV.TextWrap { Type = sh.WrapType == WrapType.None ? WV.WrapValues.None : sh.WrapType == WrapType.TopBottom ? WV.WrapValues.TopAndBottom : sh.WrapType == WrapType.Square ? WV.WrapValues.Square : sh.WrapType == WrapType.Tight ? WV.WrapValues.Tight : WV.WrapValues.Through });
+                if (!sh.IsInline) shp.Append(new WV.TextWrap { Type = WV.WrapValues.None });
                 return new W.Run(new W.Picture(type, shp));
             }
 
