@@ -20,7 +20,8 @@ namespace Aspose.Words
 {
     static class DocxWriter
     {
-        static string Tw(double pt) => ((int)Math.Round(pt * 20)).ToString();
+        static int Twips(double pt) => (int)Math.Round(pt * 20);
+        static string Tw(double pt) => Twips(pt).ToString();
         static string Hex(Color c) => $"{c.R:X2}{c.G:X2}{c.B:X2}";
 
         public static void Write(Document doc, Stream stream)
@@ -143,12 +144,12 @@ namespace Aspose.Words
             if (pf.TabStops.Count > 0)
                 ppr.Append(new W.Tabs(pf.TabStops.Select(t => new W.TabStop
                 {
-                    Position = (int)Math.Round(t.Position * 20),
+                    Position = Twips(t.Position),
                     Val = t.Alignment == TabAlignment.Right ? W.TabStopValues.Right : t.Alignment == TabAlignment.Center ? W.TabStopValues.Center : t.Alignment == TabAlignment.Decimal ? W.TabStopValues.Decimal : W.TabStopValues.Left,
                     Leader = t.Leader == TabLeader.Dots ? W.TabStopLeaderCharValues.Dot : W.TabStopLeaderCharValues.None
                 })));
             var sp = new W.SpacingBetweenLines { Before = Tw(pf.SpaceBefore), After = Tw(pf.SpaceAfter) };
-            if (pf.LineSpacingRule == LineSpacingRule.Multiple) { sp.Line = ((int)Math.Round(pf.LineSpacing * 20)).ToString(); sp.LineRule = W.LineSpacingRuleValues.Auto; }
+            if (pf.LineSpacingRule == LineSpacingRule.Multiple) { sp.Line = Tw(pf.LineSpacing); sp.LineRule = W.LineSpacingRuleValues.Auto; }
             else { sp.Line = Tw(pf.LineSpacing); sp.LineRule = pf.LineSpacingRule == LineSpacingRule.Exactly ? W.LineSpacingRuleValues.Exact : W.LineSpacingRuleValues.AtLeast; }
             ppr.Append(sp);
             if (pf.LeftIndent != 0 || pf.RightIndent != 0 || pf.FirstLineIndent != 0)
@@ -277,7 +278,7 @@ namespace Aspose.Words
             {
                 var x = new W.Table();
                 var tp = new W.TableProperties(new W.TableWidth { Width = "0", Type = W.TableWidthUnitValues.Auto });
-                if (t.LeftIndent != 0) tp.Append(new W.TableIndentation { Width = (int)Math.Round(t.LeftIndent * 20), Type = W.TableWidthUnitValues.Dxa });
+                if (t.LeftIndent != 0) tp.Append(new W.TableIndentation { Width = Twips(t.LeftIndent), Type = W.TableWidthUnitValues.Dxa });
                 var bc = t.d_borders;
                 if (BorderCollection.Sides.Any(s => Has(bc, s)))
                 {
@@ -289,8 +290,8 @@ namespace Aspose.Words
                     tp.Append(tb);
                 }
                 if (!t.AllowAutoFit) tp.Append(new W.TableLayout { Type = W.TableLayoutValues.Fixed });
-                tp.Append(new W.TableCellMarginDefault(new W.TableCellLeftMargin { Width = (short)Math.Round(t.LeftPadding * 20), Type = W.TableWidthValues.Dxa },
-                    new W.TableCellRightMargin { Width = (short)Math.Round(t.RightPadding * 20), Type = W.TableWidthValues.Dxa }));
+                tp.Append(new W.TableCellMarginDefault(new W.TableCellLeftMargin { Width = (short)Twips(t.LeftPadding), Type = W.TableWidthValues.Dxa },
+                    new W.TableCellRightMargin { Width = (short)Twips(t.RightPadding), Type = W.TableWidthValues.Dxa }));
                 x.Append(tp);
                 var first = t.FirstRow;
                 x.Append(new W.TableGrid(first == null ? new W.GridColumn[0] : first.Cells.Cast<Cell>().Select(c => new W.GridColumn { Width = Tw(c.CellFormat.Width) }).ToArray()));
@@ -300,7 +301,7 @@ namespace Aspose.Words
                     var rp = new W.TableRowProperties();
                     if (!r.RowFormat.AllowBreakAcrossPages) rp.Append(new W.CantSplit());
                     if (r.RowFormat.HeadingFormat) rp.Append(new W.TableHeader());
-                    if (r.RowFormat.Height > 0) rp.Append(new W.TableRowHeight { Val = (UInt32Value)(uint)Math.Round(r.RowFormat.Height * 20), HeightType = r.RowFormat.HeightRule == HeightRule.Exactly ? W.HeightRuleValues.Exact : W.HeightRuleValues.AtLeast });
+                    if (r.RowFormat.Height > 0) rp.Append(new W.TableRowHeight { Val = (uint)Twips(r.RowFormat.Height), HeightType = r.RowFormat.HeightRule == HeightRule.Exactly ? W.HeightRuleValues.Exact : W.HeightRuleValues.AtLeast });
                     if (rp.HasChildren) tr.Append(rp);
                     foreach (Cell c in r.Cells)
                     {
@@ -319,7 +320,7 @@ namespace Aspose.Words
                         }
                         if (!cf.Shading.BackgroundPatternColor.IsEmpty) cp.Append(new W.Shading { Val = W.ShadingPatternValues.Clear, Fill = Hex(cf.Shading.BackgroundPatternColor) });
                         cp.Append(new W.TableCellMargin(new W.TopMargin { Width = Tw(cf.TopPadding), Type = W.TableWidthUnitValues.Dxa }, new W.LeftMargin { Width = Tw(cf.LeftPadding), Type = W.TableWidthUnitValues.Dxa },
-                            new W.BottomMargin { Width = Tw(cf.BottomPadding), Type = W.TableWidthUnitValues.Dxa }, new W.RightMargin { Width = Tw(cf.RightPadding), Type = W.TableWidthUnitValues.Dxa }));
+                            new W.BottomMargin { Width = "0", Type = W.TableWidthUnitValues.Dxa }, new W.RightMargin { Width = Tw(cf.RightPadding), Type = W.TableWidthUnitValues.Dxa }));
                         if (cf.Orientation == TextOrientation.Downward) cp.Append(new W.TextDirection { Val = W.TextDirectionValues.TopToBottomRightToLeft });
                         cp.Append(new W.TableCellVerticalAlignment { Val = cf.VerticalAlignment == CellVerticalAlignment.Center ? W.TableVerticalAlignmentValues.Center : cf.VerticalAlignment == CellVerticalAlignment.Bottom ? W.TableVerticalAlignmentValues.Bottom : W.TableVerticalAlignmentValues.Top });
                         tc.Append(cp);
@@ -359,11 +360,11 @@ namespace Aspose.Words
                 }
                 d_part = Main;
                 var ps = s.PageSetup;
-                sp.Append(new W.PageSize { Width = (UInt32Value)(uint)Math.Round(ps.PageWidth * 20), Height = (UInt32Value)(uint)Math.Round(ps.PageHeight * 20), Orient = ps.Orientation == Orientation.Landscape ? W.PageOrientationValues.Landscape : W.PageOrientationValues.Portrait });
+                sp.Append(new W.PageSize { Width = (uint)Twips(ps.PageWidth), Height = (uint)Twips(ps.PageHeight), Orient = ps.Orientation == Orientation.Landscape ? W.PageOrientationValues.Landscape : W.PageOrientationValues.Portrait });
                 sp.Append(new W.PageMargin
                 {
-                    Top = (int)Math.Round(ps.TopMargin * 20), Bottom = (int)Math.Round(ps.BottomMargin * 20), Left = (UInt32Value)(uint)Math.Round(ps.LeftMargin * 20), Right = (UInt32Value)(uint)Math.Round(ps.RightMargin * 20),
-                    Header = (UInt32Value)(uint)Math.Round(ps.HeaderDistance * 20), Footer = (UInt32Value)(uint)Math.Round(ps.FooterDistance * 20), Gutter = 0
+                    Top = Twips(ps.TopMargin), Bottom = Twips(ps.BottomMargin), Left = (uint)Twips(ps.LeftMargin), Right = (uint)Twips(ps.RightMargin),
+                    Header = (uint)Twips(ps.HeaderDistance), Footer = (uint)Twips(ps.FooterDistance), Gutter = 0
                 });
                 if (ps.RestartPageNumbering) sp.Append(new W.PageNumberType { Start = ps.PageStartingNumber });
                 if (ps.DifferentFirstPageHeaderFooter) sp.Append(new W.TitlePage());

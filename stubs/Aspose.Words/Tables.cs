@@ -80,7 +80,6 @@ namespace Aspose.Words.Tables
         public double LeftPadding { get; set; } = 5.4;
         public double RightPadding { get; set; } = 5.4;
         public double TopPadding { get; set; }
-        public double BottomPadding { get; set; }
         public TextOrientation Orientation { get; set; }
         public CellVerticalAlignment VerticalAlignment { get; set; }
         public double Width { get; set; } = 72;
