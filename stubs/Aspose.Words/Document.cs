@@ -27,7 +27,6 @@ namespace Aspose.Words
         public override NodeType NodeType => NodeType.Document;
         public SectionCollection Sections => new SectionCollection(this);
         public Section FirstSection => Sections[0];
-        public Section LastSection => Sections[-1];
         public BuiltInDocumentProperties BuiltInDocumentProperties { get; private set; } = new BuiltInDocumentProperties();
         public MailMerge MailMerge => d_mm ?? (d_mm = new MailMerge(this));
         public int PageCount => PageLayout.Run(this).Pages;

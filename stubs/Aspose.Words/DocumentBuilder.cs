@@ -49,7 +49,7 @@ namespace Aspose.Words
         public void MoveToDocumentEnd()
         {
             Document.EnsureMinimum();
-            var body = Document.LastSection.Body ?? Document.FirstSection.Body;
+            var body = Document.Sections[-1].Body ?? Document.FirstSection.Body;
             Place(body.LastParagraph ?? FirstPara(body), null);
         }
 

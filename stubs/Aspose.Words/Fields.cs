@@ -1,9 +1,7 @@
 // Stand-in for Aspose.Words written for PRIDALOR: fields (FieldStart, separator, result runs, FieldEnd in the tree).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 
 namespace Aspose.Words.Fields
 {

@@ -1,6 +1,5 @@
 // Stand-in for Aspose.Words written for PRIDALOR: mail merge over the MERGEFIELDs of a document (simple and with regions).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
