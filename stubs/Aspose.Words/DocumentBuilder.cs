@@ -19,7 +19,6 @@ namespace Aspose.Words
         public Document Document { get; set; }
         public Font Font { get; private set; } = new Font();
         public Paragraph CurrentParagraph => d_para;
-        public Node CurrentNode => d_before;
         public Section CurrentSection => d_para?.Ancestors().OfType<Section>().FirstOrDefault();
 
         void Place(Paragraph p, Node before)
@@ -50,7 +49,7 @@ namespace Aspose.Words
         public void MoveToDocumentEnd()
         {
             Document.EnsureMinimum();
-            var body = Document.LastSection.Body ?? Document.FirstSection.Body;
+            var body = Document.Sections[-1].Body ?? Document.FirstSection.Body;
             Place(body.LastParagraph ?? FirstPara(body), null);
         }
 
@@ -172,14 +171,14 @@ namespace Aspose.Words
             if (width < 0 && height < 0) { width = w0; height = h0; }
             else if (width < 0) width = h0 > 0 ? height * w0 / h0 : height;
             else if (height < 0) height = w0 > 0 ? width * h0 / w0 : width;
-            sh.Width = width; sh.Height = height; sh.Left = left; sh.Top = top;
+            sh.Width = width; sh.Height = height;
             sh.RelativeHorizontalPosition = horzPos; sh.RelativeVerticalPosition = vertPos; sh.WrapType = wrapType;
             Put(sh);
             return sh;
         }
 
         public BookmarkStart StartBookmark(string bookmarkName) { var b = new BookmarkStart(Document, bookmarkName); Put(b); return b; }
-        public BookmarkEnd EndBookmark(string bookmarkName) { var b = new BookmarkEnd(Document, bookmarkName); Put(b); return b; }
+        public BookmarkEnd EndBookmark(string bookmarkName) { var b = new BookmarkEnd(Document); Put(b); return b; }
 
         public void PushFont() => d_fonts.Push(Font.Copy());
         public void PopFont() { if (d_fonts.Count > 0) Font = d_fonts.Pop(); }

@@ -20,7 +20,8 @@ namespace Aspose.Words
 {
     static class DocxWriter
     {
-        static string Tw(double pt) => ((int)Math.Round(pt * 20)).ToString();
+        static int Twips(double pt) => (int)Math.Round(pt * 20);
+        static string Tw(double pt) => Twips(pt).ToString();
         static string Hex(Color c) => $"{c.R:X2}{c.G:X2}{c.B:X2}";
 
         public static void Write(Document doc, Stream stream)
@@ -95,7 +96,7 @@ namespace Aspose.Words
             if (f.d_strike != null) rpr.Append(new W.Strike { Val = f.d_strike.Value });
             if (f.d_color != null && !f.d_color.Value.IsEmpty) rpr.Append(new W.Color { Val = Hex(f.d_color.Value) });
             if (f.d_size != null) rpr.Append(new W.FontSize { Val = ((int)Math.Round(f.d_size.Value * 2)).ToString() });
-            if (f.d_underline != null) rpr.Append(new W.Underline { Val = f.d_underline == Underline.None ? W.UnderlineValues.None : f.d_underline == Underline.Double ? W.UnderlineValues.Double : f.d_underline == Underline.Thick ? W.UnderlineValues.Thick : f.d_underline == Underline.Dotted ? W.UnderlineValues.Dotted : f.d_underline == Underline.Words ? W.UnderlineValues.Words : W.UnderlineValues.Single });
+            if (f.d_underline != null) rpr.Append(new W.Underline { Val = f.d_underline == Underline.None ? W.UnderlineValues.None : f.d_underline == Underline.Thick ? W.UnderlineValues.Thick : W.UnderlineValues.Single });
             if (!f.Shading.BackgroundPatternColor.IsEmpty) rpr.Append(new W.Shading { Val = W.ShadingPatternValues.Clear, Fill = Hex(f.Shading.BackgroundPatternColor) });
             if (f.d_super == true) rpr.Append(new W.VerticalTextAlignment { Val = W.VerticalPositionValues.Superscript });
         }
@@ -106,12 +107,8 @@ namespace Aspose.Words
             {
                 case LineStyle.None: return W.BorderValues.Nil;
                 case LineStyle.Dot: return W.BorderValues.Dotted;
-                case LineStyle.Double: return W.BorderValues.Double;
-                case LineStyle.Thick: return W.BorderValues.Thick;
                 case LineStyle.ThinThickMediumGap: return W.BorderValues.ThinThickMediumGap;
                 case LineStyle.ThickThinMediumGap: return W.BorderValues.ThickThinMediumGap;
-                case LineStyle.DotDash: return W.BorderValues.DotDash;
-                case LineStyle.Triple: return W.BorderValues.Triple;
                 default: return W.BorderValues.Single;
             }
         }
@@ -147,12 +144,12 @@ namespace Aspose.Words
             if (pf.TabStops.Count > 0)
                 ppr.Append(new W.Tabs(pf.TabStops.Select(t => new W.TabStop
                 {
-                    Position = (int)Math.Round(t.Position * 20),
+                    Position = Twips(t.Position),
                     Val = t.Alignment == TabAlignment.Right ? W.TabStopValues.Right : t.Alignment == TabAlignment.Center ? W.TabStopValues.Center : t.Alignment == TabAlignment.Decimal ? W.TabStopValues.Decimal : W.TabStopValues.Left,
-                    Leader = t.Leader == TabLeader.Dots ? W.TabStopLeaderCharValues.Dot : t.Leader == TabLeader.Dashes ? W.TabStopLeaderCharValues.Hyphen : t.Leader == TabLeader.Line ? W.TabStopLeaderCharValues.Underscore : W.TabStopLeaderCharValues.None
+                    Leader = t.Leader == TabLeader.Dots ? W.TabStopLeaderCharValues.Dot : W.TabStopLeaderCharValues.None
                 })));
             var sp = new W.SpacingBetweenLines { Before = Tw(pf.SpaceBefore), After = Tw(pf.SpaceAfter) };
-            if (pf.LineSpacingRule == LineSpacingRule.Multiple) { sp.Line = ((int)Math.Round(pf.LineSpacing * 20)).ToString(); sp.LineRule = W.LineSpacingRuleValues.Auto; }
+            if (pf.LineSpacingRule == LineSpacingRule.Multiple) { sp.Line = Tw(pf.LineSpacing); sp.LineRule = W.LineSpacingRuleValues.Auto; }
             else { sp.Line = Tw(pf.LineSpacing); sp.LineRule = pf.LineSpacingRule == LineSpacingRule.Exactly ? W.LineSpacingRuleValues.Exact : W.LineSpacingRuleValues.AtLeast; }
             ppr.Append(sp);
             if (pf.LeftIndent != 0 || pf.RightIndent != 0 || pf.FirstLineIndent != 0)
@@ -204,7 +201,7 @@ namespace Aspose.Words
                         case Run r: x.Append(RunX(r)); break;
                         case BookmarkStart bs: x.Append(new W.BookmarkStart { Id = (++d_bm).ToString(), Name = bs.Name }); break;
                         case BookmarkEnd be: x.Append(new W.BookmarkEnd { Id = d_bm.ToString() }); break;
-                        case Shape sh when sh.ImageData.HasImage: x.Append(Image(sh)); break;
+                        case Shape sh when sh.ImageData.ImageBytes != null: x.Append(Image(sh)); break;
                         case Shape sh when sh.ShapeType == ShapeType.TextPlainText: x.Append(TextShape(sh)); break;
                     }
                 }
@@ -258,22 +255,22 @@ namespace Aspose.Words
                 return new W.Run(new W.Drawing(inline));
             }
 
-            static readonly string[] HRel = { "margin", "page", "text", "char", "left-margin-area", "right-margin-area" };
-            static readonly string[] VRel = { "margin", "page", "text", "line", "top-margin-area", "bottom-margin-area" };
+            static readonly string[] HRel = { "page", "text", "char" };
+            static readonly string[] VRel = { "page", "text" };
 
             // WordArt text (e.g. a watermark) as a VML textpath shape, stretched to the shape's size (fitshape)
             W.Run TextShape(Shape sh)
             {
-                string st = FormattableString.Invariant($"margin-left:{sh.Left}pt;margin-top:{sh.Top}pt;width:{sh.Width}pt;height:{sh.Height}pt;rotation:{(sh.Rotation % 360 + 360) % 360}");
+                string st = FormattableString.Invariant($"width:{sh.Width}pt;height:{sh.Height}pt;rotation:{(sh.Rotation % 360 + 360) % 360}");
                 if (!sh.IsInline)
-                    st = "position:absolute;" + st + (sh.WrapType == WrapType.None ? ";z-index:-251657216" : "")
+                    st = "position:absolute;" + st + ";z-index:-251657216"
                         + (sh.HorizontalAlignment == HorizontalAlignment.None ? "" : ";mso-position-horizontal:" + sh.HorizontalAlignment.ToString().ToLower()) + ";mso-position-horizontal-relative:" + HRel[(int)sh.RelativeHorizontalPosition]
-                        + (sh.VerticalAlignment == VerticalAlignment.None || sh.VerticalAlignment == VerticalAlignment.Inline ? "" : ";mso-position-vertical:" + sh.VerticalAlignment.ToString().ToLower()) + ";mso-position-vertical-relative:" + VRel[(int)sh.RelativeVerticalPosition];
+                        + (sh.VerticalAlignment == VerticalAlignment.None ? "" : ";mso-position-vertical:" + sh.VerticalAlignment.ToString().ToLower()) + ";mso-position-vertical-relative:" + VRel[(int)sh.RelativeVerticalPosition];
                 var type = new V.Shapetype(new V.Path { AllowTextPath = true }, new V.TextPath { On = true, FitShape = true })
                 { Id = "_x0000_t136", CoordinateSize = "21600,21600", OptionalNumber = 136, Adjustment = "10800", EdgePath = "m0,0l21600,0m0,21600l21600,21600e" };
                 var shp = new V.Shape(new V.TextPath { Style = $"font-family:\"{sh.TextPath.FontFamily}\";font-size:1pt", String = sh.TextPath.Text })
                 { Id = "TextShape" + ++d_img, Type = "#_x0000_t136", Style = st, FillColor = "#" + Hex(sh.Fill.Color), StrokeColor = "#" + Hex(sh.StrokeColor) };
-                if (!sh.IsInline) shp.Append(new WV.TextWrap { Type = sh.WrapType == WrapType.None ? WV.WrapValues.None : sh.WrapType == WrapType.TopBottom ? WV.WrapValues.TopAndBottom : sh.WrapType == WrapType.Square ? WV.WrapValues.Square : sh.WrapType == WrapType.Tight ? WV.WrapValues.Tight : WV.WrapValues.Through });
+                if (!sh.IsInline) shp.Append(new WV.TextWrap { Type = WV.WrapValues.None });
                 return new W.Run(new W.Picture(type, shp));
             }
 
@@ -281,7 +278,7 @@ namespace Aspose.Words
             {
                 var x = new W.Table();
                 var tp = new W.TableProperties(new W.TableWidth { Width = "0", Type = W.TableWidthUnitValues.Auto });
-                if (t.LeftIndent != 0) tp.Append(new W.TableIndentation { Width = (int)Math.Round(t.LeftIndent * 20), Type = W.TableWidthUnitValues.Dxa });
+                if (t.LeftIndent != 0) tp.Append(new W.TableIndentation { Width = Twips(t.LeftIndent), Type = W.TableWidthUnitValues.Dxa });
                 var bc = t.d_borders;
                 if (BorderCollection.Sides.Any(s => Has(bc, s)))
                 {
@@ -293,8 +290,8 @@ namespace Aspose.Words
                     tp.Append(tb);
                 }
                 if (!t.AllowAutoFit) tp.Append(new W.TableLayout { Type = W.TableLayoutValues.Fixed });
-                tp.Append(new W.TableCellMarginDefault(new W.TableCellLeftMargin { Width = (short)Math.Round(t.LeftPadding * 20), Type = W.TableWidthValues.Dxa },
-                    new W.TableCellRightMargin { Width = (short)Math.Round(t.RightPadding * 20), Type = W.TableWidthValues.Dxa }));
+                tp.Append(new W.TableCellMarginDefault(new W.TableCellLeftMargin { Width = (short)Twips(t.LeftPadding), Type = W.TableWidthValues.Dxa },
+                    new W.TableCellRightMargin { Width = (short)Twips(t.RightPadding), Type = W.TableWidthValues.Dxa }));
                 x.Append(tp);
                 var first = t.FirstRow;
                 x.Append(new W.TableGrid(first == null ? new W.GridColumn[0] : first.Cells.Cast<Cell>().Select(c => new W.GridColumn { Width = Tw(c.CellFormat.Width) }).ToArray()));
@@ -304,7 +301,7 @@ namespace Aspose.Words
                     var rp = new W.TableRowProperties();
                     if (!r.RowFormat.AllowBreakAcrossPages) rp.Append(new W.CantSplit());
                     if (r.RowFormat.HeadingFormat) rp.Append(new W.TableHeader());
-                    if (r.RowFormat.Height > 0) rp.Append(new W.TableRowHeight { Val = (UInt32Value)(uint)Math.Round(r.RowFormat.Height * 20), HeightType = r.RowFormat.HeightRule == HeightRule.Exactly ? W.HeightRuleValues.Exact : W.HeightRuleValues.AtLeast });
+                    if (r.RowFormat.Height > 0) rp.Append(new W.TableRowHeight { Val = (uint)Twips(r.RowFormat.Height), HeightType = r.RowFormat.HeightRule == HeightRule.Exactly ? W.HeightRuleValues.Exact : W.HeightRuleValues.AtLeast });
                     if (rp.HasChildren) tr.Append(rp);
                     foreach (Cell c in r.Cells)
                     {
@@ -323,9 +320,8 @@ namespace Aspose.Words
                         }
                         if (!cf.Shading.BackgroundPatternColor.IsEmpty) cp.Append(new W.Shading { Val = W.ShadingPatternValues.Clear, Fill = Hex(cf.Shading.BackgroundPatternColor) });
                         cp.Append(new W.TableCellMargin(new W.TopMargin { Width = Tw(cf.TopPadding), Type = W.TableWidthUnitValues.Dxa }, new W.LeftMargin { Width = Tw(cf.LeftPadding), Type = W.TableWidthUnitValues.Dxa },
-                            new W.BottomMargin { Width = Tw(cf.BottomPadding), Type = W.TableWidthUnitValues.Dxa }, new W.RightMargin { Width = Tw(cf.RightPadding), Type = W.TableWidthUnitValues.Dxa }));
+                            new W.BottomMargin { Width = "0", Type = W.TableWidthUnitValues.Dxa }, new W.RightMargin { Width = Tw(cf.RightPadding), Type = W.TableWidthUnitValues.Dxa }));
                         if (cf.Orientation == TextOrientation.Downward) cp.Append(new W.TextDirection { Val = W.TextDirectionValues.TopToBottomRightToLeft });
-                        if (cf.Orientation == TextOrientation.Upward) cp.Append(new W.TextDirection { Val = W.TextDirectionValues.BottomToTopLeftToRight });
                         cp.Append(new W.TableCellVerticalAlignment { Val = cf.VerticalAlignment == CellVerticalAlignment.Center ? W.TableVerticalAlignmentValues.Center : cf.VerticalAlignment == CellVerticalAlignment.Bottom ? W.TableVerticalAlignmentValues.Bottom : W.TableVerticalAlignmentValues.Top });
                         tc.Append(cp);
                         var part = d_part;
@@ -364,11 +360,11 @@ namespace Aspose.Words
                 }
                 d_part = Main;
                 var ps = s.PageSetup;
-                sp.Append(new W.PageSize { Width = (UInt32Value)(uint)Math.Round(ps.PageWidth * 20), Height = (UInt32Value)(uint)Math.Round(ps.PageHeight * 20), Orient = ps.Orientation == Orientation.Landscape ? W.PageOrientationValues.Landscape : W.PageOrientationValues.Portrait });
+                sp.Append(new W.PageSize { Width = (uint)Twips(ps.PageWidth), Height = (uint)Twips(ps.PageHeight), Orient = ps.Orientation == Orientation.Landscape ? W.PageOrientationValues.Landscape : W.PageOrientationValues.Portrait });
                 sp.Append(new W.PageMargin
                 {
-                    Top = (int)Math.Round(ps.TopMargin * 20), Bottom = (int)Math.Round(ps.BottomMargin * 20), Left = (UInt32Value)(uint)Math.Round(ps.LeftMargin * 20), Right = (UInt32Value)(uint)Math.Round(ps.RightMargin * 20),
-                    Header = (UInt32Value)(uint)Math.Round(ps.HeaderDistance * 20), Footer = (UInt32Value)(uint)Math.Round(ps.FooterDistance * 20), Gutter = 0
+                    Top = Twips(ps.TopMargin), Bottom = Twips(ps.BottomMargin), Left = (uint)Twips(ps.LeftMargin), Right = (uint)Twips(ps.RightMargin),
+                    Header = (uint)Twips(ps.HeaderDistance), Footer = (uint)Twips(ps.FooterDistance), Gutter = 0
                 });
                 if (ps.RestartPageNumbering) sp.Append(new W.PageNumberType { Start = ps.PageStartingNumber });
                 if (ps.DifferentFirstPageHeaderFooter) sp.Append(new W.TitlePage());
