@@ -76,6 +76,28 @@ namespace PRIDALOR.Tests
     }
 
     [Fact]
+    public void AnUnmeasuredTeilmengeHasNothingVerrechnetOrUnverrechnet()
+    {
+      NPKDevis dev = Devis(20m, 40m);
+      var mgr = new AusmasszeilenManager(dev);
+      var bisher = new Etappe("01") { Status = new Abrechnungsstatus(Abrechnungsstatus.eStatus.Bisher) };
+      var neu = new Etappe("02") { Status = new Abrechnungsstatus(Abrechnungsstatus.eStatus.NichtErbracht) };
+      mgr.AddEtappe(bisher);
+      mgr.AddEtappe(neu);
+      mgr.AddAusmasszeile(new Ausmasszeile(1) { Teilmenge = Tm(dev, 2), Etappe = bisher, Menge = 10m });
+      mgr.AddAusmasszeile(new Ausmasszeile(2) { Teilmenge = Tm(dev, 2), Etappe = neu, Menge = 5m });
+
+      Teilmenge offen = Tm(dev, 3);                                   // only its entered Menge, nothing measured
+      Assert.Equal(0m, offen.BetragTotalVerrechnet);
+      Assert.Equal(0m, offen.BetragTotalUnverrechnet);
+      Assert.Equal(0m, offen.BetragTotalRechnung);
+      ITeilmenge kapitel = dev.Positionen.GetPosition(0).Total;
+      Assert.Equal(200m, kapitel.BetragTotalVerrechnet);
+      Assert.Equal(100m, kapitel.BetragTotalUnverrechnet);
+      Assert.Equal(300m, dev.TotalNettoBetragRechnung);
+    }
+
+    [Fact]
     public void OffertvergleichRanksOffersAndComputesDifferencesToTheBasis()
     {
       NPKDevis aus = Devis(100m, 40m);                                 // 1200

@@ -206,11 +206,7 @@ namespace PRIDALOR.LANLAVIK
 
         internal decimal? Summe(Func<Ausmasszeile, bool> auswahl)
         {
-            decimal? s = null;
-            foreach (Ausmasszeile az in d_zeilen.Where(auswahl))
-                if (az.Menge.HasValue)
-                    s = (s ?? 0m) + az.Menge.Value;
-            return s;
+            return d_zeilen.Where(auswahl).Sum(az => az.Menge ?? 0m);
         }
 
         private bool Pruefe(Teilmenge tm, out int lgl, out string err)
