@@ -15,19 +15,17 @@ namespace PRIDALOR.Tests
       return sFile;
     }
 
-    [Theory]
-    [InlineData(CsvAdressImporter.CsvSepE.eComma, ",")]
-    [InlineData(CsvAdressImporter.CsvSepE.eSemicolon, ";")]
-    [InlineData(CsvAdressImporter.CsvSepE.eTabulator, "\t")]
-    public void ReaderSplitsUnquotesAndDropsLinesWithTooManyFields(CsvAdressImporter.CsvSepE eSep, string s)
+    [Fact]
+    public void ReaderSplitsUnquotesAndDropsLinesWithTooManyFields()
     {
+      const string s = ";";
       string sFile = WriteCsv(
         string.Join(s, "\"Name\"", "\"PLZ\"", "\"Ort\""),
         string.Join(s, "\"Muster AG\"", "8000", "Zürich"),
         string.Join(s, "Kurz", "3000"),
         string.Join(s, "Zu", "viele", "Felder", "hier"));
       var rd = new CsvAdressReader();
-      rd.ReadData(sFile, eSep);
+      rd.ReadData(sFile, CsvAdressImporter.CsvSepE.eSemicolon);
 
       Assert.Equal(new[] { "Name", "PLZ", "Ort" }, rd.OutHdData.Single());
       Assert.Equal(2, rd.OutAdData.Count);

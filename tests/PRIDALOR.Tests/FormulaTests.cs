@@ -40,6 +40,7 @@ namespace PRIDALOR.Tests
 
       Assert.True(n.IsSingleNumber());
       Assert.False(a.IsSingleNumber());
+      Assert.True(Analysis("-5", (FE.eKind.eSign, "-"), (FE.eKind.eNumber, "5")).IsSingleNumber());
     }
       [Fact]
     public void D5CalcVMOffersFunctionsPiAndTheFormulasOfTheAusmasszeilen()

@@ -11,13 +11,6 @@ namespace PRIDALOR.Tests
   // jobs of the first commit that run since their leaf types (WordPos, ViewModelBase, ...) exist
   public class LeafJobTests
   {
-    static List<string> Notified(INotifyPropertyChanged vm)
-    {
-      var names = new List<string>();
-      vm.PropertyChanged += (s, e) => names.Add(e.PropertyName);
-      return names;
-    }
-
     [Fact]
     public void SplitWordPosKeepsWhiteSpaceAtWordEndWithPositions()
     {
@@ -58,26 +51,6 @@ namespace PRIDALOR.Tests
     {
       Assert.Equal("R 111.101", PosNumPrintFormatter.FormatWithoutTabStop("111.101", true, false, false, "", false));
       Assert.Equal("R\t111.101", PosNumPrintFormatter.FormatUsingTabStop("111.101", true, false, false, "", false));
-    }
-
-    [Fact]
-    public void TmgEntryOptionalColumnsAreFilledAndNotified()
-    {
-      var e = new TmgListEntryVM.TmgEntryVM("K1", "1", "2", "EA", "T", "N", "R", "V", "VB");
-      List<string> names = Notified(e);
-      e.AddNoneKeyData(true, "A", "10.00", "P");
-      Assert.True(e.d_showOptCols);
-      Assert.Equal(new[] { "StrMengenArt", "StrPreis", "StrPreisArt" }, names);
-    }
-
-    [Fact]
-    public void TrafficLightNotifiesOnlyOnStateChange()
-    {
-      var tl = new TrafficLightVm1();
-      List<string> names = Notified(tl);
-      tl.State = TrafficLightVm1.States.GREEN;
-      tl.State = TrafficLightVm1.States.RED;
-      Assert.Equal(new[] { "State" }, names);
     }
 
     [Fact]

@@ -407,7 +407,7 @@ namespace PRIDALORLib11
                 iPosSign = fe.d_iOrigStartIdx;
               }
             }
-            res = (iCntSign == 0 || (iCntSign == 1 && iPosSign == 1 && iPosSign == 0)) && !hasForbiddenElements;
+            res = (iCntSign == 0 || (iCntSign == 1 && iPosSign == 0)) && !hasForbiddenElements;
             return res;
           }
         }

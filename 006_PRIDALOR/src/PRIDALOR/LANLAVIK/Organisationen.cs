@@ -24,7 +24,6 @@ namespace PRIDALOR.LANLAVIK
         public Organisationen(Projekte projekt, Organisationen that) : base(projekt)
         {
             Name = that.Name;
-            Kundennummer = that.Kundennummer;
 
             PostAdresse = new List<PostAdressen>();
             foreach (PostAdressen e in that.PostAdresse)
