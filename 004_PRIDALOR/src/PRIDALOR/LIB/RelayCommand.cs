@@ -4,14 +4,18 @@ namespace PRIDALOR.LIB
     using System.Windows.Input;
 
   /// <summary>
-  /// Kommando, das an die übergebenen Delegates weiterleitet (ohne WPF CommandManager)
+  /// Kommando, das an die übergebenen Delegates weiterleitet; CanExecute wird über den WPF CommandManager neu abgefragt
   /// </summary>
   public class RelayCommand : ICommand
   {
     private readonly Action<object> d_execute;
     private readonly Predicate<object> d_canExecute;
 
-    public event EventHandler CanExecuteChanged;
+    public event EventHandler CanExecuteChanged
+    {
+      add { CommandManager.RequerySuggested += value; }
+      remove { CommandManager.RequerySuggested -= value; }
+    }
 
     public RelayCommand(Action<object> execute, Predicate<object> canExecute)
     {
