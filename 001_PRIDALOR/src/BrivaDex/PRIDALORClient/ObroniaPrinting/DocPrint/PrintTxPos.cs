@@ -117,6 +117,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             else
             {
                 //  so; a Pos Item with a fix full text exists.
+                existed = true;
 
                 if (hasVariabele is PrintTxPosItemAllFixText)
                 {
