@@ -486,6 +486,8 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocPrint {
             case eLay02ElemContext.eBodyMainTableKond:
             case eLay02ElemContext.eBodyMainTableLegendeDiffText:
             case eLay02ElemContext.eBodyMainTableLegendeLowHighKeyMarker:
+            case eLay02ElemContext.eBodyMainTableLegendeDiffTextHEAD:
+            case eLay02ElemContext.eBodyMainTableLegendeLowHighKeyMarkerHEAD:
                 //Main Pos-Kond Allgemein
                 pnts100Perc = this.d_mainTabCellWs.AllColsFullSizePNTS(secPgSetup);
                 RestPnts100Perc = this.d_mainTabCellWs.RestAreaWForOffertsPNTS(secPgSetup);
