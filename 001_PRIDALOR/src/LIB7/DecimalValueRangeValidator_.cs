@@ -27,7 +27,7 @@ namespace PRIDALOR.LIB7CTRLS
                 {
                     decimal decVal = Decimal.Parse((string)value);
 
-                    if ((decVal <= MinVal) || (decVal >= MaxVal))
+                    if ((decVal < MinVal) || (decVal > MaxVal))
                     {
                         string strValidString = string.Format("Der Eingabewert {0} liegt nicht in den erlaubten Grenzen!", decVal.ToString());
                         return new ValidationResult(false, strValidString);
