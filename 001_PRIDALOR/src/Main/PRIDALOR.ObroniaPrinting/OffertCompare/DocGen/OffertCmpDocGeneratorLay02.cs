@@ -53,7 +53,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                                 PrintDataSubElement.Role.ePos_TextLine, out theOffElem);
                             if (offSubElems == null)
                             {
-                                break;
+                                continue;
                             }
                             var dictOffVar2Elems = BuildDictVar2SubE(offSubElems);
                             int iOffCnt = dictOffVar2Elems.Count;
