@@ -73,12 +73,13 @@ namespace PRIDALOR.ObroniaPrinting.DocPreviewWPFWithXPS
                 if (d_createMode == CreateMode.eToMemoryStream)
                 {
                     MemoryStream xpsStream = new MemoryStream();
-                    d_xpsPackage = Package.Open(xpsStream, FileMode.Create, System.IO.FileAccess.ReadWrite);
-                    memoryStreamUri = new Uri("pack://temp.xps");
-                    PackageStore.AddPackage(memoryStreamUri, d_xpsPackage);
-
                     SaveOptions opts = SaveOptions.CreateSaveOptions(SaveFormat.Xps);
                     innerDoc.Save(xpsStream, opts);
+                    xpsStream.Position = 0;
+
+                    d_xpsPackage = Package.Open(xpsStream, FileMode.Open, System.IO.FileAccess.ReadWrite);
+                    memoryStreamUri = new Uri("pack://temp.xps");
+                    PackageStore.AddPackage(memoryStreamUri, d_xpsPackage);
                 }
 
                 try
