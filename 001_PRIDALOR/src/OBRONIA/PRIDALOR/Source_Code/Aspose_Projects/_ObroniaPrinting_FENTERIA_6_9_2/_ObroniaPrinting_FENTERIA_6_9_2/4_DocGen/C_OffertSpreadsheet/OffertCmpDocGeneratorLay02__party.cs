@@ -23,7 +23,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
             Table curAddressTable = this.GetNewTable(BaseLayoutFactory.eElemContext.eBodyMainTableAddress);
             foreach (PrintDataLine pdl_AdrLine in d_pD.AdrData.DataLines)
             {
-                if (eIgnoreList.Count == 0 || (eIgnoreList.Count >= 1 && !eIgnoreList.Contains(pdl_AdrLine.ItsRole)))
+                if (eIgnoreList == null || eIgnoreList.Count == 0 || (eIgnoreList.Count >= 1 && !eIgnoreList.Contains(pdl_AdrLine.ItsRole)))
                 {
                     if (pdl_AdrLine.ItsRole == PrintDataLine.Role.eAreaAdressHeader)
                     {
