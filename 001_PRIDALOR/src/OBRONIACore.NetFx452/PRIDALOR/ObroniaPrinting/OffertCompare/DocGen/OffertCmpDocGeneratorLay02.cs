@@ -192,7 +192,10 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                                                 tfLineFmtList.Add(new TextLineFmt(pSubEl.SData, false, true));
                                             }
                                         }
-                                        tfLineFmtList.Last().d_addNewLine = false;
+                                        if (tfLineFmtList.Count > 0)
+                                        {
+                                            tfLineFmtList.Last().d_addNewLine = false;
+                                        }
                                     }
                                     if (tfLineFmtList.Count>0){
                                           this.AddCellParaRunText(eLay02ElemContext.eBodyMainTableUserComment, tfLineFmtList, false,
@@ -480,6 +483,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                     pSub2 = GetSubDataElement(elemDataDict, iOffID, subElemRole);
                     if (pSub2 == null)
                     {
+                        pSub = null;
                         break;
                     }
                     if (pSub == null)
