@@ -205,6 +205,7 @@ namespace PRIDALOR.ObroniaPrinting
 					if (p0 != null) {
 						dParam.DoMailMerge(d_aDocBld, e.FieldName, e.DocumentFieldName, e.RecordIndex, p0, fnt, d_numPagesFldList, d_manualNumPages);
 					}
+					e.Text = "";
 				}
 			}			
 		}
