@@ -312,6 +312,8 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
             this.d_pageNumberingOpts = srcOpts.d_pageNumberingOpts;
 
             this.d_useSuchtitel = srcOpts.d_useSuchtitel;
+            this.d_printDoubleWidth = srcOpts.d_printDoubleWidth;
+            this.d_applyLowKeyHighKeyMarkers = srcOpts.d_applyLowKeyHighKeyMarkers;
 
             this.d_printUserCommentAsKonditionLine = srcOpts.d_printUserCommentAsKonditionLine;
             this.d_beginKonditionenOnNewPage = srcOpts.d_beginKonditionenOnNewPage;
