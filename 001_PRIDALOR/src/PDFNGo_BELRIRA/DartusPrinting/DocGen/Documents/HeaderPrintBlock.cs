@@ -862,7 +862,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 				if (isNutzngOrRaumgliederungFlt)
 				{
 					///print next row filter
-					string linPartA2 = string.Format("Filter\t\t{0}: {1}\t{2}: {3}",
+					string linPartA2 = ControlChar.LineBreak + string.Format("Filter\t\t{0}: {1}\t{2}: {3}",
 						d_sFilterDescNGL, d_fltDesc.Nutzungsgliederung,
 						d_sFilterDescRGL, d_fltDesc.Raumgliederung
 					   );
@@ -928,7 +928,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 					foreach (string sLinAnb in d_docData.d_sAnbieterInformationForHeader)
 					{
 						cntAnbieterInfoLine += 1;
-						string linParAnA2 = sLinAnb;
+						string linParAnA2 = (cntAnbieterInfoLine > 1 ? ControlChar.LineBreak : "") + sLinAnb;
 						Run runAnA2 = new Run(aDoc, linParAnA2);
 						runAnA2.Font.Name = d_HdFilterDescFontName;
 						runAnA2.Font.Size = d_HdFilterDescFontSize;
