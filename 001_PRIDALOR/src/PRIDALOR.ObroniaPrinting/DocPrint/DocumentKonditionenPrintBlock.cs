@@ -168,7 +168,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             d_tabKonds = BuildTableKonditionen
                 (
                     aDoc,
-                    this.d_kondDataList.Count,
+                    this.d_kondDataList?.Count ?? 0,
                     bBruttoKondEntryPFlag,
                     this.d_kondOpts.d_borderColor,
                     out d_rowKondsTitle, out d_rowColumnsHeader, out d_rowEntryBrutto,
@@ -178,7 +178,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             d_tabLinkDetails = BuildTableKondLinkDetails
                 (
                     aDoc,
-                    this.d_linkDataList.Count,
+                    this.d_linkDataList?.Count ?? 0,
                     this.d_kondOpts.d_borderColor,
 
                     out d_rowLinksColumnsHeader, out d_rowsLinkDetailsList
