@@ -85,6 +85,10 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                 {
                     tempStr += CodeToString(PosTextDiffCode.eVarAltChangedForbidden);
                 }
+                if (PosText_ResultCodeSet.Contains(PosTextDiffCode.eVarAllMissing))
+                {
+                    tempStr += CodeToString(PosTextDiffCode.eVarAllMissing);
+                }
                 if (PosText_ResultCodeSet.Contains(PosTextDiffCode.eZNr))
                 {
                     tempStr += CodeToString(PosTextDiffCode.eZNr);
