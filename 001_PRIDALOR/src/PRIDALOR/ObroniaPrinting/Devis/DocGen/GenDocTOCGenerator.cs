@@ -102,7 +102,7 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
             d_aDocBld.Font.Size = 14;
             d_aDocBld.Font.Bold = true;
             d_aDocBld.Font.Underline = Underline.Single;
-            d_aDocBld.Write(STitle);
+            d_aDocBld.Writeln(STitle);
             d_aDocBld.PopFont();
         }
 
