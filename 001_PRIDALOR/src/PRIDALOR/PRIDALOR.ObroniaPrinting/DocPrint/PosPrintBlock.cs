@@ -225,7 +225,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
             d_isKatalog = (d_thePrintDokTypeInfo.ItsDokType == DokumentType.eKATALOG);
 
-            if (d_isKatalog)
+            if (d_isKatalog && dPos != null)
             {
                 if (dPos.Hinweistext.CountTextzeilen != 0 || dPos.Blickfangzeichnung != null)
                 {
@@ -972,8 +972,8 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             }
             else
             {
-                printsSmallRange = optPrintSmallRange.Value;
-                printsFullRange = optPrintFullRange.Value;
+                printsSmallRange = optPrintSmallRange ?? true;
+                printsFullRange = optPrintFullRange ?? false;
             }
 			iUserMaxPicPerRow = d_kontextDatenOpts.d_posDateienOpts.d_imgOpts.MaxImgPerLine;
 		}
@@ -997,8 +997,8 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             }
             else
             {
-                printsSmallRange = optPrintSmallRange.Value;
-                printsFullRange = optPrintFullRange.Value;
+                printsSmallRange = optPrintSmallRange ?? true;
+                printsFullRange = optPrintFullRange ?? false;
             }
 			iUserMaxPicPerRow = d_kontextDatenOpts.d_prdDetailOpts.d_imgOpts.MaxImgPerLine;
 		}
@@ -1463,15 +1463,15 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 						{
 							BuildCellsForGruppe02a(aDoc, aRow, setGruppen2PrintBorderLR, setGruppen3PrintBorderLR);
 						}
-						if (aData.HasGruppe02b())
+						else if (aData.HasGruppe02b())
 						{
 							BuildCellsForGruppe02b(aDoc, aRow, setGruppen2PrintBorderLR, setGruppen3PrintBorderLR);
 						}
-						if (aData.HasVRG())
+						else if (aData.HasVRG())
 						{
 							BuildCellsForVRG(aDoc, aRow);
 						}
-						if (aData.HasMWStSatz())
+						else if (aData.HasMWStSatz())
 						{
 							BuildCellsForMWStSatz(aDoc, aRow);
 						}
@@ -1479,15 +1479,15 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
 					if (j == 2)
 					{
-						if (aData.HasGruppe02b())
+						if (aData.HasGruppe02a() && aData.HasGruppe02b())
 						{
 							BuildCellsForGruppe02b(aDoc, aRow, setGruppen2PrintBorderLR, setGruppen3PrintBorderLR);
 						}
-						if (aData.HasVRG())
+						else if (aData.HasVRG() && (aData.HasGruppe02a() || aData.HasGruppe02b()))
 						{
 							BuildCellsForVRG(aDoc, aRow);
 						}
-						if (aData.HasMWStSatz())
+						else if (aData.HasMWStSatz())
 						{
 							BuildCellsForMWStSatz(aDoc, aRow);
 						}
@@ -1495,11 +1495,11 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
 					if (j == 3)
 					{
-						if (aData.HasVRG())
+						if (aData.HasVRG() && aData.HasGruppe02a() && aData.HasGruppe02b())
 						{
 							BuildCellsForVRG(aDoc, aRow);
 						}
-						if (aData.HasMWStSatz())
+						else if (aData.HasMWStSatz())
 						{
 							BuildCellsForMWStSatz(aDoc, aRow);
 						}
