@@ -1102,7 +1102,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                     }
                 }
 
-                AddOffertColumnHeaders(sec, curTab, BaseLayoutFactory.eElemContext.eBodyMainTableUserComment, iCurGrp, curGroup, allGrpsCnt);
+                AddOffertColumnHeaders(sec, curTab, BaseLayoutFactory.eElemContext.eBodyMainTableUserCommentHEAD, iCurGrp, curGroup, allGrpsCnt);
 
                 // Einfach nur die eine Zeile zum Schluss....
                 PrintDataLine userLine = d_pD.UserComment.DataLines.Find(p => p.ItsRole == PrintDataLine.Role.eOffertUserCommentEntry);
@@ -2213,7 +2213,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                         {
                             foreach (Cell cellHdXX in rowHdXX.Cells)
                             {
-                                cellHdXX.CellFormat.Borders.Color = Color.Red;
+                                if (d_config.d_dbgSaveDocToTemp) cellHdXX.CellFormat.Borders.Color = Color.Red;
                                 cellHdXX.CellFormat.Width = cellHdXX.CellFormat.Width * factNewPrintAreaWidth;
                             }
                         }
@@ -2227,7 +2227,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                     {
                         foreach (Cell cellPosXX in rowPosXX.Cells)
                         {
-                            cellPosXX.CellFormat.Borders.Color = Color.Red;
+                            if (d_config.d_dbgSaveDocToTemp) cellPosXX.CellFormat.Borders.Color = Color.Red;
                             cellPosXX.CellFormat.Width = cellPosXX.CellFormat.Width * factNewPrintAreaWidth;
                         }
                     }
@@ -2242,10 +2242,10 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
             }
 
             // Doc-Save zwecks DEBUG vorm Render-Process:
-            d_aDocBld.MoveToDocumentEnd();
-            d_aDocBld.Write("------ MODIFIZIERT !!! -----------");
             if (d_config.d_dbgSaveDocToTemp)
             {
+                d_aDocBld.MoveToDocumentEnd();
+                d_aDocBld.Write("------ MODIFIZIERT !!! -----------");
                 d_aDoc.Save(Path.Combine(Path.GetTempPath(), "AA_PostProc.docx"), SaveFormat.Docx);
             }
         }
