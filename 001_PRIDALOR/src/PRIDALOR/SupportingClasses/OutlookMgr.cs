@@ -551,7 +551,7 @@ namespace PRIDALOR
                                         var tadEn = adEntry.AddressEntryUserType;
                                         var nametest = adEntry.Name;
 
-                                        int xx = adEntry.Members.Count;
+                                        int xx = adEntry.Members != null ? adEntry.Members.Count : 0;
                                     }
                                 }
 
@@ -663,15 +663,21 @@ namespace PRIDALOR
 
                 Process process = pl [ 0 ];
 
-                ProcessModule pm = process.MainModule;
-                FileVersionInfo fv = pm.FileVersionInfo;
-
                 mainWndHandle = process.MainWindowHandle;
 
-                string s = fv.ProductName;
-                string s2 = fv.FileName;
-                int rev = fv.ProductMajorPart;
-                string vers = fv.ProductVersion;
+                try
+                {
+                    ProcessModule pm = process.MainModule;
+                    FileVersionInfo fv = pm.FileVersionInfo;
+
+                    string s = fv.ProductName;
+                    string s2 = fv.FileName;
+                    int rev = fv.ProductMajorPart;
+                    string vers = fv.ProductVersion;
+                }
+                catch ( System.ComponentModel.Win32Exception )
+                {
+                }
 
                 bIsRunning = true;
             }
@@ -704,6 +710,11 @@ namespace PRIDALOR
                 {
                     case eContactExtractFormat.eAll:
                         sEntry = new SerialAdEntry ( SerialAdEntry.DataSourceE.eOutlook, fName, sStreet, sPLZ, sCity, sLand, sPhone, sEMail );
+                        break;
+
+                    case eContactExtractFormat.eTelOnly:
+                        sEntry = new SerialAdEntry ( SerialAdEntry.DataSourceE.eOutlook, "", "", "", "" );
+                        sEntry.STel = sPhone;
                         break;
 
                     case eContactExtractFormat.ePostalOnly:
