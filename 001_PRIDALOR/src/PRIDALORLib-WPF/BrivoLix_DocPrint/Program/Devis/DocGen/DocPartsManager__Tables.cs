@@ -27,8 +27,8 @@ namespace PRIDALOR.ObroniaPrinting
                 // first data array has to be complete
                 //
                 d_srcTabKondData = new System.Data.DataTable("TabKonds");
-                bColumnMissing = true;
             }
+            bColumnMissing = (d_srcTabKondData.Columns.Count == 0);
             if ((d_srcTabKondData != null) && (kondData != null) && (kondData.d_eUsg == DocPrint.KonditionenPrintBlock.KondData.Usage.eEntryKond))
             {
                 //
