@@ -133,6 +133,7 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
         {
             d_devisPosList = null;
             d_posListWithStartFilter = null;
+            d_docPosRange = new PosRange(d_docPartsMgr);
 
 
             d_config = new GenDocPrintInternalConfig();
