@@ -222,7 +222,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
       d_chapterToTOC = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eDevisChapter );
       d_totalToTOC   = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eTotalSummary );
       d_kondsToTOC   = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eKondsSummary );
-      d_entryBruttoNettoToTOC   = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eTotalSummary );
+      d_entryBruttoNettoToTOC   = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eTotalBruttoNetto );
       d_legendsToTOC = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eLegends );
       d_katalogAbsToTOC = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eKatAbschnitt );
       d_katalogUnterAbsToTOC = pOpts.d_tocOpts.HasOutlineLevel( DocElement2TOC.eKatUnterAbschnitt );
@@ -263,7 +263,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
         {
           if( sText.Length > 0 )
           {
-            string firstChar = tzText.Substring( 0, 1 );
+            string firstChar = (tzText.Length > 0) ? tzText.Substring( 0, 1 ) : "";
             string firstCharUpperCased = firstChar.ToUpper();
             bool   isFirstCharUpperCased = (firstChar == firstCharUpperCased) ? true : false;
             
