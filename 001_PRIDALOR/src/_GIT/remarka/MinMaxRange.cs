@@ -39,6 +39,14 @@ namespace PRIDALOR.LIB7CTRLS
         private static void OnAttachedPropertyChanged(
             DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
+            FrameworkElement element = obj as FrameworkElement;
+            if (element != null && !element.IsLoaded)
+            {
+                RoutedEventHandler handler = null;
+                handler = (s, a) => { element.Loaded -= handler; OnAttachedPropertyChanged(obj, e); };
+                element.Loaded += handler;
+            }
+
             FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.FlattenHierarchy | BindingFlags.Static | BindingFlags.Public);
             List<DependencyProperty> dependencyProperties = new List<DependencyProperty>();
  
