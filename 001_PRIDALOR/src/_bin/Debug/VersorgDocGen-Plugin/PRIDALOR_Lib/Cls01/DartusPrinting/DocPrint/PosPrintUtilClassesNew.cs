@@ -181,7 +181,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                 if( p.IsFixTextPart() )
                     trgLineItem.AddFixTextPart(p.GetText());
                 else
-                    trgLineItem.AddVarTextPart(p.GetText(), p.GetUserInsertMarkerPos());
+                    trgLineItem.AddVarTextPart(p.GetUserInsertMarkerPos() == -1 ? p.GetText() : p.GetText().Remove(p.GetUserInsertMarkerPos(), p.GetUserInserMarkerSign().Length), p.GetUserInsertMarkerPos());
             }//	foreach(  IPrintTxPosTextPart p in  d_textPartList )
         }//	public void CopyDataTo( PrintTxLineItem trgLineItem )
 
