@@ -133,6 +133,7 @@ namespace PRIDALOR
         public void BuildDefaultMap()
         {
             bool tryPartialSearch, addedExact, addedPartial;
+            d_dictKn2HiDefault.Clear();
             foreach( var sKey in d_dictKn2Hi.Keys )
             {
                 tryPartialSearch  = false;
