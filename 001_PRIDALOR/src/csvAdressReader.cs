@@ -51,7 +51,7 @@ namespace PRIDALOR
                   }
                   else
                   {
-                     string[] sA    =  ztext.Split( sc );
+                     string[] sA    =  SplitQuoted( ztext, sc );
                      string[] sA1   =  RemoveGuillmmets( sA );
                      nF             =  sA1.Length;
                      if( nOHD == nF )
@@ -80,6 +80,29 @@ namespace PRIDALOR
         {
             string s = sT.Replace( "\"", "" );
             return s;
+        }
+
+        private static string[] SplitQuoted( string sT, char[] sc )
+        {
+            if( sc == null )
+               return sT.Split( sc );
+            var parts = new List<string>();
+            var sb    = new StringBuilder();
+            bool inQ  = false;
+            foreach( char c in sT )
+            {
+               if( c == '"' )
+                  inQ = !inQ;
+               if( !inQ && Array.IndexOf( sc, c ) >= 0 )
+               {
+                  parts.Add( sb.ToString() );
+                  sb.Clear();
+               }
+               else
+                  sb.Append( c );
+            }
+            parts.Add( sb.ToString() );
+            return parts.ToArray();
         }
     } // class CsvAdressReader
 }
