@@ -161,7 +161,11 @@ namespace PRIDALORLib11
             // Vorzeichen, wenn danach Zahl
             if (res == null)
             {
-              if (IsSign(sCur))
+              if (IsSign(sCur)
+                 && prevElem.d_eKind != FormelElement.eKind.eDigit
+                 && prevElem.d_eKind != FormelElement.eKind.eNumber
+                 && prevElem.d_eKind != FormelElement.eKind.eName
+                 && prevElem.d_eKind != FormelElement.eKind.eParenClose)
               {
                 if (IsDigitOrNumberPart(sNextChr)) // beachte Trennzeichen "."
                 {
