@@ -90,6 +90,7 @@ namespace PRIDALOR.CTRLS
             }
             else
             {
+                Visibility = Visibility.Visible;
                 d_myTbMsgHasNotMEH.Visibility = Visibility.Collapsed;
                 d_myLabel.Visibility = Visibility.Visible;
                 if(d_userCanEdit)
