@@ -24,7 +24,14 @@ namespace PRIDALOR.CTRLS
         public int CurrentSpinValue
         {
             get { return d_curValue; }
-            set { d_curValue = value; }
+            set {
+                d_curValue = value;
+                if( d_curValue < d_minVal )
+                    d_curValue = d_minVal;
+                if( d_curValue > d_maxVal )
+                    d_curValue = d_maxVal;
+                d_currentValueLabel.Content = d_curValue;
+            }
         }
         public int ValueIncrement
         {
