@@ -371,7 +371,7 @@ namespace PRIDALOR.CTRLS
                     T socb = default(T);
                     if (typeIsInt)
                     {
-                        socb = (T)convKeys.ConvertFrom(itemVM.IntegerObjKey);
+                        socb = (T)(object)itemVM.IntegerObjKey;
                     }
                     if (typeIsString)
                     {
@@ -393,7 +393,7 @@ namespace PRIDALOR.CTRLS
                         T socb = default (T);
                         if (typeIsInt)
                         {
-                            socb = (T)convKeys.ConvertFrom(itemVM.IntegerObjKey);
+                            socb = (T)(object)itemVM.IntegerObjKey;
                         }
                         if (typeIsString)
                         {
