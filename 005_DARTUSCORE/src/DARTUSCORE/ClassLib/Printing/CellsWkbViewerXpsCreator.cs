@@ -62,13 +62,14 @@ namespace PRIDALOR.Cells.Printing
                 if (d_createMode == CreateMode.eToMemoryStream)
                 {
                     MemoryStream memstr = new MemoryStream();
+                    aWkb.Save(memstr, Aspose.Cells.SaveFormat.Xps);
+                    memstr.Position = 0;
 
-                    d_xpsPackage = Package.Open(memstr, FileMode.Create, FileAccess.ReadWrite);
+                    d_xpsPackage = Package.Open(memstr, FileMode.Open, FileAccess.ReadWrite);
 
                     string packageUri1 = @"pack://temp.xps";
                     uri = new Uri(packageUri1);
                     PackageStore.AddPackage(uri, d_xpsPackage);
-                    aWkb.Save(memstr, Aspose.Cells.SaveFormat.Xps);
                 }
                 try
                 {
