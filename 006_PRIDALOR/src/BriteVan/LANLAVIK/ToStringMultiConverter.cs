@@ -50,7 +50,7 @@ namespace PRIDALOR.LANLAVIK
                 }
                 else
                 {
-                    throw new ArgumentException("Dokumenttyp wird hier nicht unterstützt");
+                    return null;
                 }  
             }
             else
