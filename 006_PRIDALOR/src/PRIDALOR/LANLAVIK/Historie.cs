@@ -74,7 +74,7 @@ namespace PRIDALOR.LANLAVIK
                 if (LastModifyingApplication != null)
                 {
                     Applikationen OwningApplicationD5 = new Applikationen(projekt, true);
-                    if (OwningApplication.FullName == OwningApplicationD5.FullName)
+                    if (LastModifyingApplication.FullName == OwningApplication.FullName)
                     {
                         x451ownerhistory.LastModifyingApplication = x451ownerhistory.OwningApplication;
                     }
