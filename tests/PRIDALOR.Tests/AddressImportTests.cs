@@ -23,14 +23,16 @@ namespace PRIDALOR.Tests
         string.Join(s, "\"Name\"", "\"PLZ\"", "\"Ort\""),
         string.Join(s, "\"Muster AG\"", "8000", "Zürich"),
         string.Join(s, "Kurz", "3000"),
-        string.Join(s, "Zu", "viele", "Felder", "hier"));
+        string.Join(s, "Zu", "viele", "Felder", "hier"),
+        string.Join(s, "\"Holz; Bau AG\"", "3000", "Bern"));
       var rd = new CsvAdressReader();
       rd.ReadData(sFile, CsvAdressImporter.CsvSepE.eSemicolon);
 
       Assert.Equal(new[] { "Name", "PLZ", "Ort" }, rd.OutHdData.Single());
-      Assert.Equal(2, rd.OutAdData.Count);
+      Assert.Equal(3, rd.OutAdData.Count);
       Assert.Equal(new[] { "Muster AG", "8000", "Zürich" }, rd.OutAdData[0]);
       Assert.Equal(new[] { "Kurz", "3000" }, rd.OutAdData[1]);
+      Assert.Equal(new[] { "Holz; Bau AG", "3000", "Bern" }, rd.OutAdData[2]);
     }
 
     [Fact]

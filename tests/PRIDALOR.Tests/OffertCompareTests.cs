@@ -81,6 +81,23 @@ namespace PRIDALOR.Tests
     }
 
     [Fact]
+    public void AnOffertWithoutPosDataDoesNotEndTheComparisonAndOneWithoutLinesMissesAllVariables()
+    {
+      var dict = new Dictionary<int, List<PrintDataElement>>
+      {
+        [1] = Offert(1, Line("01", 1, "Beton C25/30")),
+        [2] = new List<PrintDataElement>(),
+        [3] = Offert(3),
+        [4] = Offert(4, Line("01", 1, "Beton C30/37")),
+      };
+      var mgr = new DiffMgr(dict, 1, null, new PrintDataLine(), NewStats(), false);
+
+      Assert.Null(mgr.GetPosText(2));
+      Assert.Equal(".aV-.", Assert.Single(mgr.GetPosText(3)).PosTextResultToString());
+      Assert.Equal(new[] { Code.eTextDiffForbidden }, Codes(mgr, 4, 0));
+    }
+
+    [Fact]
     public void PosTextChangeBehindUserMarkerIsAllowedBeforeItForbidden()
     {
       // the reference line is open for the bidder from character 9 on (marker "9")
