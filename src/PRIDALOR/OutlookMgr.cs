@@ -363,7 +363,7 @@ namespace PRIDALOR
                             {
                                 string nm = se.Name;
 
-                                Outlook.AddressEntry addrEntry = (Outlook.AddressEntry) se;
+                                Outlook.AddressEntry addrEntry = se;
                                 {
                                     var iTp = addrEntry.Type;
 

@@ -401,7 +401,7 @@ namespace PRIDALOR.CTRLS
                         }
                         if (socb != null)
                         {
-                            l_gotRemoved.Add((T)socb);
+                            l_gotRemoved.Add(socb);
                             // 5.5.18
                             if (TheSelEntry == itemVM)
                             {

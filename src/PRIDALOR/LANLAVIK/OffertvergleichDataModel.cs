@@ -737,7 +737,7 @@ namespace PRIDALOR.LANLAVIK
                 for (int i = 0; i < aDevis.Positionen.Count; i++)
                 {
                     np = aDevis.Positionen.GetPosition(i); // Ausschreibungsposition
-                    posLevel = (ePosLevel)np.Posnum.Level(); // Typ holen
+                    posLevel = np.Posnum.Level(); // Typ holen
 
                     if ((posLevel != ePosLevel.ePosLevel_teilPosition) &&
                         (posLevel != ePosLevel.ePosLevel_vorbereitend) &&
@@ -827,7 +827,7 @@ namespace PRIDALOR.LANLAVIK
                     for (int i = 0; i < oDevis.Positionen.Count; i++)
                     {
                         np = oDevis.Positionen.GetPosition(i); // Offertposition
-                        posLevel = (ePosLevel)np.Posnum.Level(); // Typ holen
+                        posLevel = np.Posnum.Level(); // Typ holen
 
                         op = aDevis.Positionen.GetPosition(np.Posnum);
 
@@ -841,9 +841,9 @@ namespace PRIDALOR.LANLAVIK
                             // hier z.B. auch um das Ausweisen von Positionsmengen auf Teilpositionsebene!
                             if (posLevel == ePosLevel.ePosLevel_position) // - nur so einfach lassen!
                             {
-                                if (((KatalogPosition)op).Mengeneinheit != ((KatalogPosition)np).Mengeneinheit)
+                                if (op.Mengeneinheit != np.Mengeneinheit)
                                 {
-                                    log.Add(LIB.D5_Log.eTyp.LOGICERROR, "Position " + Fehlerstelle(np, null) + " hat andere Mengeneinheit (" + ((KatalogPosition)np).Mengeneinheit + ") als in der Ausschreibung (" + ((KatalogPosition)op).Mengeneinheit + ") ", new ErrLocPosition(np.Posnum));
+                                    log.Add(LIB.D5_Log.eTyp.LOGICERROR, "Position " + Fehlerstelle(np, null) + " hat andere Mengeneinheit (" + np.Mengeneinheit + ") als in der Ausschreibung (" + op.Mengeneinheit + ") ", new ErrLocPosition(np.Posnum));
                                 }
                             }
                         }

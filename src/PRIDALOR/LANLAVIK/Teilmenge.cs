@@ -178,7 +178,7 @@ namespace PRIDALOR.LANLAVIK
 
         private decimal? Mal(decimal? menge)
         {
-            return menge.HasValue ? Math.Round(menge.Value * PreisKV, 2) : (decimal?)null;
+            return menge.HasValue ? Math.Round(menge.Value * PreisKV, 2) : null;
         }
 
         internal static decimal? Plus(decimal? a, decimal? b)

@@ -502,7 +502,7 @@ namespace PRIDALOR.LIB
         {
           if( s.Length > iCharPerLine )
           {
-            iSoftBreaksNeeded = (int)Math.Ceiling( (double)s.Length / (double)iCharPerLine );
+            iSoftBreaksNeeded = (int)Math.Ceiling(s.Length / (double)iCharPerLine );
 
             iLinesNeededCount = iLinesNeededCount + (iSoftBreaksNeeded - 1);
           }

@@ -982,7 +982,7 @@ namespace PRIDALOR.LIB
       if( decValToCheck.HasValue )
       {
         // is value lower than lower bound?
-        if( ((decimal?)decValToCheck < decAbsoluteLowKey) 
+        if( (decValToCheck < decAbsoluteLowKey) 
            && ( decValToCheck != null ))
         {
           isUnderLowBound = true;
@@ -990,7 +990,7 @@ namespace PRIDALOR.LIB
         
         
         // is value greater than upper bound?
-        if( ((decimal?)decValToCheck > decAbsoluteHighKey) 
+        if( (decValToCheck > decAbsoluteHighKey) 
            && ( decValToCheck != null ))
         {
           isOverHighBound = true;

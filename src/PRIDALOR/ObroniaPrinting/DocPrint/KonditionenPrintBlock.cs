@@ -202,7 +202,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
             for (i = 0; i < kondsList.CountKonditionen; i++)
             {
-                IKondition itsKond = (IKondition)kondsList.Liste[i];
+                IKondition itsKond = kondsList.Liste[i];
                 KondData kd = new KondData(KondData.Usage.eEntryKond, i);
 
                 //--- ## 1 --------------------------------------------------------
@@ -359,7 +359,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                             linkDataList.Add(lks);
                         }
 
-                        Konditionszuordnung kz = (Konditionszuordnung)itsKond.GetLink(j);
+                        Konditionszuordnung kz = itsKond.GetLink(j);
                         if (kz != null)
                         {
                             if (isTeilMngKond == true)

@@ -101,7 +101,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                 /// Loop ueber die Eingabezeilen, damit eine Print-Datenliste aufgebaut wird
                 for (int dlx = 0; dlx < dPos.Teilmengen.CountTeilmengen; dlx++)
                 {
-                    ITeilmenge iTmg = (ITeilmenge)dPos.Teilmengen.Liste[dlx];
+                    ITeilmenge iTmg = dPos.Teilmengen.Liste[dlx];
                     if (iTmg.IsFiltered)
                     {
                         DataMEGL dM = new DataMEGL(DataMEGL.Usage.eDataLine, dlx);
@@ -276,7 +276,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
             for (int ix = 0; ix < dPos.Teilmengen.CountTeilmengen; ix++)
             {
-                ITeilmenge iTmg = (ITeilmenge)dPos.Teilmengen.Liste[ix];
+                ITeilmenge iTmg = dPos.Teilmengen.Liste[ix];
                 if (iTmg.IsFiltered)
                 {
                     setAsStrUniqMeArt.Add(iTmg.MengenArt.ToString());

@@ -1036,7 +1036,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                         }
                         else
                         {
-                            double fNum = iUserMaxPicPerRow > 0 ? (double)numImg / (double)iUserMaxPicPerRow : 0.0;
+                            double fNum = iUserMaxPicPerRow > 0 ? numImg / (double)iUserMaxPicPerRow : 0.0;
                             double fNumOfLines = Math.Ceiling(fNum);
 
                             iRowPerPicFactor = Convert.ToInt32(fNumOfLines);
@@ -1186,7 +1186,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                         }
                         else
                         {
-                            double fNum = iUserMaxPicPerRow > 0 ? (double)numImg / (double)iUserMaxPicPerRow : 0.0;
+                            double fNum = iUserMaxPicPerRow > 0 ? numImg / (double)iUserMaxPicPerRow : 0.0;
                             double fNumOfLines = Math.Ceiling(fNum);
 
                             iRowPerItemFactor = Convert.ToInt32(fNumOfLines);

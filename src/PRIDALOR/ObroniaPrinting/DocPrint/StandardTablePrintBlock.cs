@@ -119,9 +119,9 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
             bool IsVar99 = IsFirstPosVar99(dPos);
 
-            var rawPosnumStr1 = ((Position)dPos).Posnum.ToString(eToStringFormat.ePrint);
+            var rawPosnumStr1 = dPos.Posnum.ToString(eToStringFormat.ePrint);
 
-            this.d_sPosNum = PRIDALOR.LIB.DartusToolBox02.PosNumPrintFormatter.FormatUsingTabStop(rawPosnumStr1, ((Position)dPos).Posnum.IsReservefenster(), ((Position)dPos).Postext.IsSpezialposition, markerExist, sMarker, IsVar99);
+            this.d_sPosNum = PRIDALOR.LIB.DartusToolBox02.PosNumPrintFormatter.FormatUsingTabStop(rawPosnumStr1, dPos.Posnum.IsReservefenster(), dPos.Postext.IsSpezialposition, markerExist, sMarker, IsVar99);
         }
 
         // ==========================================================================================
@@ -179,14 +179,14 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             {
                 if (d_sPosMengenEinheit.Trim().Length != 0)
                 {
-                    cellPosMEinheit = (Cell)d_tab1.Rows[0].Cells[2];
+                    cellPosMEinheit = d_tab1.Rows[0].Cells[2];
                     cellPosMEinheit.CellFormat.LeftPadding = 0;
                     cellPosMEinheit.CellFormat.RightPadding = 0;
                 }
 
                 if (d_randPrintBlock != null)
                 {
-                    cellRand = (Cell)d_tab1.Rows[0].Cells[3];
+                    cellRand = d_tab1.Rows[0].Cells[3];
                     cellRand.CellFormat.LeftPadding = 1;
                     cellRand.CellFormat.RightPadding = 1;
                 }
@@ -218,7 +218,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
             Paragraph lastTLParagraph = paraText;
             for (int ip = 0; ip < d_sPosLines.Count; ip++)
             {
-                PrintTextLine pLine = (PrintTextLine)d_sPosLines[ip];
+                PrintTextLine pLine = d_sPosLines[ip];
 
                 Run runPosText = new Run(aDoc, pLine.d_sText);
                 ApplyFontNameAndSize(runPosText);

@@ -169,7 +169,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 		{
 			for(int ii = 0; ii < totalTeilMgs.CountTeilmengen;ii++)
 			{
-				ITeilmenge tmg = (ITeilmenge)totalTeilMgs.Liste[ii];
+				ITeilmenge tmg = totalTeilMgs.Liste[ii];
 				if (tmg.IsFiltered)
 				{
 					var data = new DataMEGL(DataMEGL.Usage.eDataLine, ii);
@@ -193,7 +193,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 					}
 					else
 					{
-						decimal dMwst = (decimal)tmg.MWStSatz.Value;
+						decimal dMwst = tmg.MWStSatz.Value;
 						if(dMwst == (decimal)0.0)
 						{
 							data.MWStSatzIsZero = true;

@@ -106,17 +106,17 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
         {
             int iRet = 0;
             IEnumerable<DevisPosition> found =
-                                        d5Devis.PositionenListe.Where(n => (n as Position).IsFiltered);
+                                        d5Devis.PositionenListe.Where(n => n.IsFiltered);
 
             if (found != null)
             {
                 IEnumerable<DevisPosition> invalidSuchtitel
-                          = found.Where(n => (     (n as Position).Suchtiteltext != null
-                                                && (n as Position).Suchtiteltext.CountTextzeilen == 1
-                                                && (n as Position).Suchtiteltext.GetTextzeile(0).Text == sToFind));
+                          = found.Where(n => (     n.Suchtiteltext != null
+                                                && n.Suchtiteltext.CountTextzeilen == 1
+                                                && n.Suchtiteltext.GetTextzeile(0).Text == sToFind));
                 foreach (DevisPosition pos in invalidSuchtitel)
                 {
-                    iPosNumList.Add((pos as Position).Posnum);
+                    iPosNumList.Add(pos.Posnum);
                     ++iRet;
                 }
             }
@@ -203,8 +203,8 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
         Int32 CountKapitels(IEnumerable<DevisPosition> posList)
         {
             Int32 cnt = 0;
-            cnt = posList.Count(n => (n as Position).Posnum.Level() == ePosLevel.eKap
-                                       && (n as Position).IsFiltered);
+            cnt = posList.Count(n => n.Posnum.Level() == ePosLevel.eKap
+                                       && n.IsFiltered);
 
             return cnt;
         }
@@ -219,15 +219,15 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
         void FilterDevisPosList()
         {
             IEnumerable<DevisPosition> filtered
-                                    = d_devisPosList.Where(n => (n as Position).IsFiltered);
+                                    = d_devisPosList.Where(n => n.IsFiltered);
             if (filtered != null)
             {
-                d_posListWithStartFilter = filtered.SkipWhile(n => ((n as Position).Posnum.Level() != ePosLevel.eKap));
+                d_posListWithStartFilter = filtered.SkipWhile(n => (n.Posnum.Level() != ePosLevel.eKap));
 
                 DevisPosition firstIfAny = d_posListWithStartFilter.FirstOrDefault();
                 if (firstIfAny != null)
                 {
-                    var levelOfFirst = (firstIfAny as Position).Posnum.Level();
+                    var levelOfFirst = firstIfAny.Posnum.Level();
                 }
             }
         }
@@ -283,7 +283,7 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
                      absRange = null;
             foreach (DevisPosition pos in d_posListWithStartFilter)
             {
-                var posLev = (pos as Position).Posnum.Level();
+                var posLev = pos.Posnum.Level();
                 posLevelList.Add(posLev.ToString());
                 if (posLev == ePosLevel.eKap)
                 {
@@ -337,15 +337,15 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
 
                         bool bIsFirstPosVar99 = PosPrintBlock.IsFirstPosVar99(pos);
 
-                        string sPosNum = (pos as Position).Posnum.ToString(eToStringFormat.eGaebDtDevTabs),
+                        string sPosNum = pos.Posnum.ToString(eToStringFormat.eGaebDtDevTabs),
                                sPosNumVar99
-                                        = (pos as Position).Posnum.ToString(eToStringFormat.eGaebDtDevTabsWithVar99);
+                                        = pos.Posnum.ToString(eToStringFormat.eGaebDtDevTabsWithVar99);
                         string sPosNumDev = String.Format("{0}/ {1}", sPosNum, sPosNumVar99);
                         string sOutDevFormattedPosStr
                                  = PosNumPrintFormatter
                                         .FormatWithoutTabStop(sPosNumDev,
-                                                      (pos as Position).Posnum.IsReservefenster(),
-                                                      (pos as Position).Postext.IsSpezialposition,
+                                                      pos.Posnum.IsReservefenster(),
+                                                      pos.Postext.IsSpezialposition,
                                                       bValidMarker,
                                                       sPosMarker,
                                                       isVar99: bIsFirstPosVar99);
@@ -1011,7 +1011,7 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
                     printMgLeg = d_opts.d_printMgArtenLegende;
                     if (printMgLeg)
                     {
-                        d_legBs.Add((LegendePrintBlock)d_factory.BuildPrintBlockForLegendeMengenrarten(d_config, d_opts));
+                        d_legBs.Add(d_factory.BuildPrintBlockForLegendeMengenrarten(d_config, d_opts));
                     }
 
                     if (d_opts.d_tocOpts.GenerateToc
@@ -1119,7 +1119,7 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
                         {
                             d_totB = rootfactory.BuildTotalPrintBlockFor(
                                                         d_holderDevisPos,
-                                                        (List<DevisPosition>)null,
+                                                        null,
                                                         rootConfig, rootOpts);
                         }
                     }

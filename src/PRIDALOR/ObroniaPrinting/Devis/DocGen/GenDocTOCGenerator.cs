@@ -108,10 +108,10 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
 
         private void ReformatTOCResult()
         {
-            Style toc1Stl = (Style)d_aDoc.Styles[StyleIdentifier.Heading1];
-            Style toc2Stl = (Style)d_aDoc.Styles[StyleIdentifier.Heading2];
-            Style toc3Stl = (Style)d_aDoc.Styles[StyleIdentifier.Heading3];
-            Style toc4Stl = (Style)d_aDoc.Styles[StyleIdentifier.Heading4];
+            Style toc1Stl = d_aDoc.Styles[StyleIdentifier.Heading1];
+            Style toc2Stl = d_aDoc.Styles[StyleIdentifier.Heading2];
+            Style toc3Stl = d_aDoc.Styles[StyleIdentifier.Heading3];
+            Style toc4Stl = d_aDoc.Styles[StyleIdentifier.Heading4];
 
             Style tocmy1Stl = AddParaStyleForTocEntries(1, toc1Stl);
             Style tocmy2Stl = AddParaStyleForTocEntries(2, toc2Stl);

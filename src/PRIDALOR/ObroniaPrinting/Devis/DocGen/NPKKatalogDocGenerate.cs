@@ -460,7 +460,7 @@ namespace PRIDALOR.ObroniaPrinting.Devis.DocGen
                     prnLeg = d_opts.d_printMgEinheitenLegende;
                     if (prnLeg)  // optional
                     {
-                        d_legBs.Add((LegendePrintBlock)d_factory.BuildPrintBlockForLegendeMengeneinheiten(d_config, d_opts));
+                        d_legBs.Add(d_factory.BuildPrintBlockForLegendeMengeneinheiten(d_config, d_opts));
                     }
                 }
                 else

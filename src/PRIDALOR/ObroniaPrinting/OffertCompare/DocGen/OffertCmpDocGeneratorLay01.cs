@@ -237,7 +237,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                     }
                     else
                     {
-                        numGroups = (int)Math.Ceiling((double)offList.Count / (double)maxOffPerRow);
+                        numGroups = (int)Math.Ceiling(offList.Count / (double)maxOffPerRow);
                     }
 
                     // Ganze Offertenliste in Gruppen teilen...
@@ -1379,7 +1379,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                         Paragraph para;
                         Run cRun;
                         AddCellParaRunText(Layout01Factory.eLay01ElemContext.eSecHeaderPartDOC,
-                                           (BaseLayoutFactory.TextLineFmt)null, false,
+                                           null, false,
                                            currRow,
                                            sec.PageSetup, -1,
                                            Layout01Factory.eLay01ColumnContext.eHeaderRw1ColRData, BaseLayoutFactory.eFormatContext.eNotSet,

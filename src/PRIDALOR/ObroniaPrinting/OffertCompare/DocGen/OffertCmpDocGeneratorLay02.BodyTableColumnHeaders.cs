@@ -41,10 +41,10 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                     if (eElemCtx == BaseLayoutFactory.eElemContext.eSecHeaderPartSEC)
                     {
                         colRowBkg = Color.FromArgb
-                        ((int)d_opts.d_headerBkgColor.A,
-                          (int)d_opts.d_headerBkgColor.R,
-                          (int)d_opts.d_headerBkgColor.G,
-                          (int)d_opts.d_headerBkgColor.B);
+                        (d_opts.d_headerBkgColor.A,
+                          d_opts.d_headerBkgColor.R,
+                          d_opts.d_headerBkgColor.G,
+                          d_opts.d_headerBkgColor.B);
                     }
                     else
                     {  // dyn. Header

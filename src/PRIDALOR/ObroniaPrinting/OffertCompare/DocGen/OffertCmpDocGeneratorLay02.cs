@@ -318,7 +318,7 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
                 Paragraph rw0col3Para;
                 Run runRw0Col3Data; 
 
-                AddCellParaRunText(Layout02Factory.eLay02ElemContext.eSecHeaderPartDOC, (TextLineFmt)null, false, rw0, sec.PageSetup,
+                AddCellParaRunText(Layout02Factory.eLay02ElemContext.eSecHeaderPartDOC, null, false, rw0, sec.PageSetup,
                                    Layout02Factory.eLay02ColumnContext.eHeaderRw1ColRData, BaseLayoutFactory.eFormatContext.eNotSet, out rw0col3, out rw0col3Para, out  runRw0Col3Data, LineStyle.Single, sglLineThicknessMM, d_headerFrmCol);
                 rw0col3.CellFormat.Shading.BackgroundPatternColor = d_headerBkgCol;
                 rw0col3.CellFormat.Shading.ForegroundPatternColor = System.Drawing.Color.White;
