@@ -944,8 +944,8 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 				Paragraph ftParTenZero = hdFt.FirstParagraph;
 				if (ftParTenZero != null)
 				{
-					string blaLa = ftParTenZero.GetText().Trim();
-					if (string.IsNullOrEmpty(blaLa))
+					string sFirstParaText = ftParTenZero.GetText().Trim();
+					if (string.IsNullOrEmpty(sFirstParaText))
 					{
 						hdFt.Paragraphs.Remove(ftParTenZero);
 					}

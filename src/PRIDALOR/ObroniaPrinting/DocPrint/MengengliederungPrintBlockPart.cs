@@ -517,7 +517,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                                 break;
 
                             default:
-                                // Ergänzung im Sinne einfacherere Quellcode-Wartung und CS-Steps-Korretktheit, DARTUS-230 #39
+                                // Ergänzung im Sinne einfacherere Quellcode-Wartung und CS-Steps-Korretktheit
                                 break;
                         }
                     }
@@ -1432,7 +1432,7 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
 
 
                 default:
-                    // Ergänzung im Sinne einfacherere Quellcode-Wartung und CS-Steps-Korretktheit, DARTUS-230 #39
+                    // Ergänzung im Sinne einfacherere Quellcode-Wartung und CS-Steps-Korretktheit
                     break;
             }
 

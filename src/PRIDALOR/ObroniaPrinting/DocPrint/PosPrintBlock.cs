@@ -148,9 +148,9 @@ namespace PRIDALOR.ObroniaPrinting.DocPrint
                     aDocBld.Write(d_sTestText);
                 }
             }
-            string test3 = string.Format("[SrcLevel = {0}]", d_srcLevel.ToString());
+            string sSrcLevelText = string.Format("[SrcLevel = {0}]", d_srcLevel.ToString());
             aDocBld.InsertBreak(BreakType.LineBreak);
-            aDocBld.Write(test3);
+            aDocBld.Write(sSrcLevelText);
         }
         public bool ShowPOSDATADataLines
         {

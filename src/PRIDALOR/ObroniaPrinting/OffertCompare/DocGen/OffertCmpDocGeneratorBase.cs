@@ -266,14 +266,12 @@ namespace PRIDALOR.ObroniaPrinting.OffertCompare.DocGen
 
         protected bool BeginKonditionenOnNewPage()
         {
-            bool kondNp = d_fact.BeginKonditionenOnNewPage;
-            return kondNp;
+            return d_fact.BeginKonditionenOnNewPage;
         }
 
         protected bool PrintUserCommentAsKonditionLine()
         {
-            bool dummy = d_fact.PrintUserCommentAsKonditionLine;
-            return dummy;
+            return d_fact.PrintUserCommentAsKonditionLine;
         }
 
         protected void FormatTextEmptyParagraphs(Story secBodyOrHeaderFooter)
